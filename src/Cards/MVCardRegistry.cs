@@ -1,0 +1,80 @@
+using UnboundLib.Cards;
+
+namespace MultiverseCards.Cards
+{
+    /// <summary>
+    /// Builds every card exposed by Multiverse Cards.
+    /// </summary>
+    internal static class MVCardRegistry
+    {
+        /// <summary>
+        /// Each card type is built once through UnboundLib's CustomCard.BuildCard, so a card class
+        /// missing from this list never exists in play, even though it compiles.
+        /// </summary>
+        internal static void BuildAll()
+        {
+            // Rick and Morty
+            CustomCard.BuildCard<PortalGunCard>();
+            CustomCard.BuildCard<PickleRickCard>();
+            CustomCard.BuildCard<GetSchwiftyCard>();
+            CustomCard.BuildCard<PlumbusCard>();
+
+            // Chrono Trigger
+            CustomCard.BuildCard<RewindCard>();
+            CustomCard.BuildCard<EchoRoundCard>();
+            CustomCard.BuildCard<StopwatchCard>();
+            CustomCard.BuildCard<DejaVuCard>();
+
+            // Binding of Isaac
+            CustomCard.BuildCard<MagicMushroomCard>();
+            CustomCard.BuildCard<RockBottomCard>();
+            CustomCard.BuildCard<AzazelsSoulCard>();
+
+            // Slay the Spire
+            CustomCard.BuildCard<DemonFormCard>();
+            CustomCard.BuildCard<WraithFormCard>();
+            CustomCard.BuildCard<FeedCard>();
+
+            // Helldivers
+            CustomCard.BuildCard<OrbitalStrikeCard>();
+            CustomCard.BuildCard<HellpodCard>();
+            CustomCard.BuildCard<EagleAirstrikeCard>();
+
+            // Rick & Morty (expanded)
+            CustomCard.BuildCard<DarkMatterCard>();
+            CustomCard.BuildCard<MeeseeksBoxCard>();
+
+            // Chrono Trigger (expanded)
+            CustomCard.BuildCard<StasisFieldCard>();
+            CustomCard.BuildCard<ParadoxCard>();
+
+            // The cards from here to ShieldGeneratorCard are registered in this group without a
+            // themed heading of their own; their Section property decides which mod name they
+            // show.
+            CustomCard.BuildCard<InnerEyeCard>();
+            CustomCard.BuildCard<LimitBreakCard>();
+            CustomCard.BuildCard<BarricadeCard>();
+            CustomCard.BuildCard<OrbitalLaserCard>();
+            CustomCard.BuildCard<Bomb500Card>();
+            CustomCard.BuildCard<ShieldGeneratorCard>();
+
+            // Doki Doki Literature Club!
+            CustomCard.BuildCard<ExistenceIsPainCard>();
+            CustomCard.BuildCard<CausalLoopCard>();
+            CustomCard.BuildCard<MomsKnifeCard>();
+            CustomCard.BuildCard<EchoFormCard>();
+
+            // The Division
+            CustomCard.BuildCard<RailcannonCard>();
+            CustomCard.BuildCard<StratagemBarrageCard>();
+
+            // ChronoGateCard and DevaFormCard sit here without a heading; their Section values are
+            // CHRONO and SPIRE.
+            CustomCard.BuildCard<ChronoGateCard>();
+            CustomCard.BuildCard<DevaFormCard>();
+
+            // Rick & Morty (expanded II)
+            CustomCard.BuildCard<MeeseeksChorusCard>();
+        }
+    }
+}
