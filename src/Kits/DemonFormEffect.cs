@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using HarmonyLib;
 using UnityEngine;
+using UnboundLib;
 using UnboundLib.Networking;
 using MultiverseCards.Core;
 using MultiverseCards.Util;

@@ -163,7 +163,7 @@ namespace MultiverseCards.Kits
                 {
                     var w = new Vector2(UnityEngine.Random.Range(-2f, 2f), UnityEngine.Random.Range(1.2f, 3.5f));
                     Fx.Drift(Visuals.GlowSprite, at + UnityEngine.Random.insideUnitCircle * r * 0.4f, w,
-                        UnityEngine.Random.Range(1f, 1.6f), new Color(.25f, .22f, .2f, .5f), UnityEngine.Random.Range(.7f, 1.1f), sortingOrder: 13);
+                        UnityEngine.Random.Range(1f, 1.6f), new Color(.25f, .22f, .2f, .5f), UnityEngine.Random.Range(.7f, 1.1f), 0f, 13);
                 }
                 ScorchMark.Spawn(at, r * 0.8f);
             }
@@ -209,7 +209,7 @@ namespace MultiverseCards.Kits
                 {
                     var w = new Vector2(UnityEngine.Random.Range(-3.5f, 3.5f), UnityEngine.Random.Range(1.5f, 5.5f));
                     Fx.Drift(Visuals.GlowSprite, at + UnityEngine.Random.insideUnitCircle * r * 0.5f, w,
-                        UnityEngine.Random.Range(1.6f, 2.6f), new Color(.25f, .22f, .2f, .55f), UnityEngine.Random.Range(1f, 1.5f), sortingOrder: 13);
+                        UnityEngine.Random.Range(1.6f, 2.6f), new Color(.25f, .22f, .2f, .55f), UnityEngine.Random.Range(1f, 1.5f), 0f, 13);
                 }
                 ScorchMark.Spawn(at, r * 1.1f);
             }

@@ -4,6 +4,7 @@ using MultiverseCards.Core;
 using UnboundLib;
 using UnboundLib.Networking;
 using UnityEngine;
+using MultiverseCards.Util;
 
 namespace MultiverseCards.Kits;
 

@@ -164,7 +164,7 @@ namespace MultiverseCards.Kits
         // The RPC carries the column x, the ground and the timing, so every client builds
         // the same pod and positions the body identically. The ground is decided by the
         // owner, so nobody re-derives it.
-        [Networking.UnboundRPC]
+        [UnboundLib.Networking.UnboundRPC]
         public static void RPCA_HellpodDrop(int playerID, float lx, float ly, float topY, float dropTime)
         {
             Player p = Players.ById(playerID);

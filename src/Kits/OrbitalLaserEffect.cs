@@ -163,7 +163,7 @@ namespace MultiverseCards.Kits
         // Every client builds its own beam from this — see OrbitalLaserBeam. The step and
         // plan have to reach everyone in one message, because a client that learned of the
         // beam without them could only guess at the same config value and the same march.
-        [Networking.UnboundRPC]
+        [UnboundLib.Networking.UnboundRPC]
         public static void RPCA_OrbitalLaser(int ownerID, float step, string plan)
         {
             Player owner = Players.ById(ownerID);

@@ -1,5 +1,4 @@
 using MapsExt;
-using MapsExt.Data;
 
 namespace MultiverseCards.Maps.Gen
 {
