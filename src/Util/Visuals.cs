@@ -1,0 +1,141 @@
+using UnityEngine;
+
+namespace MultiverseCards.Util;
+
+/// <summary>
+/// The plain shapes every effect is built from, drawn in code so no effect depends on an image
+/// that may be missing, and the one way a world sprite is made.
+/// </summary>
+internal static class Visuals
+{
+    private static Sprite dotSprite;
+    private static Sprite glowSprite;
+    private static Sprite starSprite;
+
+    /// <summary>A solid round dot with a soft rim, one world unit across. Drawn once, shared by
+    /// every spark, bomb and veil.</summary>
+    internal static Sprite DotSprite
+    {
+        get
+        {
+            if (dotSprite != null) return dotSprite;
+            int size = 64;
+            Texture2D t = NewTexture(size);
+            float half = size / 2f;
+            for (int y = 0; y < size; y++)
+                for (int x = 0; x < size; x++)
+                {
+                    // dist is 0 at the centre and 1 at the edge of the inscribed circle. Full
+                    // alpha out to 0.8, then a linear fall to nothing at the edge, so the disc
+                    // reads as solid without a jagged border.
+                    float dist = Distance(x, y, half);
+                    float a = Mathf.Clamp01((1f - dist) / 0.2f);
+                    t.SetPixel(x, y, new Color(1f, 1f, 1f, a));
+                }
+            t.Apply();
+            dotSprite = MakeSprite(t, "MV_Dot");
+            return dotSprite;
+        }
+    }
+
+    /// <summary>A soft light: bright in the middle, fading smoothly to nothing at the rim, one
+    /// world unit across. Drawn once, shared by every flash and aura.</summary>
+    internal static Sprite GlowSprite
+    {
+        get
+        {
+            if (glowSprite != null) return glowSprite;
+            int size = 128;
+            Texture2D t = NewTexture(size);
+            float half = size / 2f;
+            for (int y = 0; y < size; y++)
+                for (int x = 0; x < size; x++)
+                {
+                    // Squaring the linear falloff keeps a bright heart and a long faint tail; at
+                    // half the radius alpha is already down to a quarter.
+                    float k = Mathf.Clamp01(1f - Distance(x, y, half));
+                    t.SetPixel(x, y, new Color(1f, 1f, 1f, k * k));
+                }
+            t.Apply();
+            glowSprite = MakeSprite(t, "MV_Glow");
+            return glowSprite;
+        }
+    }
+
+    /// <summary>A four-point star: thin rays along both axes that taper to points at the
+    /// edges, over a small soft core. One world unit across, drawn once.</summary>
+    internal static Sprite StarSprite
+    {
+        get
+        {
+            if (starSprite != null) return starSprite;
+            int size = 128;
+            Texture2D t = NewTexture(size);
+            float half = size / 2f;
+            for (int y = 0; y < size; y++)
+                for (int x = 0; x < size; x++)
+                {
+                    float dx = Mathf.Abs((x + 0.5f - half) / half);
+                    float dy = Mathf.Abs((y + 0.5f - half) / half);
+                    // A ray's half-width shrinks linearly from 0.14 at the centre to 0 at the
+                    // tip, so each arm is a long thin wedge; the pixel belongs to the arm whose
+                    // wedge it falls in, softened over its outer part.
+                    float along = Mathf.Max(dx, dy);
+                    float across = Mathf.Min(dx, dy);
+                    float width = 0.14f * (1f - along);
+                    float ray = width > 0f ? Mathf.Clamp01(1f - across / width) : 0f;
+                    // The core fills the crossing so the arms meet in a bright centre.
+                    float core = Mathf.Clamp01(1f - Mathf.Sqrt(dx * dx + dy * dy) / 0.25f);
+                    float a = Mathf.Clamp01(Mathf.Max(ray * ray * 1.5f, core));
+                    t.SetPixel(x, y, new Color(1f, 1f, 1f, a));
+                }
+            t.Apply();
+            starSprite = MakeSprite(t, "MV_Star");
+            return starSprite;
+        }
+    }
+
+    /// <summary>A new object with a sprite renderer, under <paramref name="parent"/> (in the
+    /// world when null) at its origin. Callers name their objects "MV_..." so BodyVisibility
+    /// can tell them from the player's own drawings.</summary>
+    internal static SpriteRenderer MakeWorldSprite(string name, Transform parent, Sprite sprite, Color color,
+                                                   int layer = 0, int sortingOrder = 0)
+    {
+        GameObject go = new GameObject(name);
+        go.layer = layer;
+        // Local values are kept, so the sprite starts on the parent's origin and the caller
+        // places it from there.
+        if (parent != null) go.transform.SetParent(parent, false);
+        SpriteRenderer sr = go.AddComponent<SpriteRenderer>();
+        sr.sprite = sprite;
+        sr.color = color;
+        sr.sortingOrder = sortingOrder;
+        return sr;
+    }
+
+    private static Texture2D NewTexture(int size)
+    {
+        Texture2D t = new Texture2D(size, size, TextureFormat.RGBA32, false);
+        t.wrapMode = TextureWrapMode.Clamp;
+        t.filterMode = FilterMode.Bilinear;
+        return t;
+    }
+
+    /// <summary>A pixel centre's distance from the middle of the texture, 1 at the inscribed
+    /// circle.</summary>
+    private static float Distance(int x, int y, float half)
+    {
+        float dx = x + 0.5f - half;
+        float dy = y + 0.5f - half;
+        return Mathf.Sqrt(dx * dx + dy * dy) / half;
+    }
+
+    /// <summary>Centre pivot and pixels per unit equal to the width, so the sprite is one world
+    /// unit across and a scale is a diameter.</summary>
+    private static Sprite MakeSprite(Texture2D t, string name)
+    {
+        Sprite s = Sprite.Create(t, new Rect(0, 0, t.width, t.height), new Vector2(0.5f, 0.5f), t.width);
+        s.name = name;
+        return s;
+    }
+}

@@ -1,0 +1,22 @@
+// Stand-in for Photon PUN 2 (the networking ROUNDS plays over): Photon.Pun.PhotonNetwork. ROUNDS' local
+// game runs in PUN's offline mode: one machine plays every player, no server and no room exist, and
+// this machine is the master client.
+namespace Photon.Pun
+{
+    public static class PhotonNetwork
+    {
+        static PhotonNetwork()
+        {
+            Stubs.Engine.Resetting += () => OfflineMode = true;
+        }
+
+        /// <summary>PUN's offline mode: on from the start here, as in a local game.</summary>
+        public static bool OfflineMode { get; set; } = true;
+
+        /// <summary>Joined to a room. No server exists in this stand-in, so no room is ever joined.</summary>
+        public static bool InRoom => false;
+
+        /// <summary>In offline mode (as in PUN) this machine is the master client.</summary>
+        public static bool IsMasterClient => OfflineMode;
+    }
+}

@@ -1,0 +1,174 @@
+// Stand-in for UnityEngine (Unity engine): UnityEngine.Object — names, instance ids, Destroy (at the end
+// of the frame or after a delay) and DestroyImmediate, Instantiate (a GameObject is cloned with its
+// components and children), FindObject(s)OfType, and Unity's "a destroyed object equals null".
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    [Flags]
+    public enum HideFlags
+    {
+        None = 0,
+        HideInHierarchy = 1,
+        HideInInspector = 2,
+        DontSaveInEditor = 4,
+        NotEditable = 8,
+        DontSaveInBuild = 16,
+        DontUnloadUnusedAsset = 32,
+        DontSave = 52,
+        HideAndDontSave = 61
+    }
+
+    public class Object
+    {
+        private static int s_NextInstanceID;
+
+        private int m_InstanceID;
+        private string m_Name = "";
+        internal bool m_Destroyed;
+
+        public Object()
+        {
+            m_InstanceID = NewInstanceID();
+        }
+
+        internal static int NewInstanceID() => --s_NextInstanceID;
+
+        public string name
+        {
+            get => GetName();
+            set => SetName(value);
+        }
+
+        internal virtual string GetName() => m_Name;
+        internal virtual void SetName(string value) => m_Name = value ?? "";
+
+        public HideFlags hideFlags { get; set; }
+
+        public int GetInstanceID() => m_InstanceID;
+
+        public override int GetHashCode() => m_InstanceID;
+
+        public override bool Equals(object other)
+        {
+            if (other is Object o) return CompareBaseObjects(this, o);
+            return other == null && m_Destroyed;
+        }
+
+        public override string ToString() => m_Destroyed ? "null" : name + " (" + GetType().FullName + ")";
+
+        private static bool IsNullOrDestroyed(Object o) => (object)o == null || o.m_Destroyed;
+
+        private static bool CompareBaseObjects(Object lhs, Object rhs)
+        {
+            bool lNull = IsNullOrDestroyed(lhs), rNull = IsNullOrDestroyed(rhs);
+            if (lNull || rNull) return lNull && rNull;
+            return ReferenceEquals(lhs, rhs);
+        }
+
+        public static bool operator ==(Object x, Object y) => CompareBaseObjects(x, y);
+        public static bool operator !=(Object x, Object y) => !CompareBaseObjects(x, y);
+        public static implicit operator bool(Object exists) => !IsNullOrDestroyed(exists);
+
+        // --- Destroy -------------------------------------------------------------------------------
+
+        public static void Destroy(Object obj) => Destroy(obj, 0f);
+
+        public static void Destroy(Object obj, float t)
+        {
+            if (IsNullOrDestroyed(obj)) return;
+            Stubs.Engine.ScheduleDestroy(obj, t);
+        }
+
+        public static void DestroyImmediate(Object obj) => DestroyImmediate(obj, false);
+
+        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
+        {
+            if (IsNullOrDestroyed(obj)) return;
+            Stubs.Engine.DestroyNow(obj);
+        }
+
+        public static void DontDestroyOnLoad(Object target)
+        {
+            // One scene only: nothing is unloaded, so there is nothing to keep.
+        }
+
+        // --- Instantiate ---------------------------------------------------------------------------
+
+        public static Object Instantiate(Object original)
+            => Stubs.Engine.Clone(original, null, false, null, null);
+
+        public static Object Instantiate(Object original, Transform parent)
+            => Stubs.Engine.Clone(original, parent, false, null, null);
+
+        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
+            => Stubs.Engine.Clone(original, parent, instantiateInWorldSpace, null, null);
+
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+            => Stubs.Engine.Clone(original, null, true, position, rotation);
+
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
+            => Stubs.Engine.Clone(original, parent, true, position, rotation);
+
+        public static T Instantiate<T>(T original) where T : Object
+            => (T)Stubs.Engine.Clone(original, null, false, null, null);
+
+        public static T Instantiate<T>(T original, Transform parent) where T : Object
+            => (T)Stubs.Engine.Clone(original, parent, false, null, null);
+
+        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
+            => (T)Stubs.Engine.Clone(original, parent, worldPositionStays, null, null);
+
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
+            => (T)Stubs.Engine.Clone(original, null, true, position, rotation);
+
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
+            => (T)Stubs.Engine.Clone(original, parent, true, position, rotation);
+
+        /// <summary>A copy of a non-scene object (a sprite, a material...): its fields, a new id.</summary>
+        internal virtual Object CloneAsset()
+        {
+            var copy = (Object)MemberwiseClone();
+            copy.m_InstanceID = NewInstanceID();
+            copy.m_Destroyed = false;
+            return copy;
+        }
+
+        // --- Find ----------------------------------------------------------------------------------
+
+        public static T FindObjectOfType<T>() where T : Object
+        {
+            foreach (var o in Stubs.Engine.FindObjects(typeof(T), false)) return (T)o;
+            return null;
+        }
+
+        public static T FindObjectOfType<T>(bool includeInactive) where T : Object
+        {
+            foreach (var o in Stubs.Engine.FindObjects(typeof(T), includeInactive)) return (T)o;
+            return null;
+        }
+
+        public static Object FindObjectOfType(Type type)
+        {
+            foreach (var o in Stubs.Engine.FindObjects(type, false)) return o;
+            return null;
+        }
+
+        public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType<T>(false);
+
+        public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object
+        {
+            var list = new List<T>();
+            foreach (var o in Stubs.Engine.FindObjects(typeof(T), includeInactive)) list.Add((T)o);
+            return list.ToArray();
+        }
+
+        public static Object[] FindObjectsOfType(Type type)
+        {
+            var list = new List<Object>();
+            foreach (var o in Stubs.Engine.FindObjects(type, false)) list.Add(o);
+            return list.ToArray();
+        }
+    }
+}
