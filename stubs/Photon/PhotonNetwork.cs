@@ -1,6 +1,5 @@
 // Stand-in for Photon PUN 2 (the networking ROUNDS plays over): Photon.Pun.PhotonNetwork. ROUNDS' local
-// game runs in PUN's offline mode: one machine plays every player, no server and no room exist, and
-// this machine is the master client.
+// game runs in PUN's offline mode: one machine plays every player, and no server and no room exist.
 namespace Photon.Pun
 {
     public static class PhotonNetwork
@@ -15,8 +14,5 @@ namespace Photon.Pun
 
         /// <summary>Joined to a room. No server exists in this stand-in, so no room is ever joined.</summary>
         public static bool InRoom => false;
-
-        /// <summary>In offline mode (as in PUN) this machine is the master client.</summary>
-        public static bool IsMasterClient => OfflineMode;
     }
 }
