@@ -42,6 +42,10 @@ namespace MultiverseHost
             Chainloader.LoadPlugin(typeof(Plugin));
             new GameObject("MainMenu").AddComponent<MainMenuHandler>();
             Engine.Step(0.1f);
+            // A match opens with a point and a battle start, which clear what an earlier match left.
+            Unbound.Instance.StartCoroutine(GameModeManager.TriggerHook("PointStart"));
+            Unbound.Instance.StartCoroutine(GameModeManager.TriggerHook("BattleStart"));
+            Engine.Frame();
         }
 
         public Player Player(int id) => PlayerManager.instance.players[id];

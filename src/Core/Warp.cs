@@ -14,13 +14,15 @@ namespace MultiverseCards.Core
         private static readonly FieldInfo VelocityField = AccessTools.Field(typeof(PlayerVelocity), "velocity");
 
         /// <summary>
-        /// Puts the rig at <paramref name="to"/>, keeping its depth: the body moves with its
-        /// transform, so setting it is the whole teleport.
+        /// Puts the rig at <paramref name="to"/>, keeping its depth. The game's PlayerCollision
+        /// sweeps the body from where it last was, which would stop a teleport at the first wall
+        /// in between; as the game's own teleport does, it is told to skip that sweep.
         /// </summary>
         internal static void MoveTo(Player p, Vector2 to)
         {
             if (p == null) return;
             p.transform.position = new Vector3(to.x, to.y, p.transform.position.z);
+            p.GetComponentInChildren<PlayerCollision>().IgnoreWallForFrames(2);
         }
 
         /// <summary>Multiplies the rig's velocity; 0 stops it, so momentum from before a warp does not carry over.</summary>

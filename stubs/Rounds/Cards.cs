@@ -345,6 +345,7 @@ public class CardInfoDisplayer : MonoBehaviour
     /// <summary>Where the card's art goes.</summary>
     public Transform artHolder;
 
+    [MethodImpl(MethodImplOptions.NoInlining)]
     public void DrawCard(CardInfoStat[] stats, string cardName, string description = "", Sprite image = null, bool charge = false)
     {
         if (charge)

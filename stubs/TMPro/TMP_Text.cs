@@ -1,4 +1,4 @@
-// Stand-in for TMPro (TextMesh Pro): TMP_Text and its UI and world kinds. Nothing is drawn; a text
+// Stand-in for TMPro (TextMesh Pro): TMP_Text and its UI kind, TextMeshProUGUI. Nothing is drawn; a text
 // keeps what is set on it, and measures itself with one plain metric so that its preferred size
 // follows its characters and font size: each visible character (rich-text tags are not visible) is
 // 0.55 × fontSize wide, each line 1.2 × fontSize high; with word wrapping on, words wrap into lines
@@ -14,12 +14,7 @@ namespace TMPro
     public enum TextOverflowModes
     {
         Overflow = 0,
-        Ellipsis = 1,
-        Masking = 2,
-        Truncate = 3,
-        ScrollRect = 4,
-        Page = 5,
-        Linked = 6
+        Ellipsis = 1
     }
 
     public abstract class TMP_Text : MaskableGraphic
@@ -33,8 +28,6 @@ namespace TMPro
         float m_FontSize = 36f;
 
         public virtual string text { get; set; } = "";
-
-        public bool richText { get; set; } = true;
 
         /// <summary>With auto-sizing on, the size the text is shown at: the fit within [fontSizeMin, fontSizeMax].</summary>
         public float fontSize
@@ -56,7 +49,10 @@ namespace TMPro
         /// <summary>Left, top, right, bottom insets of the text inside its rect.</summary>
         public Vector4 margin { get; set; }
 
-        /// <summary>The text's size at the current font size, unlimited in width and height.</summary>
+        /// <summary>
+        /// The size <paramref name="text"/> takes at the current font size inside <paramref name="width"/>
+        /// (wrapped there when word wrapping is on); as in TMP, the height does not cut it.
+        /// </summary>
         public Vector2 GetPreferredValues(string text, float width, float height)
         {
             return Measure(text, fontSize, width);
@@ -76,10 +72,10 @@ namespace TMPro
             return new Vector2(widest * CharWidth * size, lines.Count * LineHeight * size);
         }
 
-        /// <summary>The text with its rich-text tags removed, when rich text is on.</summary>
-        string Visible(string s)
+        /// <summary>The text with its rich-text tags removed.</summary>
+        static string Visible(string s)
         {
-            if (string.IsNullOrEmpty(s) || !richText) return s ?? "";
+            if (string.IsNullOrEmpty(s)) return "";
             var sb = new StringBuilder(s.Length);
             bool inTag = false;
             foreach (char ch in s)
@@ -146,11 +142,6 @@ namespace TMPro
 
     /// <summary>A text on a UI canvas.</summary>
     public class TextMeshProUGUI : TMP_Text
-    {
-    }
-
-    /// <summary>A text in the world.</summary>
-    public class TextMeshPro : TMP_Text
     {
     }
 }

@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.UI (Unity UI): Graphic, MaskableGraphic, Image and RawImage. Nothing is
-// drawn; each keeps what is set on it (colour, sprite, texture...) so a run can read it back.
+// Stand-in for UnityEngine.UI (Unity UI): Graphic, MaskableGraphic and Image. Nothing is drawn; each
+// keeps what is set on it (colour, sprite) so a run can read it back.
 using UnityEngine;
 
 namespace UnityEngine.UI
@@ -8,8 +8,6 @@ namespace UnityEngine.UI
     public abstract class Graphic : MonoBehaviour
     {
         public virtual Color color { get; set; } = Color.white;
-
-        public virtual bool raycastTarget { get; set; } = true;
 
         public RectTransform rectTransform
         {
@@ -25,28 +23,10 @@ namespace UnityEngine.UI
 
     public abstract class MaskableGraphic : Graphic
     {
-        public bool maskable { get; set; } = true;
     }
 
     public class Image : MaskableGraphic
     {
-        public enum Type
-        {
-            Simple = 0,
-            Sliced = 1,
-            Tiled = 2,
-            Filled = 3
-        }
-
         public Sprite sprite { get; set; }
-
-        public Type type { get; set; }
-
-        public bool preserveAspect { get; set; }
-    }
-
-    public class RawImage : MaskableGraphic
-    {
-        public Texture texture { get; set; }
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.UI (Unity UI): the layout components — layout groups (horizontal, vertical,
-// grid), ContentSizeFitter, LayoutElement — keeping their settings so a run can read them back.
+// grid) and ContentSizeFitter — keeping their settings so a run can read them back. They lay nothing
+// out: a child keeps the size and place it was given.
 using UnityEngine;
 
 namespace UnityEngine.UI
@@ -18,10 +19,6 @@ namespace UnityEngine.UI
     public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
     {
         public float spacing { get; set; }
-
-        public bool childForceExpandWidth { get; set; } = true;
-
-        public bool childForceExpandHeight { get; set; } = true;
 
         public bool childControlWidth { get; set; } = true;
 

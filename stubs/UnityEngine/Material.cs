@@ -55,25 +55,16 @@ namespace UnityEngine.Rendering
 {
     public enum BlendMode
     {
-        Zero = 0,
         One = 1,
         DstColor = 2,
         SrcColor = 3,
-        OneMinusDstColor = 4,
         SrcAlpha = 5,
-        OneMinusSrcColor = 6,
-        DstAlpha = 7,
-        OneMinusDstAlpha = 8,
-        SrcAlphaSaturate = 9,
-        OneMinusSrcAlpha = 10
+        OneMinusSrcColor = 6
     }
 
     public enum BlendOp
     {
         Add = 0,
-        Subtract = 1,
-        ReverseSubtract = 2,
-        Min = 3,
         Max = 4
     }
 }

@@ -1,18 +1,12 @@
 // Stand-in for UnityEngine (Unity engine): RectTransform — a Transform with a rectangle laid out
-// against its parent's rectangle by anchors, pivot and size, with Unity's formulas (rect, anchored
-// position, offsets); RectOffset, the padding of layout groups.
+// against its parent's rectangle by anchors, pivot and size, with Unity's formulas (rect and anchored
+// position); RectOffset, the padding of layout groups.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
     public sealed class RectTransform : Transform
     {
-        public enum Axis
-        {
-            Horizontal = 0,
-            Vertical = 1
-        }
-
         Vector2 m_AnchorMin = new Vector2(0.5f, 0.5f);
         Vector2 m_AnchorMax = new Vector2(0.5f, 0.5f);
         Vector2 m_SizeDelta = new Vector2(100f, 100f);
@@ -88,42 +82,6 @@ namespace UnityEngine
         {
             get { return m_Pivot; }
             set { Relayout(() => m_Pivot = value); }
-        }
-
-        /// <summary>The lower-left corner's offset from the lower-left anchor.</summary>
-        public Vector2 offsetMin
-        {
-            get { return anchoredPosition - Vector2.Scale(m_SizeDelta, m_Pivot); }
-            set
-            {
-                Vector2 offset = value - offsetMin;
-                Vector2 ap = anchoredPosition;
-                sizeDelta = m_SizeDelta - offset;
-                anchoredPosition = ap + Vector2.Scale(offset, Vector2.one - m_Pivot);
-            }
-        }
-
-        /// <summary>The upper-right corner's offset from the upper-right anchor.</summary>
-        public Vector2 offsetMax
-        {
-            get { return anchoredPosition + Vector2.Scale(m_SizeDelta, Vector2.one - m_Pivot); }
-            set
-            {
-                Vector2 offset = value - offsetMax;
-                Vector2 ap = anchoredPosition;
-                sizeDelta = m_SizeDelta + offset;
-                anchoredPosition = ap + Vector2.Scale(offset, m_Pivot);
-            }
-        }
-
-        /// <summary>Makes the rect <paramref name="size"/> long along the axis, whatever the anchors stretch.</summary>
-        public void SetSizeWithCurrentAnchors(Axis axis, float size)
-        {
-            int i = (int)axis;
-            Vector2 parentSize = ParentRect.size;
-            Vector2 d = m_SizeDelta;
-            d[i] = size - parentSize[i] * (m_AnchorMax[i] - m_AnchorMin[i]);
-            sizeDelta = d;
         }
 
         /// <summary>

@@ -8,14 +8,12 @@ namespace UnityEngine
     public enum SpriteMaskInteraction
     {
         None = 0,
-        VisibleInsideMask = 1,
         VisibleOutsideMask = 2
     }
 
     public enum SpriteSortPoint
     {
-        Center = 0,
-        Pivot = 1
+        Center = 0
     }
 
     /// <summary>
@@ -28,7 +26,6 @@ namespace UnityEngine
 
         public static int NameToID(string name)
         {
-            if (name == null) return 0;
             int id = Names.IndexOf(name);
             if (id < 0)
             {
@@ -36,11 +33,6 @@ namespace UnityEngine
                 id = Names.Count - 1;
             }
             return id;
-        }
-
-        public static string IDToName(int id)
-        {
-            return id >= 0 && id < Names.Count ? Names[id] : "<unknown layer>";
         }
     }
 
@@ -55,12 +47,6 @@ namespace UnityEngine
 
         /// <summary>The material the renderer draws with, kept as set.</summary>
         public Material material { get; set; }
-
-        public string sortingLayerName
-        {
-            get { return SortingLayer.IDToName(sortingLayerID); }
-            set { sortingLayerID = SortingLayer.NameToID(value); }
-        }
 
         /// <summary>World-space box around what the renderer draws.</summary>
         public Bounds bounds

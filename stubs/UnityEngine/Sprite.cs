@@ -19,11 +19,6 @@ namespace UnityEngine
         /// <summary>The sprite's rectangle on its texture, in pixels.</summary>
         public Rect rect { get; private set; }
 
-        public Rect textureRect
-        {
-            get { return rect; }
-        }
-
         /// <summary>The pivot in pixels from the rect's bottom-left corner (Unity's convention).</summary>
         public Vector2 pivot { get; private set; }
 

@@ -12,17 +12,13 @@ namespace UnityEngine
 
     public enum FilterMode
     {
-        Point = 0,
-        Bilinear = 1,
-        Trilinear = 2
+        Bilinear = 1
     }
 
     public enum TextureWrapMode
     {
         Repeat = 0,
-        Clamp = 1,
-        Mirror = 2,
-        MirrorOnce = 3
+        Clamp = 1
     }
 
     /// <summary>Base of every texture: a size and how it is sampled.</summary>
@@ -43,9 +39,6 @@ namespace UnityEngine
 
         public TextureFormat format { get; private set; }
 
-        /// <summary>False after Apply(..., makeNoLongerReadable: true), as in Unity.</summary>
-        public bool isReadable { get; private set; } = true;
-
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true)
         {
         }
@@ -63,65 +56,28 @@ namespace UnityEngine
             pixels = new Color[w * h];
         }
 
-        int Index(int x, int y)
-        {
-            if (wrapMode == TextureWrapMode.Clamp)
-            {
-                x = Mathf.Clamp(x, 0, width - 1);
-                y = Mathf.Clamp(y, 0, height - 1);
-            }
-            else
-            {
-                x = ((x % width) + width) % width;
-                y = ((y % height) + height) % height;
-            }
-            return y * width + x;
-        }
-
         public void SetPixel(int x, int y, Color color)
         {
-            pixels[Index(x, y)] = color;
+            pixels[y * width + x] = color;
         }
 
         public Color GetPixel(int x, int y)
         {
-            return pixels[Index(x, y)];
-        }
-
-        public void SetPixels(Color[] colors)
-        {
-            if (colors.Length != pixels.Length)
-                throw new ArgumentException("Texture2D.SetPixels: " + colors.Length + " colours for " + pixels.Length + " pixels");
-            Array.Copy(colors, pixels, pixels.Length);
-        }
-
-        public Color[] GetPixels()
-        {
-            return (Color[])pixels.Clone();
+            return pixels[y * width + x];
         }
 
         public void SetPixels32(Color32[] colors)
         {
-            if (colors.Length != pixels.Length)
-                throw new ArgumentException("Texture2D.SetPixels32: " + colors.Length + " colours for " + pixels.Length + " pixels");
             for (int i = 0; i < pixels.Length; i++) pixels[i] = colors[i];
-        }
-
-        public Color32[] GetPixels32()
-        {
-            var result = new Color32[pixels.Length];
-            for (int i = 0; i < pixels.Length; i++) result[i] = pixels[i];
-            return result;
         }
 
         /// <summary>Uploads to the GPU in Unity; here the pixels are already where they are read.</summary>
         public void Apply(bool updateMipmaps = true, bool makeNoLongerReadable = false)
         {
-            if (makeNoLongerReadable) isReadable = false;
         }
 
         /// <summary>Replaces size and pixels with a decoded image (rows given top-down, RGBA bytes).</summary>
-        internal void LoadRgba(int w, int h, byte[] rgba, bool markNonReadable)
+        internal void LoadRgba(int w, int h, byte[] rgba)
         {
             format = TextureFormat.RGBA32;
             Resize(w, h);
@@ -135,25 +91,18 @@ namespace UnityEngine
                     pixels[y * w + x] = new Color32(rgba[i], rgba[i + 1], rgba[i + 2], rgba[i + 3]);
                 }
             }
-            isReadable = !markNonReadable;
         }
     }
 
     /// <summary>Decodes PNG/JPG data into a texture, as Unity's ImageConversion module does.</summary>
     public static class ImageConversion
     {
-        public static bool LoadImage(this Texture2D tex, byte[] data)
-        {
-            return LoadImage(tex, data, false);
-        }
-
         /// <summary>
         /// On success the texture takes the image's size; data that is not an image leaves the
         /// texture as it was and returns false, as in Unity.
         /// </summary>
-        public static bool LoadImage(this Texture2D tex, byte[] data, bool markNonReadable)
+        public static bool LoadImage(this Texture2D tex, byte[] data)
         {
-            if (data == null || data.Length == 0) return false;
             ImageResult image;
             try
             {
@@ -163,8 +112,7 @@ namespace UnityEngine
             {
                 return false;
             }
-            if (image == null || image.Data == null) return false;
-            tex.LoadRgba(image.Width, image.Height, image.Data, markNonReadable);
+            tex.LoadRgba(image.Width, image.Height, image.Data);
             return true;
         }
     }
