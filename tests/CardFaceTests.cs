@@ -14,10 +14,12 @@ namespace MultiverseCards.Tests
     public class OtherModCard : CustomCard
     {
         internal const string Title = "Another Mod's Card With A Title Far Too Long";
+        internal const string Label = "A stat label far too long";
+        internal static readonly string Description = string.Concat(Enumerable.Repeat("Far too much to say. ", 40));
 
         protected override string GetTitle() => Title;
-        protected override string GetDescription() => string.Concat(Enumerable.Repeat("Far too much to say. ", 40));
-        protected override CardInfoStat[] GetStats() => new[] { new CardInfoStat { positive = true, stat = "A stat label far too long", amount = "+1000000%" } };
+        protected override string GetDescription() => Description;
+        protected override CardInfoStat[] GetStats() => new[] { new CardInfoStat { positive = true, stat = Label, amount = "+1000000%" } };
         protected override CardInfo.Rarity GetRarity() => CardInfo.Rarity.Rare;
         protected override GameObject GetCardArt() => null;
         protected override CardThemeColor.CardThemeColorType GetTheme() => CardThemeColor.CardThemeColorType.TechWhite;
@@ -66,14 +68,14 @@ namespace MultiverseCards.Tests
             var play = new Play();
             CustomCard.BuildCard<OtherModCard>();
             play.Run("wait 0.1");
-            string title = OtherModCard.Title, description = string.Concat(Enumerable.Repeat("Far too much to say. ", 40));
+            string title = OtherModCard.Title, description = OtherModCard.Description, label = OtherModCard.Label;
 
-            var own = Show(play.Host.Card("Portal Gun"), title, description, "A stat label far too long");
+            var own = Show(play.Host.Card("Portal Gun"), title, description, label);
             Assert.Equal(30f * 0.55f, own.nameText.fontSize, 3);
             Assert.Equal(20f * 0.55f, own.effectText.fontSize, 3);
             Assert.Equal(20f * 0.55f, Stat(own), 3);
 
-            var other = Show(play.Host.Card(title), title, description, "A stat label far too long");
+            var other = Show(play.Host.Card(title), title, description, label);
             Assert.Equal(30f, other.nameText.fontSize);
             Assert.Equal(20f, other.effectText.fontSize);
             Assert.Equal(20f, Stat(other));

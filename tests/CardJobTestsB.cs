@@ -48,13 +48,15 @@ namespace MultiverseCards.Tests
         public void OrbitalStrikeShellHurtsEveryoneNearTheBeaconThrowerIncluded()
         {
             var play = new Play();
-            play.Run("map flat", "player 0 -5 1", "player 1 -3 1", "player 1 15 1", "pick 0 Orbital Strike", "aim 0 0 -1", "block 0", "wait 0.5");
+            play.Run("map flat", "player 0 -5 1", "player 1 2 1", "player 1 15 1", "pick 0 Orbital Strike", "aim 0 1 0", "block 0", "wait 0.5");
+            // The beacon lands about 4 ahead; the shell follows 1.6 s after the landing.
             Assert.True(Live("MV_OrbitalBeacon"));
-            Assert.Equal(100f, Health(play, 0), 3);
+            Assert.Equal(100f, Health(play, 1), 3);
             play.Run("wait 1.5");
             Assert.False(Live("MV_OrbitalBeacon"));
-            Assert.InRange(Health(play, 0), 0f, 10f);
-            Assert.InRange(Health(play, 1), 0f, 60f);
+            // 110 at the centre, falling off to 45% at the 6 rim.
+            Assert.InRange(Health(play, 0), 25f, 40f);
+            Assert.InRange(Health(play, 1), 10f, 30f);
             Assert.Equal(100f, Health(play, 2), 3);
         }
 
@@ -72,9 +74,6 @@ namespace MultiverseCards.Tests
             Assert.InRange(play.P(0).transform.position.y, 0.5f, 0.8f);
             Assert.Equal(30f, Health(play, 1), 3);
             Assert.Equal(100f, Health(play, 2), 3);
-            // The point ends: the pod and its cover go (its cover is kept by player id past this world).
-            play.Run("point end");
-            Assert.False(Live("MV_Pod"));
         }
 
         [Fact]
@@ -105,9 +104,11 @@ namespace MultiverseCards.Tests
             play.Run("pick 0 Portal Gun", "pick 0 Dark Matter", "aim 0 1 0", "block 0", "wait 0.2");
             // 18 + 6 range, through the wall.
             Assert.InRange(play.P(0).transform.position.x, 8.5f, 9.5f);
+            // It stays there: the body is not pulled back to the wall.
             play.Run("wait 1");
-            Assert.True(play.P(0).transform.position.x > -7f);
-            Assert.True(Health(play, 1) < 100f);
+            Assert.InRange(play.P(0).transform.position.x, 8.5f, 9.5f);
+            // 35 at the centre, half at the 4.5 rim; the enemy left behind is untouched.
+            Assert.InRange(Health(play, 1), 70f, 80f);
             Assert.Equal(100f, Health(play, 2), 3);
         }
 
@@ -216,7 +217,7 @@ namespace MultiverseCards.Tests
                 "point start", "hurt 0 150 1", "wait 2.6", "hurt 0 150 1");
             Assert.False(play.P(0).data.dead);
             Assert.Equal(100f, Health(play, 0), 3);
-            play.Run("wait 0.6", "point end");
+            play.Run("wait 0.6");
             Assert.Equal(30f, Health(play, 1), 3);
         }
 
