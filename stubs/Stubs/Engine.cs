@@ -1,6 +1,6 @@
-// Stand-in-only driver for the UnityEngine stand-in: runs frames (Start, FixedUpdate at the fixed step,
-// Update, coroutines, LateUpdate, end-of-frame Destroys), keeps the registry of live objects, clones
-// for Instantiate, and resets the world between runs. Not part of Unity's API.
+// Stand-in-only driver for the UnityEngine stand-in: runs frames (Start, FixedUpdate, Update,
+// coroutines, LateUpdate, then the Destroys due), keeps the registry of live objects, clones for
+// Instantiate, and resets the world between runs. Not part of Unity's API.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -21,49 +21,22 @@ namespace Stubs
         private static readonly List<Component> s_Components = new List<Component>();
         private static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
         private static readonly List<KeyValuePair<Object, double>> s_PendingDestroy = new List<KeyValuePair<Object, double>>();
-        private static long s_Tick;
-        private static double s_FixedAccumulator;
-        private static bool s_InFrame;
 
         // --- Driving -------------------------------------------------------------------------------
 
-        /// <summary>One frame: Start for new behaviours, the fixed step(s) (FixedUpdate, physics,
-        /// WaitForFixedUpdate), Update, coroutines, LateUpdate, WaitForEndOfFrame, then due Destroys.</summary>
+        /// <summary>One frame, which is also one fixed step: the clock moves 0.02 s; Start for new
+        /// behaviours, FixedUpdate, Update, the coroutines due, LateUpdate, then the Destroys due.</summary>
         public static void Frame()
         {
-            if (s_InFrame) throw new InvalidOperationException("Engine.Frame called from inside a frame");
-            s_InFrame = true;
-            try
-            {
-                Time.s_FrameCount++;
-                Time.s_DeltaTime = Time.FrameLength * Time.s_TimeScale;
-                Time.s_Time += Time.s_DeltaTime;
-                Time.s_UnscaledTime += Time.FrameLength;
-
-                RunStarts();
-                s_FixedAccumulator += Time.s_DeltaTime;
-                while (Time.s_FixedDeltaTime > 0f && s_FixedAccumulator >= Time.s_FixedDeltaTime - 1e-7)
-                {
-                    s_FixedAccumulator -= Time.s_FixedDeltaTime;
-                    Time.s_FixedTime += Time.s_FixedDeltaTime;
-                    Time.s_InFixedStep = true;
-                    try
-                    {
-                        Broadcast(m => m.FixedUpdate);
-                        Physics2D.Step(Time.s_FixedDeltaTime);
-                        RunCoroutines(Phase.Fixed);
-                    }
-                    finally { Time.s_InFixedStep = false; }
-                }
-                RunStarts();
-                Broadcast(m => m.Update);
-                RunCoroutines(Phase.Update);
-                Broadcast(m => m.LateUpdate);
-                RunCoroutines(Phase.EndOfFrame);
-                ProcessDestroys();
-                Compact();
-            }
-            finally { s_InFrame = false; }
+            Time.s_FrameCount++;
+            RunStarts();
+            Broadcast(m => m.FixedUpdate);
+            RunStarts();
+            Broadcast(m => m.Update);
+            RunCoroutines();
+            Broadcast(m => m.LateUpdate);
+            ProcessDestroys();
+            Compact();
         }
 
         /// <summary>Runs ceil(seconds / 0.02) frames.</summary>
@@ -73,8 +46,8 @@ namespace Stubs
             for (int i = 0; i < frames; i++) Frame();
         }
 
-        /// <summary>Destroys every object (with OnDisable/OnDestroy), clears the registries, resets Time,
-        /// Random and Physics2D's settings, then raises <see cref="Resetting"/>.</summary>
+        /// <summary>Destroys every object (with OnDisable/OnDestroy), clears the registries, resets Time
+        /// and Random's seed, then raises <see cref="Resetting"/>.</summary>
         public static void Reset()
         {
             for (int pass = 0; pass < 10; pass++)
@@ -90,11 +63,8 @@ namespace Stubs
             s_Components.Clear();
             s_Coroutines.Clear();
             s_PendingDestroy.Clear();
-            s_Tick = 0;
-            s_FixedAccumulator = 0;
-            Time.ResetClock();
+            Time.s_FrameCount = 0;
             Random.InitState(Random.DefaultSeed);
-            Physics2D.ResetSettings();
             Resetting?.Invoke();
         }
 
@@ -112,28 +82,17 @@ namespace Stubs
             foreach (var c in s_Components.ToArray()) if (!c.m_Destroyed) yield return c;
         }
 
-        internal static int RootIndex(Transform t)
-        {
-            int i = 0;
-            foreach (var go in s_Objects)
-            {
-                if (go.m_Destroyed || go.transform == null || go.transform.parent != null) continue;
-                if (go.transform == t) return i;
-                i++;
-            }
-            return -1;
-        }
-
-        internal static IEnumerable<Object> FindObjects(Type type, bool includeInactive)
+        /// <summary>Live objects of the type (GameObjects or components) on active objects.</summary>
+        internal static IEnumerable<Object> FindObjects(Type type)
         {
             if (typeof(GameObject).IsAssignableFrom(type))
             {
                 foreach (var go in LiveObjects())
-                    if (includeInactive || go.activeInHierarchy) yield return go;
+                    if (go.activeInHierarchy) yield return go;
                 yield break;
             }
             foreach (var c in LiveComponents())
-                if (type.IsInstanceOfType(c) && (includeInactive || c.gameObject.activeInHierarchy)) yield return c;
+                if (type.IsInstanceOfType(c) && c.gameObject.activeInHierarchy) yield return c;
         }
 
         private static void Compact()
@@ -357,11 +316,9 @@ namespace Stubs
 
         // --- Coroutines ----------------------------------------------------------------------------
 
-        private enum Phase { Fixed, Update, EndOfFrame }
-
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            var co = new Coroutine { m_Owner = owner, m_Routine = routine };
+            var co = new Coroutine { m_Owner = owner };
             co.m_Stack.Push(routine);
             s_Coroutines.Add(co);
             owner.m_Coroutines.Add(co);
@@ -371,11 +328,9 @@ namespace Stubs
 
         internal static void StopCoroutine(Coroutine co)
         {
-            if (co.m_Done) return;
             co.m_Done = true;
             co.m_Stack.Clear();
-            co.m_Owner?.m_Coroutines.Remove(co);
-            ReleaseWaiters(co);
+            co.m_Owner.m_Coroutines.Remove(co);
         }
 
         private static void StopAll(MonoBehaviour mb)
@@ -383,24 +338,15 @@ namespace Stubs
             foreach (var co in mb.m_Coroutines.ToArray()) StopCoroutine(co);
         }
 
-        private static void ReleaseWaiters(Coroutine co)
-        {
-            var waiters = co.m_Waiters.ToArray();
-            co.m_Waiters.Clear();
-            foreach (var w in waiters) if (!w.m_Done) Advance(w);
-        }
-
-        /// <summary>Runs a coroutine until its next yield: a nested IEnumerator runs in place, a finished
-        /// Coroutine is passed through, anything else becomes what it waits for.</summary>
+        /// <summary>Runs a coroutine until its next yield; a nested IEnumerator runs in place until it
+        /// ends. A coroutine that throws is logged and stopped, as in Unity.</summary>
         private static void Advance(Coroutine co)
         {
             while (!co.m_Done)
             {
                 if (co.m_Stack.Count == 0)
                 {
-                    co.m_Done = true;
-                    co.m_Owner?.m_Coroutines.Remove(co);
-                    ReleaseWaiters(co);
+                    StopCoroutine(co);
                     return;
                 }
                 var top = co.m_Stack.Peek();
@@ -418,7 +364,7 @@ namespace Stubs
                 if (co.m_Done) return;
                 if (!moved)
                 {
-                    if (co.m_Stack.Count > 0 && co.m_Stack.Peek() == top) co.m_Stack.Pop();
+                    co.m_Stack.Pop();
                     continue;
                 }
                 object y = top.Current;
@@ -427,40 +373,23 @@ namespace Stubs
                     co.m_Stack.Push(nested);
                     continue;
                 }
-                if (y is Coroutine other)
-                {
-                    if (other.m_Done) continue;
-                    other.m_Waiters.Add(co);
-                }
-                co.m_Wait = y;
-                co.m_WaitTick = s_Tick;
                 co.m_WaitFrame = Time.s_FrameCount;
-                co.m_WaitUntil = y is WaitForSeconds w ? Time.s_Time + w.m_Seconds : 0;
+                co.m_WaitUntil = y is WaitForSeconds w ? Now + w.m_Seconds : 0;
                 return;
             }
         }
 
-        private static void RunCoroutines(Phase phase)
+        /// <summary>The clock in double precision, for due times.</summary>
+        private static double Now => Time.s_FrameCount * (double)Time.FrameLength;
+
+        /// <summary>After Update: resumes each coroutine whose wait is over — null (or anything else)
+        /// waits one frame, WaitForSeconds until its time has passed.</summary>
+        private static void RunCoroutines()
         {
-            s_Tick++;
             foreach (var co in s_Coroutines.ToArray())
             {
-                if (co.m_Done || co.m_WaitTick >= s_Tick || !Ready(co, phase)) continue;
+                if (co.m_Done || Time.s_FrameCount <= co.m_WaitFrame || Now < co.m_WaitUntil - 1e-5) continue;
                 Advance(co);
-            }
-        }
-
-        private static bool Ready(Coroutine co, Phase phase)
-        {
-            switch (co.m_Wait)
-            {
-                case WaitForFixedUpdate _: return phase == Phase.Fixed;
-                case WaitForEndOfFrame _: return phase == Phase.EndOfFrame;
-                case Coroutine _: return false;
-                case WaitForSeconds _:
-                    return phase == Phase.Update && Time.s_FrameCount > co.m_WaitFrame && Time.s_Time >= co.m_WaitUntil - 1e-5;
-                default:
-                    return phase == Phase.Update && Time.s_FrameCount > co.m_WaitFrame;
             }
         }
 
@@ -468,7 +397,7 @@ namespace Stubs
 
         internal static void ScheduleDestroy(Object obj, float delay)
         {
-            s_PendingDestroy.Add(new KeyValuePair<Object, double>(obj, delay > 0f ? Time.s_Time + delay : double.NegativeInfinity));
+            s_PendingDestroy.Add(new KeyValuePair<Object, double>(obj, delay > 0f ? Now + delay : double.NegativeInfinity));
         }
 
         private static void ProcessDestroys()
@@ -478,7 +407,7 @@ namespace Stubs
                 var due = new List<Object>();
                 for (int i = 0; i < s_PendingDestroy.Count; i++)
                 {
-                    if (s_PendingDestroy[i].Value > Time.s_Time + 1e-5) continue;
+                    if (s_PendingDestroy[i].Value > Now + 1e-5) continue;
                     due.Add(s_PendingDestroy[i].Key);
                     s_PendingDestroy.RemoveAt(i);
                     i--;
@@ -550,20 +479,12 @@ namespace Stubs
 
         // --- Instantiate ---------------------------------------------------------------------------
 
-        internal static Object Clone(Object original, Transform parent, bool worldSpace, Vector3? position, Quaternion? rotation)
+        /// <summary>Instantiate of a GameObject: the copy of its hierarchy, put under
+        /// <paramref name="parent"/> (keeping its local values) or at <paramref name="position"/>, else
+        /// where the original is; Awake and OnEnable run on it once it is complete.</summary>
+        internal static Object Clone(Object original, Transform parent, Vector3? position, Quaternion? rotation)
         {
-            if ((object)original == null || original.m_Destroyed)
-                throw new ArgumentException("The Object you want to instantiate is null.");
-            GameObject root;
-            if (original is GameObject g) root = g;
-            else if (original is Component comp) root = comp.gameObject;
-            else
-            {
-                var asset = original.CloneAsset();
-                asset.name = original.name + "(Clone)";
-                return asset;
-            }
-
+            var root = (GameObject)original;
             var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
             var pairs = new List<KeyValuePair<Component, Component>>();
             var copy = CloneTree(root, null, map, pairs);
@@ -582,12 +503,11 @@ namespace Stubs
                 ct.position = position.Value;
                 ct.rotation = rotation ?? Quaternion.identity;
             }
-            else if (parent == null || worldSpace)
+            else if (parent == null)
             {
                 ct.position = ot.position;
                 ct.rotation = ot.rotation;
-                Vector3 ws = ot.lossyScale, ps = parent != null ? parent.lossyScale : Vector3.one;
-                ct.m_LocalScale = new Vector3(Div(ws.x, ps.x), Div(ws.y, ps.y), Div(ws.z, ps.z));
+                ct.m_LocalScale = ot.lossyScale;
             }
 
             foreach (var p in pairs) s_Components.Add(p.Value);
@@ -595,11 +515,8 @@ namespace Stubs
                 foreach (var node in Subtree(copy))
                     if (!node.m_Destroyed && node.activeInHierarchy) Activate(node);
 
-            if (original is Component) return map.TryGetValue(original, out var mapped) ? mapped : null;
             return copy;
         }
-
-        private static float Div(float a, float b) => b == 0f ? 0f : a / b;
 
         private static GameObject CloneTree(GameObject src, Transform parent, Dictionary<Object, Object> map, List<KeyValuePair<Component, Component>> pairs)
         {
@@ -663,7 +580,7 @@ namespace Stubs
                 {
                     if (f.IsLiteral) continue;
                     if (!builtIn && !IsSerialized(f)) continue;
-                    var v = CopyValue(f.GetValue(src), f.FieldType, map, builtIn, 0);
+                    var v = CopyValue(f.GetValue(src), map, builtIn, 0);
                     if (v != Skip) f.SetValue(dst, v);
                 }
             }
@@ -671,7 +588,7 @@ namespace Stubs
 
         private static bool IsSerialized(FieldInfo f)
         {
-            if (f.IsNotSerialized || f.IsInitOnly) return false;
+            if (f.IsDefined(typeof(NonSerializedAttribute)) || f.IsInitOnly) return false;
             if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) return false;
             return IsSerializableType(f.FieldType, true);
         }
@@ -685,10 +602,10 @@ namespace Stubs
                 return allowCollection && IsSerializableType(t.GetGenericArguments()[0], false);
             if (typeof(Delegate).IsAssignableFrom(t) || t.IsInterface || t.IsAbstract || t.IsGenericType) return false;
             if (IsBuiltIn(t)) return true;
-            return t.IsSerializable || t.GetCustomAttribute<SerializableAttribute>() != null;
+            return t.IsDefined(typeof(SerializableAttribute), false);
         }
 
-        private static object CopyValue(object v, Type declared, Dictionary<Object, Object> map, bool builtIn, int depth)
+        private static object CopyValue(object v, Dictionary<Object, Object> map, bool builtIn, int depth)
         {
             if (v == null) return null;
             if (v is Object o) return map.TryGetValue(o, out var mapped) ? mapped : o;
@@ -700,24 +617,23 @@ namespace Stubs
                 var copy = Array.CreateInstance(et, arr.Length);
                 for (int i = 0; i < arr.Length; i++)
                 {
-                    var e = CopyValue(arr.GetValue(i), et, map, builtIn, depth + 1);
+                    var e = CopyValue(arr.GetValue(i), map, builtIn, depth + 1);
                     if (e != Skip) copy.SetValue(e, i);
                 }
                 return copy;
             }
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
             {
-                var et = t.GetGenericArguments()[0];
                 var src = (IList)v;
                 var copy = (IList)Activator.CreateInstance(t);
                 foreach (var item in src)
                 {
-                    var e = CopyValue(item, et, map, builtIn, depth + 1);
+                    var e = CopyValue(item, map, builtIn, depth + 1);
                     copy.Add(e == Skip ? null : e);
                 }
                 return copy;
             }
-            if (depth < 10 && !typeof(Delegate).IsAssignableFrom(t) && (IsBuiltIn(t) || t.IsSerializable || t.GetCustomAttribute<SerializableAttribute>() != null))
+            if (depth < 10 && !typeof(Delegate).IsAssignableFrom(t) && (IsBuiltIn(t) || t.IsDefined(typeof(SerializableAttribute), false)))
             {
                 object copy;
                 try { copy = Activator.CreateInstance(t, true); }
@@ -729,7 +645,7 @@ namespace Stubs
                     foreach (var f in bt.GetFields(flags))
                     {
                         if (f.IsLiteral || (!all && !IsSerialized(f))) continue;
-                        var e = CopyValue(f.GetValue(v), f.FieldType, map, all, depth + 1);
+                        var e = CopyValue(f.GetValue(v), map, all, depth + 1);
                         if (e != Skip) f.SetValue(copy, e);
                     }
                 }

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine (Unity engine): Color (floats 0..1) and Color32 (bytes), with Unity's
-// named colours, arithmetic, Lerp and the HSV conversions.
+// colours, Lerp, scaling, comparison and the conversion from bytes.
 using System;
 using System.Globalization;
 
@@ -16,25 +16,7 @@ namespace UnityEngine
         public Color(float r, float g, float b) { this.r = r; this.g = g; this.b = b; a = 1f; }
 
         public static Color white => new Color(1f, 1f, 1f, 1f);
-        public static Color black => new Color(0f, 0f, 0f, 1f);
         public static Color clear => new Color(0f, 0f, 0f, 0f);
-        public static Color red => new Color(1f, 0f, 0f, 1f);
-        public static Color green => new Color(0f, 1f, 0f, 1f);
-        public static Color blue => new Color(0f, 0f, 1f, 1f);
-        public static Color yellow => new Color(1f, 0.921568632f, 0.0156862754f, 1f);
-        public static Color cyan => new Color(0f, 1f, 1f, 1f);
-        public static Color magenta => new Color(1f, 0f, 1f, 1f);
-        public static Color gray => new Color(0.5f, 0.5f, 0.5f, 1f);
-        public static Color grey => new Color(0.5f, 0.5f, 0.5f, 1f);
-
-        public float this[int index]
-        {
-            get { switch (index) { case 0: return r; case 1: return g; case 2: return b; case 3: return a; default: throw new IndexOutOfRangeException("Invalid Color index(" + index + ")!"); } }
-            set { switch (index) { case 0: r = value; break; case 1: g = value; break; case 2: b = value; break; case 3: a = value; break; default: throw new IndexOutOfRangeException("Invalid Color index(" + index + ")!"); } }
-        }
-
-        public float grayscale => 0.299f * r + 0.587f * g + 0.114f * b;
-        public float maxColorComponent => Math.Max(Math.Max(r, g), b);
 
         public static Color Lerp(Color a, Color b, float t)
         {
@@ -42,15 +24,7 @@ namespace UnityEngine
             return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
         }
 
-        public static Color LerpUnclamped(Color a, Color b, float t)
-            => new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
-
-        public static Color operator +(Color a, Color b) => new Color(a.r + b.r, a.g + b.g, a.b + b.b, a.a + b.a);
-        public static Color operator -(Color a, Color b) => new Color(a.r - b.r, a.g - b.g, a.b - b.b, a.a - b.a);
-        public static Color operator *(Color a, Color b) => new Color(a.r * b.r, a.g * b.g, a.b * b.b, a.a * b.a);
         public static Color operator *(Color a, float b) => new Color(a.r * b, a.g * b, a.b * b, a.a * b);
-        public static Color operator *(float b, Color a) => new Color(a.r * b, a.g * b, a.b * b, a.a * b);
-        public static Color operator /(Color a, float b) => new Color(a.r / b, a.g / b, a.b / b, a.a / b);
 
         public static bool operator ==(Color lhs, Color rhs)
         {
@@ -60,70 +34,9 @@ namespace UnityEngine
 
         public static bool operator !=(Color lhs, Color rhs) => !(lhs == rhs);
 
-        public static implicit operator Vector4(Color c) => new Vector4(c.r, c.g, c.b, c.a);
-        public static implicit operator Color(Vector4 v) => new Color(v.x, v.y, v.z, v.w);
-
-        public static Color HSVToRGB(float H, float S, float V) => HSVToRGB(H, S, V, true);
-
-        public static Color HSVToRGB(float H, float S, float V, bool hdr)
-        {
-            Color c = white;
-            if (S == 0f)
-            {
-                c.r = V; c.g = V; c.b = V;
-            }
-            else if (V == 0f)
-            {
-                c.r = 0f; c.g = 0f; c.b = 0f;
-            }
-            else
-            {
-                float h = H * 6f;
-                int sector = (int)Math.Floor(h);
-                float f = h - sector;
-                float p = V * (1f - S);
-                float q = V * (1f - S * f);
-                float t = V * (1f - S * (1f - f));
-                switch (sector)
-                {
-                    case -1: c.r = V; c.g = p; c.b = q; break;
-                    case 0: c.r = V; c.g = t; c.b = p; break;
-                    case 1: c.r = q; c.g = V; c.b = p; break;
-                    case 2: c.r = p; c.g = V; c.b = t; break;
-                    case 3: c.r = p; c.g = q; c.b = V; break;
-                    case 4: c.r = t; c.g = p; c.b = V; break;
-                    case 5: c.r = V; c.g = p; c.b = q; break;
-                    case 6: c.r = V; c.g = t; c.b = p; break;
-                }
-                if (!hdr)
-                {
-                    c.r = Mathf.Clamp01(c.r); c.g = Mathf.Clamp01(c.g); c.b = Mathf.Clamp01(c.b);
-                }
-            }
-            return c;
-        }
-
-        public static void RGBToHSV(Color rgbColor, out float H, out float S, out float V)
-        {
-            float r = rgbColor.r, g = rgbColor.g, b = rgbColor.b;
-            float max = Math.Max(r, Math.Max(g, b));
-            float min = Math.Min(r, Math.Min(g, b));
-            float d = max - min;
-            V = max;
-            S = max > 0f ? d / max : 0f;
-            if (d <= 0f) { H = 0f; return; }
-            float h;
-            if (max == r) h = (g - b) / d;
-            else if (max == g) h = 2f + (b - r) / d;
-            else h = 4f + (r - g) / d;
-            h /= 6f;
-            if (h < 0f) h += 1f;
-            H = h;
-        }
-
         public bool Equals(Color other) => r.Equals(other.r) && g.Equals(other.g) && b.Equals(other.b) && a.Equals(other.a);
         public override bool Equals(object other) => other is Color c && Equals(c);
-        public override int GetHashCode() => ((Vector4)this).GetHashCode();
+        public override int GetHashCode() => r.GetHashCode() ^ (g.GetHashCode() << 2) ^ (b.GetHashCode() >> 2) ^ (a.GetHashCode() >> 1);
         public override string ToString() => string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
     }
 
@@ -136,19 +49,8 @@ namespace UnityEngine
 
         public Color32(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
 
-        public static implicit operator Color32(Color c)
-            => new Color32(ToByte(c.r), ToByte(c.g), ToByte(c.b), ToByte(c.a));
-
         public static implicit operator Color(Color32 c)
             => new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f);
-
-        private static byte ToByte(float f) => (byte)Math.Round(Mathf.Clamp01(f) * 255f);
-
-        public static Color32 Lerp(Color32 a, Color32 b, float t)
-        {
-            t = Mathf.Clamp01(t);
-            return new Color32((byte)(a.r + (b.r - a.r) * t), (byte)(a.g + (b.g - a.g) * t), (byte)(a.b + (b.b - a.b) * t), (byte)(a.a + (b.a - a.a) * t));
-        }
 
         public bool Equals(Color32 other) => r == other.r && g == other.g && b == other.b && a == other.a;
         public override bool Equals(object other) => other is Color32 c && Equals(c);

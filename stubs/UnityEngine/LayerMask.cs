@@ -5,8 +5,6 @@ namespace UnityEngine
 {
     public struct LayerMask
     {
-        private int m_Mask;
-
         private static readonly string[] Names = BuildNames();
 
         private static string[] BuildNames()
@@ -26,19 +24,8 @@ namespace UnityEngine
             return n;
         }
 
-        public int value
-        {
-            get => m_Mask;
-            set => m_Mask = value;
-        }
-
-        public static implicit operator int(LayerMask mask) => mask.m_Mask;
-
-        public static implicit operator LayerMask(int intVal) => new LayerMask { m_Mask = intVal };
-
         public static int NameToLayer(string layerName)
         {
-            if (string.IsNullOrEmpty(layerName)) return -1;
             for (int i = 0; i < 32; i++) if (Names[i] == layerName) return i;
             return -1;
         }
@@ -47,7 +34,6 @@ namespace UnityEngine
 
         public static int GetMask(params string[] layerNames)
         {
-            if (layerNames == null) return 0;
             int mask = 0;
             foreach (var n in layerNames)
             {

@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine (Unity engine): UnityEngine.Object — names, instance ids, Destroy (at the end
 // of the frame or after a delay) and DestroyImmediate, Instantiate (a GameObject is cloned with its
-// components and children), FindObject(s)OfType, and Unity's "a destroyed object equals null".
+// components and children), FindObjectOfType / FindObjectsOfType, and Unity's "a destroyed object equals null".
 using System;
 using System.Collections.Generic;
 
@@ -10,13 +10,6 @@ namespace UnityEngine
     public enum HideFlags
     {
         None = 0,
-        HideInHierarchy = 1,
-        HideInInspector = 2,
-        DontSaveInEditor = 4,
-        NotEditable = 8,
-        DontSaveInBuild = 16,
-        DontUnloadUnusedAsset = 32,
-        DontSave = 52,
         HideAndDontSave = 61
     }
 
@@ -30,10 +23,8 @@ namespace UnityEngine
 
         public Object()
         {
-            m_InstanceID = NewInstanceID();
+            m_InstanceID = --s_NextInstanceID;
         }
-
-        internal static int NewInstanceID() => --s_NextInstanceID;
 
         public string name
         {
@@ -81,9 +72,7 @@ namespace UnityEngine
             Stubs.Engine.ScheduleDestroy(obj, t);
         }
 
-        public static void DestroyImmediate(Object obj) => DestroyImmediate(obj, false);
-
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
+        public static void DestroyImmediate(Object obj)
         {
             if (IsNullOrDestroyed(obj)) return;
             Stubs.Engine.DestroyNow(obj);
@@ -97,77 +86,34 @@ namespace UnityEngine
         // --- Instantiate ---------------------------------------------------------------------------
 
         public static Object Instantiate(Object original)
-            => Stubs.Engine.Clone(original, null, false, null, null);
-
-        public static Object Instantiate(Object original, Transform parent)
-            => Stubs.Engine.Clone(original, parent, false, null, null);
-
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
-            => Stubs.Engine.Clone(original, parent, instantiateInWorldSpace, null, null);
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-            => Stubs.Engine.Clone(original, null, true, position, rotation);
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-            => Stubs.Engine.Clone(original, parent, true, position, rotation);
+            => Stubs.Engine.Clone(original, null, null, null);
 
         public static T Instantiate<T>(T original) where T : Object
-            => (T)Stubs.Engine.Clone(original, null, false, null, null);
+            => (T)Stubs.Engine.Clone(original, null, null, null);
 
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-            => (T)Stubs.Engine.Clone(original, parent, false, null, null);
+        public static Object Instantiate(Object original, Transform parent)
+            => Stubs.Engine.Clone(original, parent, null, null);
 
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-            => (T)Stubs.Engine.Clone(original, parent, worldPositionStays, null, null);
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+            => Stubs.Engine.Clone(original, null, position, rotation);
 
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-            => (T)Stubs.Engine.Clone(original, null, true, position, rotation);
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-            => (T)Stubs.Engine.Clone(original, parent, true, position, rotation);
-
-        /// <summary>A copy of a non-scene object (a sprite, a material...): its fields, a new id.</summary>
-        internal virtual Object CloneAsset()
-        {
-            var copy = (Object)MemberwiseClone();
-            copy.m_InstanceID = NewInstanceID();
-            copy.m_Destroyed = false;
-            return copy;
-        }
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
+            => Stubs.Engine.Clone(original, parent, position, rotation);
 
         // --- Find ----------------------------------------------------------------------------------
 
+        /// <summary>The first live object of the type on an active object, or null.</summary>
         public static T FindObjectOfType<T>() where T : Object
         {
-            foreach (var o in Stubs.Engine.FindObjects(typeof(T), false)) return (T)o;
+            foreach (var o in Stubs.Engine.FindObjects(typeof(T))) return (T)o;
             return null;
         }
 
-        public static T FindObjectOfType<T>(bool includeInactive) where T : Object
-        {
-            foreach (var o in Stubs.Engine.FindObjects(typeof(T), includeInactive)) return (T)o;
-            return null;
-        }
-
-        public static Object FindObjectOfType(Type type)
-        {
-            foreach (var o in Stubs.Engine.FindObjects(type, false)) return o;
-            return null;
-        }
-
-        public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType<T>(false);
-
-        public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object
+        /// <summary>Every live object of the type on an active object.</summary>
+        public static T[] FindObjectsOfType<T>() where T : Object
         {
             var list = new List<T>();
-            foreach (var o in Stubs.Engine.FindObjects(typeof(T), includeInactive)) list.Add((T)o);
-            return list.ToArray();
-        }
-
-        public static Object[] FindObjectsOfType(Type type)
-        {
-            var list = new List<Object>();
-            foreach (var o in Stubs.Engine.FindObjects(type, false)) list.Add(o);
+            foreach (var o in Stubs.Engine.FindObjects(typeof(T))) list.Add((T)o);
             return list.ToArray();
         }
     }

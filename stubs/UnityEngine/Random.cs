@@ -58,20 +58,5 @@ namespace UnityEngine
                 return new Vector2(r * (float)Math.Cos(angle), r * (float)Math.Sin(angle));
             }
         }
-
-        public static Vector3 onUnitSphere
-        {
-            get
-            {
-                float z = Range(-1f, 1f);
-                float angle = value * 2f * (float)Math.PI;
-                float r = (float)Math.Sqrt(1f - z * z);
-                return new Vector3(r * (float)Math.Cos(angle), r * (float)Math.Sin(angle), z);
-            }
-        }
-
-        public static Vector3 insideUnitSphere => onUnitSphere * (float)Math.Pow(value, 1.0 / 3.0);
-
-        public static Quaternion rotation => Quaternion.Euler(Range(0f, 360f), Range(0f, 360f), Range(0f, 360f));
     }
 }

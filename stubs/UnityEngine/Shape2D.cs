@@ -1,74 +1,47 @@
-// Stand-in for UnityEngine (Unity engine), internal: the geometry behind Physics2D — a world-space core
-// (a point, filled polygon loops, or an open chain) grown by a radius, with the exact point, overlap and
-// sweep tests the queries need.
+// Stand-in for UnityEngine (Unity engine), internal: the geometry behind Physics2D — a world-space
+// circle or polygon, with the exact point, overlap and sweep tests the queries need.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
     internal sealed class Shape2D
     {
-        private Vector2[] m_Point;          // a circle's centre (one point), or null
-        private List<Vector2[]> m_Loops;    // filled polygon loops, or null
-        private Vector2[] m_Chain;          // an open chain of points, or null
-
-        /// <summary>How far the shape reaches beyond its core (a circle's radius, an edge radius).</summary>
-        internal float Radius;
+        // A circle: its centre and radius. A polygon: its corners, in order.
+        private Vector2 m_Center;
+        private float m_Radius;
+        private Vector2[] m_Corners;
 
         internal static Shape2D Circle(Vector2 center, float radius)
-            => new Shape2D { m_Point = new[] { center }, Radius = radius };
+            => new Shape2D { m_Center = center, m_Radius = radius };
 
-        internal static Shape2D Polygon(List<Vector2[]> loops)
-            => new Shape2D { m_Loops = loops };
+        internal static Shape2D Polygon(Vector2[] corners)
+            => new Shape2D { m_Corners = corners };
 
-        internal static Shape2D Chain(Vector2[] points, float radius)
-            => new Shape2D { m_Chain = points, Radius = radius };
-
-        private bool Filled => m_Loops != null;
-
-        private IEnumerable<Vector2> Vertices()
-        {
-            if (m_Point != null) foreach (var p in m_Point) yield return p;
-            if (m_Loops != null) foreach (var l in m_Loops) foreach (var p in l) yield return p;
-            if (m_Chain != null) foreach (var p in m_Chain) yield return p;
-        }
-
-        private IEnumerable<KeyValuePair<Vector2, Vector2>> Segments()
-        {
-            if (m_Loops != null)
-                foreach (var l in m_Loops)
-                    for (int i = 0; i < l.Length; i++)
-                        yield return new KeyValuePair<Vector2, Vector2>(l[i], l[(i + 1) % l.Length]);
-            if (m_Chain != null)
-                for (int i = 0; i + 1 < m_Chain.Length; i++)
-                    yield return new KeyValuePair<Vector2, Vector2>(m_Chain[i], m_Chain[i + 1]);
-        }
+        private bool IsCircle => m_Corners == null;
 
         internal Rect Aabb()
         {
+            if (IsCircle) return Rect.MinMaxRect(m_Center.x - m_Radius, m_Center.y - m_Radius, m_Center.x + m_Radius, m_Center.y + m_Radius);
             float x0 = float.PositiveInfinity, y0 = float.PositiveInfinity, x1 = float.NegativeInfinity, y1 = float.NegativeInfinity;
-            foreach (var p in Vertices())
+            foreach (var p in m_Corners)
             {
                 x0 = Math.Min(x0, p.x); y0 = Math.Min(y0, p.y);
                 x1 = Math.Max(x1, p.x); y1 = Math.Max(y1, p.y);
             }
-            if (x0 > x1) return new Rect(0f, 0f, 0f, 0f);
-            return Rect.MinMaxRect(x0 - Radius, y0 - Radius, x1 + Radius, y1 + Radius);
+            return Rect.MinMaxRect(x0, y0, x1, y1);
         }
 
-        /// <summary>Even-odd test over every loop (holes are loops inside loops).</summary>
-        private bool InsideLoops(Vector2 p)
+        /// <summary>Even-odd test: whether p lies inside the polygon.</summary>
+        private bool InsidePolygon(Vector2 p)
         {
-            if (m_Loops == null) return false;
+            if (IsCircle) return false;
+            var c = m_Corners;
             bool inside = false;
-            foreach (var l in m_Loops)
+            for (int i = 0, j = c.Length - 1; i < c.Length; j = i++)
             {
-                for (int i = 0, j = l.Length - 1; i < l.Length; j = i++)
-                {
-                    if ((l[i].y > p.y) != (l[j].y > p.y) &&
-                        p.x < (l[j].x - l[i].x) * (p.y - l[i].y) / (l[j].y - l[i].y) + l[i].x)
-                        inside = !inside;
-                }
+                if ((c[i].y > p.y) != (c[j].y > p.y) &&
+                    p.x < (c[j].x - c[i].x) * (p.y - c[i].y) / (c[j].y - c[i].y) + c[i].x)
+                    inside = !inside;
             }
             return inside;
         }
@@ -82,42 +55,37 @@ namespace UnityEngine
             return a + e * t;
         }
 
-        /// <summary>The point of the core nearest to <paramref name="p"/> (p itself inside a filled core).</summary>
+        /// <summary>The polygon's boundary point, or the circle's centre, nearest to p.</summary>
         private Vector2 ClosestCore(Vector2 p, out float distance)
         {
-            if (InsideLoops(p)) { distance = 0f; return p; }
+            if (IsCircle)
+            {
+                distance = (p - m_Center).magnitude;
+                return m_Center;
+            }
             Vector2 best = p;
             distance = float.PositiveInfinity;
-            if (m_Point != null)
+            for (int i = 0; i < m_Corners.Length; i++)
             {
-                best = m_Point[0];
-                distance = (p - best).magnitude;
-            }
-            foreach (var s in Segments())
-            {
-                Vector2 q = ClosestOnSegment(p, s.Key, s.Value);
+                Vector2 q = ClosestOnSegment(p, m_Corners[i], m_Corners[(i + 1) % m_Corners.Length]);
                 float d = (p - q).magnitude;
                 if (d < distance) { distance = d; best = q; }
-            }
-            if (m_Chain != null && m_Chain.Length == 1)
-            {
-                float d = (p - m_Chain[0]).magnitude;
-                if (d < distance) { distance = d; best = m_Chain[0]; }
             }
             return best;
         }
 
         internal bool Contains(Vector2 p)
         {
-            ClosestCore(p, out float d);
-            return InsideLoops(p) || d <= Radius;
+            if (!IsCircle) return InsidePolygon(p);
+            return (p - m_Center).sqrMagnitude <= m_Radius * m_Radius;
         }
 
+        /// <summary>p itself when inside, else the nearest point of the outline.</summary>
         internal Vector2 ClosestPoint(Vector2 p)
         {
+            if (Contains(p)) return p;
             Vector2 q = ClosestCore(p, out float d);
-            if (d <= Radius) return p;
-            return q + (p - q) / d * Radius;
+            return IsCircle ? q + (p - q) / d * m_Radius : q;
         }
 
         private static float Cross(Vector2 a, Vector2 b) => a.x * b.y - a.y * b.x;
@@ -136,16 +104,25 @@ namespace UnityEngine
                 Math.Min((c - ClosestOnSegment(c, a, b)).magnitude, (d - ClosestOnSegment(d, a, b)).magnitude));
         }
 
+        /// <summary>How far p is from the shape (0 inside).</summary>
+        private float Distance(Vector2 p)
+        {
+            if (InsidePolygon(p)) return 0f;
+            ClosestCore(p, out float d);
+            return IsCircle ? Math.Max(0f, d - m_Radius) : d;
+        }
+
         internal bool Overlaps(Shape2D other)
         {
-            float reach = Radius + other.Radius;
-            if (m_Point != null) { other.ClosestCore(m_Point[0], out float d); return d <= reach; }
-            if (other.m_Point != null) { ClosestCore(other.m_Point[0], out float d); return d <= reach; }
-            if (Filled) foreach (var v in other.Vertices()) if (InsideLoops(v)) return true;
-            if (other.Filled) foreach (var v in Vertices()) if (other.InsideLoops(v)) return true;
-            foreach (var s in Segments())
-                foreach (var o in other.Segments())
-                    if (SegmentDistance(s.Key, s.Value, o.Key, o.Value) <= reach) return true;
+            if (IsCircle) return other.Distance(m_Center) <= m_Radius;
+            if (other.IsCircle) return Distance(other.m_Center) <= other.m_Radius;
+            foreach (var v in other.m_Corners) if (InsidePolygon(v)) return true;
+            foreach (var v in m_Corners) if (other.InsidePolygon(v)) return true;
+            for (int i = 0; i < m_Corners.Length; i++)
+                for (int j = 0; j < other.m_Corners.Length; j++)
+                    if (SegmentDistance(m_Corners[i], m_Corners[(i + 1) % m_Corners.Length],
+                                        other.m_Corners[j], other.m_Corners[(j + 1) % other.m_Corners.Length]) <= 0f)
+                        return true;
             return false;
         }
 
@@ -168,6 +145,7 @@ namespace UnityEngine
             return Math.Max(0f, -b - (float)Math.Sqrt(disc));
         }
 
+        /// <summary>The first contact of a circle of radius r swept along a segment's side.</summary>
         private static float RayCapsule(Vector2 o, Vector2 dir, Vector2 a, Vector2 b, float r)
         {
             if (r <= 0f) return RaySegment(o, dir, a, b);
@@ -184,24 +162,25 @@ namespace UnityEngine
         }
 
         /// <summary>Sweeps a circle of radius <paramref name="r"/> (0: a ray) from <paramref name="o"/> along
-        /// the unit <paramref name="dir"/>; a start inside the shape hits at distance 0.</summary>
+        /// the unit <paramref name="dir"/> up to <paramref name="maxDistance"/>. A start inside the shape hits
+        /// at distance 0: a ray then reports the reverse of its direction as the normal, a circle the way
+        /// out of the overlap.</summary>
         internal bool Cast(Vector2 o, Vector2 dir, float maxDistance, float r, out float distance, out Vector2 point, out Vector2 normal)
         {
-            float reach = Radius + r;
+            float reach = (IsCircle ? m_Radius : 0f) + r;
             Vector2 q = ClosestCore(o, out float d0);
-            if (InsideLoops(o) || d0 <= reach && (reach > 0f || d0 <= 1e-6f))
+            if (InsidePolygon(o) || (IsCircle || r > 0f) && d0 <= reach)
             {
-                // A ray that starts inside reports the reverse of its direction; a circle reports
-                // the way out of the overlap.
                 distance = 0f;
-                normal = r > 0f && d0 > 1e-6f ? (o - q) / d0 : -dir;
-                point = r > 0f ? (d0 > 1e-6f ? q + normal * Radius : o) : o;
+                normal = r > 0f && d0 > 1e-6f && !InsidePolygon(o) ? (o - q) / d0 : -dir;
+                point = r > 0f && !InsidePolygon(o) && d0 > 1e-6f ? (IsCircle ? q + normal * m_Radius : q) : o;
                 return true;
             }
             float t = float.PositiveInfinity;
-            if (m_Point != null) t = RayCircle(o, dir, m_Point[0], reach);
-            foreach (var s in Segments()) t = Math.Min(t, RayCapsule(o, dir, s.Key, s.Value, reach));
-            if (m_Chain != null && m_Chain.Length == 1) t = Math.Min(t, RayCircle(o, dir, m_Chain[0], reach));
+            if (IsCircle) t = RayCircle(o, dir, m_Center, reach);
+            else
+                for (int i = 0; i < m_Corners.Length; i++)
+                    t = Math.Min(t, RayCapsule(o, dir, m_Corners[i], m_Corners[(i + 1) % m_Corners.Length], reach));
             if (float.IsPositiveInfinity(t) || t > maxDistance)
             {
                 distance = 0f; point = Vector2.zero; normal = Vector2.zero;
@@ -210,24 +189,23 @@ namespace UnityEngine
             distance = t;
             Vector2 centroid = o + dir * t;
             Vector2 c = ClosestCore(centroid, out float dc);
-            if (dc > 1e-5f) normal = (centroid - c) / dc;
-            else normal = SegmentNormal(centroid, dir);
-            point = reach > 0f ? c + normal * Radius : centroid;
+            normal = dc > 1e-5f ? (centroid - c) / dc : EdgeNormal(centroid, dir);
+            point = IsCircle ? c + normal * m_Radius : (r > 0f ? c : centroid);
             return true;
         }
 
-        /// <summary>For a ray that lands on the core itself: the normal of the segment it lands on,
-        /// turned to face the ray.</summary>
-        private Vector2 SegmentNormal(Vector2 at, Vector2 dir)
+        /// <summary>For a ray that lands on the outline: the normal of the edge it lands on, turned to
+        /// face the ray.</summary>
+        private Vector2 EdgeNormal(Vector2 at, Vector2 dir)
         {
             float best = float.PositiveInfinity;
             Vector2 n = -dir;
-            foreach (var s in Segments())
+            for (int i = 0; i < m_Corners.Length; i++)
             {
-                float d = (at - ClosestOnSegment(at, s.Key, s.Value)).magnitude;
-                if (d >= best) continue;
-                Vector2 e = s.Value - s.Key;
-                if (e.sqrMagnitude <= 0f) continue;
+                Vector2 a = m_Corners[i], b = m_Corners[(i + 1) % m_Corners.Length];
+                float d = (at - ClosestOnSegment(at, a, b)).magnitude;
+                Vector2 e = b - a;
+                if (d >= best || e.sqrMagnitude <= 0f) continue;
                 best = d;
                 n = new Vector2(-e.y, e.x).normalized;
                 if (Vector2.Dot(n, dir) > 0f) n = -n;

@@ -1,17 +1,11 @@
 // Stand-in for UnityEngine (Unity engine): Transform — local position, rotation and scale under an
-// optional parent, world values composed through the parents, child lists with Find by name/path.
-using System;
+// optional parent, world values composed through the parents, child lists with Find by name/path
+// (a transform enumerates its children).
 using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum Space
-    {
-        World = 0,
-        Self = 1
-    }
-
     public class Transform : Component, IEnumerable
     {
         internal Vector3 m_LocalPosition = Vector3.zero;
@@ -42,11 +36,7 @@ namespace UnityEngine
             set => m_LocalScale = value;
         }
 
-        public Vector3 localEulerAngles
-        {
-            get => m_LocalRotation.eulerAngles;
-            set => m_LocalRotation = Quaternion.Euler(value);
-        }
+        public Vector3 localEulerAngles => m_LocalRotation.eulerAngles;
 
         // --- World values --------------------------------------------------------------------------
 
@@ -62,11 +52,7 @@ namespace UnityEngine
             set => m_LocalRotation = (m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value).normalized;
         }
 
-        public Vector3 eulerAngles
-        {
-            get => rotation.eulerAngles;
-            set => rotation = Quaternion.Euler(value);
-        }
+        public Vector3 eulerAngles => rotation.eulerAngles;
 
         /// <summary>The world scale, ignoring the skew a rotated parent with an uneven scale gives.</summary>
         public Vector3 lossyScale
@@ -78,25 +64,7 @@ namespace UnityEngine
             }
         }
 
-        public Vector3 right
-        {
-            get => rotation * Vector3.right;
-            set => rotation = Quaternion.FromToRotation(Vector3.right, value);
-        }
-
-        public Vector3 up
-        {
-            get => rotation * Vector3.up;
-            set => rotation = Quaternion.FromToRotation(Vector3.up, value);
-        }
-
         public Vector3 forward => rotation * Vector3.forward;
-
-        public void SetPositionAndRotation(Vector3 position, Quaternion rotation)
-        {
-            this.position = position;
-            this.rotation = rotation;
-        }
 
         // --- Points and directions -----------------------------------------------------------------
 
@@ -106,8 +74,6 @@ namespace UnityEngine
             return m_Parent == null ? p : m_Parent.TransformPoint(p);
         }
 
-        public Vector3 TransformPoint(float x, float y, float z) => TransformPoint(new Vector3(x, y, z));
-
         public Vector3 InverseTransformPoint(Vector3 position)
         {
             Vector3 p = m_Parent == null ? position : m_Parent.InverseTransformPoint(position);
@@ -115,89 +81,17 @@ namespace UnityEngine
             return new Vector3(Div(p.x, m_LocalScale.x), Div(p.y, m_LocalScale.y), Div(p.z, m_LocalScale.z));
         }
 
-        public Vector3 InverseTransformPoint(float x, float y, float z) => InverseTransformPoint(new Vector3(x, y, z));
-
-        public Vector3 TransformDirection(Vector3 direction) => rotation * direction;
-
-        public Vector3 InverseTransformDirection(Vector3 direction) => Quaternion.Inverse(rotation) * direction;
-
-        public Vector3 TransformVector(Vector3 vector)
-        {
-            Vector3 v = m_LocalRotation * Vector3.Scale(m_LocalScale, vector);
-            return m_Parent == null ? v : m_Parent.TransformVector(v);
-        }
-
-        public Vector3 InverseTransformVector(Vector3 vector)
-        {
-            Vector3 v = m_Parent == null ? vector : m_Parent.InverseTransformVector(vector);
-            v = Quaternion.Inverse(m_LocalRotation) * v;
-            return new Vector3(Div(v.x, m_LocalScale.x), Div(v.y, m_LocalScale.y), Div(v.z, m_LocalScale.z));
-        }
-
         private static float Div(float a, float b) => b == 0f ? 0f : a / b;
-
-        // --- Moving --------------------------------------------------------------------------------
-
-        public void Translate(Vector3 translation) => Translate(translation, Space.Self);
-
-        public void Translate(Vector3 translation, Space relativeTo)
-        {
-            if (relativeTo == Space.World) position += translation;
-            else position += TransformDirection(translation);
-        }
-
-        public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z), Space.Self);
-
-        public void Rotate(Vector3 eulers) => Rotate(eulers, Space.Self);
-
-        public void Rotate(Vector3 eulers, Space relativeTo)
-        {
-            Quaternion q = Quaternion.Euler(eulers);
-            if (relativeTo == Space.Self) localRotation = m_LocalRotation * q;
-            else rotation = q * rotation;
-        }
-
-        public void Rotate(float xAngle, float yAngle, float zAngle) => Rotate(new Vector3(xAngle, yAngle, zAngle), Space.Self);
-
-        public void Rotate(Vector3 axis, float angle) => Rotate(axis, angle, Space.Self);
-
-        public void Rotate(Vector3 axis, float angle, Space relativeTo)
-        {
-            Quaternion q = Quaternion.AngleAxis(angle, axis);
-            if (relativeTo == Space.Self) localRotation = m_LocalRotation * q;
-            else rotation = q * rotation;
-        }
 
         // --- Hierarchy -----------------------------------------------------------------------------
 
-        public Transform parent
-        {
-            get => m_Parent;
-            set => SetParent(value, true);
-        }
-
-        public Transform root
-        {
-            get
-            {
-                var t = this;
-                while (t.m_Parent != null) t = t.m_Parent;
-                return t;
-            }
-        }
+        public Transform parent => m_Parent;
 
         public int childCount => m_Children.Count;
-
-        public void SetParent(Transform p) => SetParent(p, true);
 
         public void SetParent(Transform parent, bool worldPositionStays)
         {
             if (parent == m_Parent) return;
-            if (parent != null)
-            {
-                for (var t = parent; t != null; t = t.m_Parent)
-                    if (t == this) { Debug.LogError("Cannot make a transform a child of itself"); return; }
-            }
             Stubs.Engine.ChangeActive(gameObject, () =>
             {
                 Vector3 wp = position;
@@ -216,16 +110,11 @@ namespace UnityEngine
             });
         }
 
-        public Transform GetChild(int index)
-        {
-            if (index < 0 || index >= m_Children.Count) throw new UnityException("Transform child out of bounds");
-            return m_Children[index];
-        }
+        public Transform GetChild(int index) => m_Children[index];
 
         /// <summary>A direct child by name, or a path "a/b/c" of names down the hierarchy.</summary>
         public Transform Find(string n)
         {
-            if (n == null) return null;
             var t = this;
             foreach (var part in n.Split('/'))
             {
@@ -239,37 +128,7 @@ namespace UnityEngine
             return t;
         }
 
-        public bool IsChildOf(Transform parent)
-        {
-            for (var t = this; t != null; t = t.m_Parent) if (t == parent) return true;
-            return false;
-        }
-
-        public int GetSiblingIndex() => m_Parent == null ? Stubs.Engine.RootIndex(this) : m_Parent.m_Children.IndexOf(this);
-
-        public void SetSiblingIndex(int index)
-        {
-            if (m_Parent == null) return;
-            var list = m_Parent.m_Children;
-            list.Remove(this);
-            list.Insert(Math.Max(0, Math.Min(index, list.Count)), this);
-        }
-
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
-
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-
-        public void DetachChildren()
-        {
-            foreach (var c in m_Children.ToArray()) c.SetParent(null, true);
-        }
-
+        /// <summary>The direct children, in order (foreach over a transform).</summary>
         public IEnumerator GetEnumerator() => m_Children.ToArray().GetEnumerator();
-    }
-
-    public class UnityException : Exception
-    {
-        public UnityException() { }
-        public UnityException(string message) : base(message) { }
     }
 }
