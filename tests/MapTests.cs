@@ -49,6 +49,11 @@ namespace MultiverseCards.Tests
                 Assert.Equal(layer.W < 0f, dress[i].flipX);
                 Assert.Equal((layer.Layer - 3) * 1000 + layer.Order, dress[i].sortingOrder);
             }
+            // The theme's background particles are hidden while the map is shown, and come back after.
+            Assert.False(ArtHandler.instance.arts[0].parts[0].gameObject.activeSelf);
+            MapManager.instance.RPCA_LoadLevel("flat");
+            play.Run("wait 0.1");
+            Assert.True(ArtHandler.instance.arts[0].parts[0].gameObject.activeSelf);
         }
 
         [Fact]

@@ -16,7 +16,7 @@ namespace Stubs
         private static Sprite bodySprite;
 
         /// <summary>
-        /// The game's singletons, as its scene has them: the camera rig (main camera), MapManager,
+        /// The game's singletons, as its scene has them: the camera rig (main camera), MapManager, the background art,
         /// PlayerManager, CardChoice (with five places for an offer), GamefeelManager, TimeHandler,
         /// and the card face template. Creates only what is missing, so it may be called again
         /// (after Engine.Reset it builds them anew).
@@ -36,6 +36,14 @@ namespace Stubs
                 cameraObject.AddComponent<Camera>().orthographicSize = 20f;
             }
             if (MapManager.instance == null) new GameObject("MapManager").AddComponent<MapManager>();
+            if (ArtHandler.instance == null)
+            {
+                // The background theme: particles drifting behind the map.
+                var art = new GameObject("Art").AddComponent<ArtHandler>();
+                var particles = new GameObject("ThemeParticles").AddComponent<ParticleSystem>();
+                particles.transform.SetParent(art.transform, false);
+                art.arts = new[] { new ArtInstance { parts = new[] { particles } } };
+            }
             if (PlayerManager.instance == null) new GameObject("PlayerManager").AddComponent<PlayerManager>();
             if (TimeHandler.instance == null) new GameObject("TimeHandler").AddComponent<TimeHandler>();
             if (GamefeelManager.instance == null) new GameObject("GamefeelManager").AddComponent<GamefeelManager>();
