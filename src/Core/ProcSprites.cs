@@ -1,4 +1,5 @@
 using UnityEngine;
+using MultiverseCards.Util;
 
 namespace MultiverseCards.Core
 {
@@ -24,7 +25,7 @@ namespace MultiverseCards.Core
             {
                 if (wing != null) return wing;
                 int w = 128, h = 96;
-                Texture2D t = NewTexture(w, h);
+                Texture2D t = Visuals.NewTexture(w, h);
                 Color membrane = new Color(0.36f, 0.05f, 0.08f, 1f);
                 Color bone = new Color(0.16f, 0.02f, 0.03f, 1f);
                 for (int y = 0; y < h; y++)
@@ -48,7 +49,7 @@ namespace MultiverseCards.Core
                         t.SetPixel(x, y, c);
                     }
                 t.Apply();
-                wing = MakeSprite(t, new Vector2(0f, 0.4f), "MV_ProcWing");
+                wing = Visuals.MakeSprite(t, new Vector2(0f, 0.4f), "MV_ProcWing");
                 return wing;
             }
         }
@@ -62,7 +63,7 @@ namespace MultiverseCards.Core
             {
                 if (horn != null) return horn;
                 int w = 64, h = 64;
-                Texture2D t = NewTexture(w, h);
+                Texture2D t = Visuals.NewTexture(w, h);
                 for (int y = 0; y < h; y++)
                     for (int x = 0; x < w; x++)
                     {
@@ -80,7 +81,7 @@ namespace MultiverseCards.Core
                         t.SetPixel(x, y, c);
                     }
                 t.Apply();
-                horn = MakeSprite(t, new Vector2(0.5f, 0f), "MV_ProcHorn");
+                horn = Visuals.MakeSprite(t, new Vector2(0.5f, 0f), "MV_ProcHorn");
                 return horn;
             }
         }
@@ -93,7 +94,7 @@ namespace MultiverseCards.Core
             {
                 if (jet != null) return jet;
                 int w = 128, h = 64;
-                Texture2D t = NewTexture(w, h);
+                Texture2D t = Visuals.NewTexture(w, h);
                 Color hull = new Color(0.55f, 0.58f, 0.62f, 1f);
                 Color wingColor = new Color(0.38f, 0.4f, 0.44f, 1f);
                 Color canopy = new Color(0.3f, 0.6f, 0.85f, 1f);
@@ -121,7 +122,7 @@ namespace MultiverseCards.Core
                         t.SetPixel(x, y, c);
                     }
                 t.Apply();
-                jet = MakeSprite(t, new Vector2(0.5f, 0.5f), "MV_ProcJet");
+                jet = Visuals.MakeSprite(t, new Vector2(0.5f, 0.5f), "MV_ProcJet");
                 return jet;
             }
         }
@@ -135,7 +136,7 @@ namespace MultiverseCards.Core
             {
                 if (pod != null) return pod;
                 int w = 64, h = 96;
-                Texture2D t = NewTexture(w, h);
+                Texture2D t = Visuals.NewTexture(w, h);
                 Color steel = new Color(0.36f, 0.38f, 0.42f, 1f);
                 Color band = new Color(0.95f, 0.75f, 0.2f, 1f);
                 Color dark = new Color(0.18f, 0.19f, 0.21f, 1f);
@@ -160,7 +161,7 @@ namespace MultiverseCards.Core
                         t.SetPixel(x, y, c);
                     }
                 t.Apply();
-                pod = MakeSprite(t, new Vector2(0.5f, 0f), "MV_ProcPod");
+                pod = Visuals.MakeSprite(t, new Vector2(0.5f, 0f), "MV_ProcPod");
                 return pod;
             }
         }
@@ -174,7 +175,7 @@ namespace MultiverseCards.Core
             {
                 if (scorch != null) return scorch;
                 int size = 64;
-                Texture2D t = NewTexture(size, size);
+                Texture2D t = Visuals.NewTexture(size, size);
                 float half = size / 2f;
                 for (int y = 0; y < size; y++)
                     for (int x = 0; x < size; x++)
@@ -190,7 +191,7 @@ namespace MultiverseCards.Core
                         t.SetPixel(x, y, new Color(0.08f, 0.06f, 0.05f, a));
                     }
                 t.Apply();
-                scorch = MakeSprite(t, new Vector2(0.5f, 0.5f), "MV_ProcScorch");
+                scorch = Visuals.MakeSprite(t, new Vector2(0.5f, 0.5f), "MV_ProcScorch");
                 return scorch;
             }
         }
@@ -203,7 +204,7 @@ namespace MultiverseCards.Core
             {
                 if (arrowUp != null) return arrowUp;
                 int size = 64;
-                Texture2D t = NewTexture(size, size);
+                Texture2D t = Visuals.NewTexture(size, size);
                 for (int y = 0; y < size; y++)
                     for (int x = 0; x < size; x++)
                     {
@@ -218,26 +219,9 @@ namespace MultiverseCards.Core
                         t.SetPixel(x, y, new Color(1f, 1f, 1f, Mathf.Clamp01(inside + 0.5f)));
                     }
                 t.Apply();
-                arrowUp = MakeSprite(t, new Vector2(0.5f, 0.5f), "MV_ProcArrowUp");
+                arrowUp = Visuals.MakeSprite(t, new Vector2(0.5f, 0.5f), "MV_ProcArrowUp");
                 return arrowUp;
             }
-        }
-
-        private static Texture2D NewTexture(int w, int h)
-        {
-            Texture2D t = new Texture2D(w, h, TextureFormat.RGBA32, false);
-            t.wrapMode = TextureWrapMode.Clamp;
-            t.filterMode = FilterMode.Bilinear;
-            return t;
-        }
-
-        /// <summary>Pixels per unit equal to the width, as Fx does, so each shape is one world
-        /// unit wide and the callers' scales are sizes in world units.</summary>
-        private static Sprite MakeSprite(Texture2D t, Vector2 pivot, string name)
-        {
-            Sprite s = Sprite.Create(t, new Rect(0, 0, t.width, t.height), pivot, t.width);
-            s.name = name;
-            return s;
         }
     }
 }

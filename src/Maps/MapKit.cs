@@ -10,6 +10,8 @@ using MapsExt;
 using MapsExt.MapObjects;
 using MapsExt.Properties;
 using MultiverseCards.Core;
+using MultiverseCards.Terrain;
+using MultiverseCards.Util;
 using Sirenix.Serialization;
 using UnityEngine;
 
@@ -182,7 +184,7 @@ internal static class MapKit
         string folder = root + ".Maps." + (map.DressId ?? map.Key) + ".";
         foreach (MapKitLayer layer in map.Layers)
         {
-            Sprite sprite = layer.Image == null ? Square : DressSprite(folder + layer.Image + ".png");
+            Sprite sprite = layer.Image == null ? CarveGfx.Square : DressSprite(folder + layer.Image + ".png");
             GameObject go = new GameObject("MapKit_" + (layer.Image ?? "square"));
             go.transform.SetParent(container, false);
             go.transform.localPosition = new Vector3(layer.X, layer.Y, 0f);
@@ -210,32 +212,11 @@ internal static class MapKit
         return map;
     }
 
-    private static Sprite square;
-
-    /// <summary>One white world unit, tinted by the layer, for a layer with no image.</summary>
-    private static Sprite Square
-    {
-        get
-        {
-            if (square != null) return square;
-            Texture2D t = new Texture2D(4, 4, TextureFormat.RGBA32, false);
-            for (int y = 0; y < 4; y++)
-                for (int x = 0; x < 4; x++) t.SetPixel(x, y, Color.white);
-            t.Apply();
-            square = Sprite.Create(t, new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f), 4f);
-            square.name = "MapKit_Square";
-            return square;
-        }
-    }
-
     /// <summary>An embedded dress image as a sprite one world unit wide.</summary>
     private static Sprite DressSprite(string resource)
     {
         Texture2D t = Fx.LoadTexture(resource);
-        if (t == null) return null;
-        Sprite s = Sprite.Create(t, new Rect(0, 0, t.width, t.height), new Vector2(0.5f, 0.5f), t.width);
-        s.name = "MapKit_" + resource;
-        return s;
+        return t == null ? null : Visuals.MakeSprite(t, new Vector2(0.5f, 0.5f), "MapKit_" + resource);
     }
 
     private static Color Rgba(uint c)

@@ -65,10 +65,7 @@ internal static class CardArt
     private static Sprite LayerSprite(string key, string layer)
     {
         Texture2D t = Fx.LoadTexture("MultiverseCards.Art." + key + "." + layer + ".png");
-        if (t == null) return null;
-        Sprite s = Sprite.Create(t, new Rect(0, 0, t.width, t.height), new Vector2(0.5f, 0.5f), t.width);
-        s.name = "MV_Art_" + key + "." + layer;
-        return s;
+        return t == null ? null : Visuals.MakeSprite(t, new Vector2(0.5f, 0.5f), "MV_Art_" + key + "." + layer);
     }
 }
 

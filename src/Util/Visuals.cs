@@ -20,7 +20,7 @@ internal static class Visuals
         {
             if (dotSprite != null) return dotSprite;
             int size = 64;
-            Texture2D t = NewTexture(size);
+            Texture2D t = NewTexture(size, size);
             float half = size / 2f;
             for (int y = 0; y < size; y++)
                 for (int x = 0; x < size; x++)
@@ -33,7 +33,7 @@ internal static class Visuals
                     t.SetPixel(x, y, new Color(1f, 1f, 1f, a));
                 }
             t.Apply();
-            dotSprite = MakeSprite(t, "MV_Dot");
+            dotSprite = MakeSprite(t, new Vector2(0.5f, 0.5f), "MV_Dot");
             return dotSprite;
         }
     }
@@ -46,7 +46,7 @@ internal static class Visuals
         {
             if (glowSprite != null) return glowSprite;
             int size = 128;
-            Texture2D t = NewTexture(size);
+            Texture2D t = NewTexture(size, size);
             float half = size / 2f;
             for (int y = 0; y < size; y++)
                 for (int x = 0; x < size; x++)
@@ -57,7 +57,7 @@ internal static class Visuals
                     t.SetPixel(x, y, new Color(1f, 1f, 1f, k * k));
                 }
             t.Apply();
-            glowSprite = MakeSprite(t, "MV_Glow");
+            glowSprite = MakeSprite(t, new Vector2(0.5f, 0.5f), "MV_Glow");
             return glowSprite;
         }
     }
@@ -70,7 +70,7 @@ internal static class Visuals
         {
             if (starSprite != null) return starSprite;
             int size = 128;
-            Texture2D t = NewTexture(size);
+            Texture2D t = NewTexture(size, size);
             float half = size / 2f;
             for (int y = 0; y < size; y++)
                 for (int x = 0; x < size; x++)
@@ -90,7 +90,7 @@ internal static class Visuals
                     t.SetPixel(x, y, new Color(1f, 1f, 1f, a));
                 }
             t.Apply();
-            starSprite = MakeSprite(t, "MV_Star");
+            starSprite = MakeSprite(t, new Vector2(0.5f, 0.5f), "MV_Star");
             return starSprite;
         }
     }
@@ -113,9 +113,10 @@ internal static class Visuals
         return sr;
     }
 
-    private static Texture2D NewTexture(int size)
+    /// <summary>A blank texture for a shape drawn in code, clamped and smoothed.</summary>
+    internal static Texture2D NewTexture(int w, int h)
     {
-        Texture2D t = new Texture2D(size, size, TextureFormat.RGBA32, false);
+        Texture2D t = new Texture2D(w, h, TextureFormat.RGBA32, false);
         t.wrapMode = TextureWrapMode.Clamp;
         t.filterMode = FilterMode.Bilinear;
         return t;
@@ -130,11 +131,11 @@ internal static class Visuals
         return Mathf.Sqrt(dx * dx + dy * dy) / half;
     }
 
-    /// <summary>Centre pivot and pixels per unit equal to the width, so the sprite is one world
-    /// unit across and a scale is a diameter.</summary>
-    private static Sprite MakeSprite(Texture2D t, string name)
+    /// <summary>Pixels per unit equal to the width, as Fx does, so the sprite is one world unit
+    /// across and a scale is a size in world units.</summary>
+    internal static Sprite MakeSprite(Texture2D t, Vector2 pivot, string name)
     {
-        Sprite s = Sprite.Create(t, new Rect(0, 0, t.width, t.height), new Vector2(0.5f, 0.5f), t.width);
+        Sprite s = Sprite.Create(t, new Rect(0, 0, t.width, t.height), pivot, t.width);
         s.name = name;
         return s;
     }
