@@ -176,10 +176,7 @@ namespace MultiverseCards.Tests
         {
             var play = new Play();
             play.Run("map flat", "player 0 -5 1", "pick 0 Portal Gun", "aim 0 1 0");
-            var wall = new GameObject("Wall");
-            wall.layer = 0;
-            wall.transform.position = new Vector3(6f, 3f, 0f);
-            wall.AddComponent<BoxCollider2D>().size = new Vector2(2f, 6f);
+            Play.Wall(5.5f, 0f, 6f);
             play.Run("block 0", "wait 0.2");
             // Its face is at x = 5: the body (radius ≈ 0.62) stays the 0.3 gap short of it.
             float radius = play.P(0).GetComponent<CircleCollider2D>().radius * play.P(0).transform.lossyScale.x;

@@ -7,27 +7,14 @@ namespace MultiverseCards.Tests
     /// <summary>Cards 22–33 played through the host, and the rules they rest on.</summary>
     public class CardJobTestsB
     {
-        private static float Health(Play play, int id) => play.P(id).data.health;
-
-        private static bool Live(string name) =>
-            Object.FindObjectsOfType<Transform>().Any(t => t.name == name && t.gameObject.activeInHierarchy);
-
-        /// <summary>A wall of map terrain (layer Default), as a map's box would be.</summary>
-        private static void Wall(float x, float bottom, float top)
-        {
-            var wall = new GameObject("Wall");
-            wall.transform.position = new Vector3(x, (bottom + top) / 2f, 0f);
-            wall.AddComponent<BoxCollider2D>().size = new Vector2(1f, top - bottom);
-        }
-
         [Fact]
         public void WraithFormCapsHitsAtBattleStartOnly()
         {
             var play = new Play();
             play.Run("map flat", "player 0 -5 1", "player 1 5 1", "pick 0 Wraith Form", "battle start", "hurt 0 50 1");
-            Assert.Equal(99f, Health(play, 0), 3);
+            Assert.Equal(99f, play.Health(0), 3);
             play.Run("wait 2", "hurt 0 50 1");
-            Assert.Equal(49f, Health(play, 0), 3);
+            Assert.Equal(49f, play.Health(0), 3);
         }
 
         [Fact]
@@ -36,12 +23,12 @@ namespace MultiverseCards.Tests
             var play = new Play();
             play.Run("map flat", "player 0 -5 1", "player 1 5 1", "pick 0 Feed", "hurt 0 40 1", "hurt 1 30 0");
             // Life steal 15% of 30; no step yet.
-            Assert.Equal(64.5f, Health(play, 0), 3);
+            Assert.Equal(64.5f, play.Health(0), 3);
             Assert.Equal(100f, play.P(0).data.maxHealth, 3);
             play.Run("hurt 1 30 0");
             // 60 dealt: one step, +5 max health and a 5 heal on top of the life steal.
             Assert.Equal(105f, play.P(0).data.maxHealth, 3);
-            Assert.Equal(74f, Health(play, 0), 3);
+            Assert.Equal(74f, play.Health(0), 3);
         }
 
         [Fact]
@@ -50,14 +37,14 @@ namespace MultiverseCards.Tests
             var play = new Play();
             play.Run("map flat", "player 0 -5 1", "player 1 2 1", "player 1 15 1", "pick 0 Orbital Strike", "aim 0 1 0", "block 0", "wait 0.5");
             // The beacon lands about 4 ahead; the shell follows 1.6 s after the landing.
-            Assert.True(Live("MV_OrbitalBeacon"));
-            Assert.Equal(100f, Health(play, 1), 3);
+            Assert.True(Play.Live("MV_OrbitalBeacon") > 0);
+            Assert.Equal(100f, play.Health(1), 3);
             play.Run("wait 1.5");
-            Assert.False(Live("MV_OrbitalBeacon"));
+            Assert.Equal(0, Play.Live("MV_OrbitalBeacon"));
             // 110 at the centre, falling off to 45% at the 6 rim.
-            Assert.InRange(Health(play, 0), 25f, 40f);
-            Assert.InRange(Health(play, 1), 10f, 30f);
-            Assert.Equal(100f, Health(play, 2), 3);
+            Assert.InRange(play.Health(0), 25f, 40f);
+            Assert.InRange(play.Health(1), 10f, 30f);
+            Assert.Equal(100f, play.Health(2), 3);
         }
 
         [Fact]
@@ -68,12 +55,12 @@ namespace MultiverseCards.Tests
                 "point start", "battle start", "hurt 0 150 1", "wait 2.6");
             Assert.False(play.P(0).data.dead);
             Assert.True(play.P(0).transform.position.y > 5f);
-            Assert.True(Live("MV_Pod"));
+            Assert.True(Play.Live("MV_Pod") > 0);
             play.Run("wait 0.6");
             Assert.Equal(-5f, play.P(0).transform.position.x, 2);
             Assert.InRange(play.P(0).transform.position.y, 0.5f, 0.8f);
-            Assert.Equal(30f, Health(play, 1), 3);
-            Assert.Equal(100f, Health(play, 2), 3);
+            Assert.Equal(30f, play.Health(1), 3);
+            Assert.Equal(100f, play.Health(2), 3);
         }
 
         [Fact]
@@ -82,17 +69,17 @@ namespace MultiverseCards.Tests
             var play = new Play();
             play.Run("map flat", "player 0 -5 1", "player 1 2 1", "player 1 11 1", "player 1 25 1",
                 "pick 0 Eagle Airstrike", "aim 0 1 0", "block 0", "wait 2");
-            Assert.True(Health(play, 1) < 100f);
-            Assert.True(Health(play, 2) < 100f);
-            Assert.Equal(100f, Health(play, 3), 3);
-            Assert.Equal(100f, Health(play, 0), 3);
-            Assert.False(Live("MV_EagleRun"));
+            Assert.True(play.Health(1) < 100f);
+            Assert.True(play.Health(2) < 100f);
+            Assert.Equal(100f, play.Health(3), 3);
+            Assert.Equal(100f, play.Health(0), 3);
+            Assert.Equal(0, Play.Live("MV_EagleRun"));
             // The block is back after 4 s, the strike not before 5 s.
             play.Run("wait 2.2", "block 0");
             Assert.True(play.P(0).data.block.sinceBlock < 0.1f);
-            Assert.False(Live("MV_EagleRun"));
+            Assert.Equal(0, Play.Live("MV_EagleRun"));
             play.Run("wait 4.2", "block 0");
-            Assert.True(Live("MV_EagleRun"));
+            Assert.True(Play.Live("MV_EagleRun") > 0);
         }
 
         [Fact]
@@ -100,7 +87,7 @@ namespace MultiverseCards.Tests
         {
             var play = new Play();
             play.Run("map flat", "player 0 -15 1", "player 1 6 1", "player 1 -12 1");
-            Wall(-8f, 0f, 10f);
+            Play.Wall(-8f, 0f, 10f);
             play.Run("pick 0 Portal Gun", "pick 0 Dark Matter", "aim 0 1 0", "block 0", "wait 0.2");
             // 18 + 6 range, through the wall.
             Assert.InRange(play.P(0).transform.position.x, 8.5f, 9.5f);
@@ -108,8 +95,8 @@ namespace MultiverseCards.Tests
             play.Run("wait 1");
             Assert.InRange(play.P(0).transform.position.x, 8.5f, 9.5f);
             // 35 at the centre, half at the 4.5 rim; the enemy left behind is untouched.
-            Assert.InRange(Health(play, 1), 70f, 80f);
-            Assert.Equal(100f, Health(play, 2), 3);
+            Assert.InRange(play.Health(1), 70f, 80f);
+            Assert.Equal(100f, play.Health(2), 3);
         }
 
         [Fact]
@@ -117,11 +104,11 @@ namespace MultiverseCards.Tests
         {
             var play = new Play();
             play.Run("map flat", "player 0 -5 1", "player 1 3 1", "player 1 30 1", "pick 0 Plumbus", "pick 0 Meeseeks Box", "block 0");
-            Assert.True(Live("MV_Meeseeks"));
+            Assert.True(Play.Live("MV_Meeseeks") > 0);
             play.Run("wait 2.5");
-            Assert.False(Live("MV_Meeseeks"));
-            Assert.Equal(40f, Health(play, 1), 3);
-            Assert.Equal(100f, Health(play, 2), 3);
+            Assert.Equal(0, Play.Live("MV_Meeseeks"));
+            Assert.Equal(40f, play.Health(1), 3);
+            Assert.Equal(100f, play.Health(2), 3);
         }
 
         [Fact]
@@ -141,11 +128,11 @@ namespace MultiverseCards.Tests
             var play = new Play();
             play.Run("map flat", "player 0 -5 1", "player 1 -4 1", "pick 0 Rewind", "pick 0 Paradox", "wait 2.5", "jump 0", "wait 0.5", "block 0");
             Assert.True(play.P(0).transform.position.y < 1f);
-            Assert.True(Live("MV_ParadoxRift"));
-            Assert.Equal(100f, Health(play, 1), 3);
+            Assert.True(Play.Live("MV_ParadoxRift") > 0);
+            Assert.Equal(100f, play.Health(1), 3);
             play.Run("wait 0.5");
-            Assert.False(Live("MV_ParadoxRift"));
-            Assert.Equal(55f, Health(play, 1), 3);
+            Assert.Equal(0, Play.Live("MV_ParadoxRift"));
+            Assert.Equal(55f, play.Health(1), 3);
             Assert.True(play.P(1).transform.position.y > 1f);
         }
 
@@ -157,7 +144,7 @@ namespace MultiverseCards.Tests
             Assert.Equal(3, Object.FindObjectsOfType<Kits.BrimstoneBeam>().Length);
             play.Run("wait 0.6");
             // Only the middle beam crosses the enemy, at 0.7 of Brimstone's 90.
-            Assert.Equal(37f, Health(play, 1), 3);
+            Assert.Equal(37f, play.Health(1), 3);
         }
 
         [Fact]
@@ -178,9 +165,9 @@ namespace MultiverseCards.Tests
         {
             var play = new Play();
             play.Run("map flat", "player 0 -5 1", "player 1 5 1", "pick 0 Feed", "pick 0 Barricade", "block 0", "wait 0.5", "hurt 0 30 1");
-            Assert.Equal(90f, Health(play, 0), 3);
+            Assert.Equal(90f, play.Health(0), 3);
             play.Run("hurt 0 30 1");
-            Assert.Equal(60f, Health(play, 0), 3);
+            Assert.Equal(60f, play.Health(0), 3);
         }
 
         [Fact]
@@ -216,9 +203,9 @@ namespace MultiverseCards.Tests
             play.Run("map flat", "player 0 -5 1", "player 0 -3 1", "pick 0 Hellpod Reinforce",
                 "point start", "hurt 0 150 1", "wait 2.6", "hurt 0 150 1");
             Assert.False(play.P(0).data.dead);
-            Assert.Equal(100f, Health(play, 0), 3);
+            Assert.Equal(100f, play.Health(0), 3);
             play.Run("wait 0.6");
-            Assert.Equal(30f, Health(play, 1), 3);
+            Assert.Equal(30f, play.Health(1), 3);
         }
 
         [Fact]
@@ -232,7 +219,7 @@ namespace MultiverseCards.Tests
             play.Run("wait 0.4");
             // ...until the implosion erases it.
             Assert.Empty(Object.FindObjectsOfType<ProjectileHit>());
-            Assert.Equal(100f, Health(play, 0), 3);
+            Assert.Equal(100f, play.Health(0), 3);
         }
 
         [Fact]
@@ -243,7 +230,7 @@ namespace MultiverseCards.Tests
                 "block 0", "wait 0.5", "hurt 0 50 1");
             var armour = play.P(0).GetComponent<Kits.BarricadeEffect>();
             // Wraith caps the hit to 1 first; the armour soaks that 1.
-            Assert.Equal(100f, Health(play, 0), 3);
+            Assert.Equal(100f, play.Health(0), 3);
             Assert.Equal(19f, armour.Armor, 3);
             for (int i = 0; i < 5; i++) play.Run("wait 4", "block 0");
             Assert.Equal(80f, armour.Armor, 3);
