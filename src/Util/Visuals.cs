@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 
 namespace MultiverseCards.Util;
@@ -14,86 +15,45 @@ internal static class Visuals
 
     /// <summary>A solid round dot with a soft rim, one world unit across. Drawn once, shared by
     /// every spark, bomb and veil.</summary>
-    internal static Sprite DotSprite
+    internal static Sprite DotSprite => Draw(ref dotSprite, 64, 64, new Vector2(0.5f, 0.5f), "MV_Dot", (x, y) =>
     {
-        get
-        {
-            if (dotSprite != null) return dotSprite;
-            int size = 64;
-            Texture2D t = NewTexture(size, size);
-            float half = size / 2f;
-            for (int y = 0; y < size; y++)
-                for (int x = 0; x < size; x++)
-                {
-                    // dist is 0 at the centre and 1 at the edge of the inscribed circle. Full
-                    // alpha out to 0.8, then a linear fall to nothing at the edge, so the disc
-                    // reads as solid without a jagged border.
-                    float dist = Distance(x, y, half);
-                    float a = Mathf.Clamp01((1f - dist) / 0.2f);
-                    t.SetPixel(x, y, new Color(1f, 1f, 1f, a));
-                }
-            t.Apply();
-            dotSprite = MakeSprite(t, new Vector2(0.5f, 0.5f), "MV_Dot");
-            return dotSprite;
-        }
-    }
+        // dist is 0 at the centre and 1 at the edge of the inscribed circle. Full
+        // alpha out to 0.8, then a linear fall to nothing at the edge, so the disc
+        // reads as solid without a jagged border.
+        float dist = Distance(x, y, 32f);
+        float a = Mathf.Clamp01((1f - dist) / 0.2f);
+        return new Color(1f, 1f, 1f, a);
+    });
 
     /// <summary>A soft light: bright in the middle, fading smoothly to nothing at the rim, one
     /// world unit across. Drawn once, shared by every flash and aura.</summary>
-    internal static Sprite GlowSprite
+    internal static Sprite GlowSprite => Draw(ref glowSprite, 128, 128, new Vector2(0.5f, 0.5f), "MV_Glow", (x, y) =>
     {
-        get
-        {
-            if (glowSprite != null) return glowSprite;
-            int size = 128;
-            Texture2D t = NewTexture(size, size);
-            float half = size / 2f;
-            for (int y = 0; y < size; y++)
-                for (int x = 0; x < size; x++)
-                {
-                    // Squaring the linear falloff keeps a bright heart and a long faint tail; at
-                    // half the radius alpha is already down to a quarter.
-                    float k = Mathf.Clamp01(1f - Distance(x, y, half));
-                    t.SetPixel(x, y, new Color(1f, 1f, 1f, k * k));
-                }
-            t.Apply();
-            glowSprite = MakeSprite(t, new Vector2(0.5f, 0.5f), "MV_Glow");
-            return glowSprite;
-        }
-    }
+        // Squaring the linear falloff keeps a bright heart and a long faint tail; at
+        // half the radius alpha is already down to a quarter.
+        float k = Mathf.Clamp01(1f - Distance(x, y, 64f));
+        return new Color(1f, 1f, 1f, k * k);
+    });
 
     /// <summary>A four-point star: thin rays along both axes that taper to points at the
     /// edges, over a small soft core. One world unit across, drawn once.</summary>
-    internal static Sprite StarSprite
+    internal static Sprite StarSprite => Draw(ref starSprite, 128, 128, new Vector2(0.5f, 0.5f), "MV_Star", (x, y) =>
     {
-        get
-        {
-            if (starSprite != null) return starSprite;
-            int size = 128;
-            Texture2D t = NewTexture(size, size);
-            float half = size / 2f;
-            for (int y = 0; y < size; y++)
-                for (int x = 0; x < size; x++)
-                {
-                    float dx = Mathf.Abs((x + 0.5f - half) / half);
-                    float dy = Mathf.Abs((y + 0.5f - half) / half);
-                    // A ray's half-width shrinks linearly from 0.14 at the centre to 0 at the
-                    // tip, so each arm is a long thin wedge; the pixel belongs to the arm whose
-                    // wedge it falls in, softened over its outer part.
-                    float along = Mathf.Max(dx, dy);
-                    float across = Mathf.Min(dx, dy);
-                    float width = 0.14f * (1f - along);
-                    float ray = width > 0f ? Mathf.Clamp01(1f - across / width) : 0f;
-                    // The core fills the crossing so the arms meet in a bright centre.
-                    float core = Mathf.Clamp01(1f - Mathf.Sqrt(dx * dx + dy * dy) / 0.25f);
-                    float a = Mathf.Clamp01(Mathf.Max(ray * ray * 1.5f, core));
-                    t.SetPixel(x, y, new Color(1f, 1f, 1f, a));
-                }
-            t.Apply();
-            starSprite = MakeSprite(t, new Vector2(0.5f, 0.5f), "MV_Star");
-            return starSprite;
-        }
-    }
+        float half = 64f;
+        float dx = Mathf.Abs((x + 0.5f - half) / half);
+        float dy = Mathf.Abs((y + 0.5f - half) / half);
+        // A ray's half-width shrinks linearly from 0.14 at the centre to 0 at the
+        // tip, so each arm is a long thin wedge; the pixel belongs to the arm whose
+        // wedge it falls in, softened over its outer part.
+        float along = Mathf.Max(dx, dy);
+        float across = Mathf.Min(dx, dy);
+        float width = 0.14f * (1f - along);
+        float ray = width > 0f ? Mathf.Clamp01(1f - across / width) : 0f;
+        // The core fills the crossing so the arms meet in a bright centre.
+        float core = Mathf.Clamp01(1f - Mathf.Sqrt(dx * dx + dy * dy) / 0.25f);
+        float a = Mathf.Clamp01(Mathf.Max(ray * ray * 1.5f, core));
+        return new Color(1f, 1f, 1f, a);
+    });
 
     /// <summary>A new object with a sprite renderer, under <paramref name="parent"/> (in the
     /// world when null) at its origin. Callers name their objects "MV_..." so BodyVisibility
@@ -113,13 +73,21 @@ internal static class Visuals
         return sr;
     }
 
-    /// <summary>A blank texture for a shape drawn in code, clamped and smoothed.</summary>
-    internal static Texture2D NewTexture(int w, int h)
+    /// <summary>The one way a shape is drawn in code: a w × h texture, clamped and smoothed,
+    /// whose pixels <paramref name="pixel"/> colours from their column and row, made into a
+    /// sprite once and kept in <paramref name="cache"/>.</summary>
+    internal static Sprite Draw(ref Sprite cache, int w, int h, Vector2 pivot, string name, Func<int, int, Color> pixel)
     {
+        if (cache != null) return cache;
         Texture2D t = new Texture2D(w, h, TextureFormat.RGBA32, false);
         t.wrapMode = TextureWrapMode.Clamp;
         t.filterMode = FilterMode.Bilinear;
-        return t;
+        for (int y = 0; y < h; y++)
+            for (int x = 0; x < w; x++)
+                t.SetPixel(x, y, pixel(x, y));
+        t.Apply();
+        cache = MakeSprite(t, pivot, name);
+        return cache;
     }
 
     /// <summary>A pixel centre's distance from the middle of the texture, 1 at the inscribed
