@@ -9,8 +9,10 @@ using System.Text;
 using BepInEx;
 using BepInEx.Bootstrap;
 using HarmonyLib;
+using MapsExt;
 using MultiverseCards;
 using MultiverseCards.Core;
+using MultiverseCards.Maps;
 using Stubs;
 using TMPro;
 using UnboundLib;
@@ -23,6 +25,10 @@ namespace MultiverseHost
     public class Host
     {
         private readonly TextWriter output;
+        /// <summary>The card the "card" command last laid out, kept shown so its art plays on.</summary>
+        private GameObject shownCard;
+        /// <summary>How many of the sounds logged were already listed by "show".</summary>
+        private int soundsListed;
 
         /// <summary>
         /// Loads the plug-ins from <paramref name="root"/> (BepInEx's folder: plugins/ and config/) as
@@ -122,6 +128,9 @@ namespace MultiverseHost
                     if (w.Length > 1) Show(Player(Int(w[1])));
                     else foreach (var each in PlayerManager.instance.players) Show(each);
                     ShowObjects();
+                    output.WriteLine("sounds: " + string.Join(", ", AudioLog.Sounds.Skip(soundsListed)
+                        .Select(s => s.ClipName + " " + s.Volume.ToString("0.###", CultureInfo.InvariantCulture))));
+                    soundsListed = AudioLog.Sounds.Count;
                     break;
                 case "card":
                     ShowCard(string.Join(" ", w.Skip(1)));
@@ -136,6 +145,8 @@ namespace MultiverseHost
         private void Pick(Player p, string title)
         {
             CardInfo card = Card(title) ?? throw new ArgumentException("no card '" + title + "'");
+            // Once a card is picked the offer is gone, so the gate no longer sees it laid out.
+            ClearOffer();
             if (!CardGate.Allowed(card, p))
             {
                 output.WriteLine($"player {p.playerID} may not take {card.cardName}");
@@ -150,11 +161,17 @@ namespace MultiverseHost
         private void Draw(Player p)
         {
             var choice = CardChoice.instance;
-            foreach (var old in choice.spawnedCards) UnityEngine.Object.Destroy(old);
-            choice.spawnedCards.Clear();
+            ClearOffer();
             choice.StartCoroutine(choice.DoPick(1, p.playerID, PickerType.Player));
             Engine.Frame();
             output.WriteLine("offer: " + string.Join(", ", choice.spawnedCards.Select(c => c.GetComponent<CardInfo>().cardName)));
+        }
+
+        /// <summary>Takes away the offer laid out, as the game does once a card of it is picked.</summary>
+        private static void ClearOffer()
+        {
+            foreach (var old in CardChoice.instance.spawnedCards) UnityEngine.Object.Destroy(old);
+            CardChoice.instance.spawnedCards.Clear();
         }
 
         /// <summary>Holds a button for <paramref name="seconds"/> (one frame at least), then lets go.</summary>
@@ -181,6 +198,11 @@ namespace MultiverseHost
             MapManager.instance.LoadLevelFromID(id, false, true);
             Engine.Step(0.1f);
             output.WriteLine("map " + level);
+            var parts = MapManager.instance.currentMap.Map.transform.Cast<Transform>().ToArray();
+            output.WriteLine(string.Format(CultureInfo.InvariantCulture, "  pieces {0}, movers {1}, lava {2}, spawns {3}, dress {4}",
+                parts.Count(t => t.GetComponent<Collider2D>() != null), parts.Count(t => t.GetComponent<MapObjectAnimation>() != null),
+                parts.Count(t => t.GetComponent<MapKitLava>() != null), parts.Count(t => t.GetComponent<SpawnPoint>() != null),
+                parts.Count(t => t.name.StartsWith("MapKit_"))));
         }
 
         private void Show(Player p)
@@ -193,9 +215,9 @@ namespace MultiverseHost
                 "player {0} team {1} at ({2:0.00}, {3:0.00}) health {4:0.#}/{5:0.#}{6}",
                 p.playerID, p.teamID, at.x, at.y, d.health, d.maxHealth, d.dead ? " dead" : ""));
             output.WriteLine(string.Format(CultureInfo.InvariantCulture,
-                "  gun damage {0:0.###} attack speed {1:0.###} bullet speed {2:0.###} knockback {3:0.###} | speed {4:0.###} jump {5:0.###} size {6:0.###} life steal {7:0.###} regen {8:0.###} respawns {9}",
+                "  gun damage {0:0.###} attack speed {1:0.###} bullet speed {2:0.###} knockback {3:0.###} | speed {4:0.###} jump {5:0.###} size {6:0.###} life steal {7:0.###} regen {8:0.###} respawns {9} slow {10:0.###} slowed {11:0.###}",
                 gun.damage, gun.attackSpeed, gun.projectileSpeed, gun.knockback,
-                s.movementSpeed, s.jump, s.sizeMultiplier, s.lifeSteal, d.healthHandler.regeneration, s.respawns));
+                s.movementSpeed, s.jump, s.sizeMultiplier, s.lifeSteal, d.healthHandler.regeneration, s.respawns, gun.slow, s.slow));
             output.WriteLine("  cards: " + string.Join(", ", d.currentCards.Select(c => c.cardName)));
             output.WriteLine("  effects: " + string.Join(", ", p.GetComponentsInChildren<MonoBehaviour>(true)
                 .Where(c => c.GetType().Namespace?.StartsWith("MultiverseCards") == true).Select(c => c.GetType().Name).Distinct()));
@@ -209,21 +231,32 @@ namespace MultiverseHost
             output.WriteLine("objects: " + string.Join(", ", live));
         }
 
-        /// <summary>Draws a card as the game shows it in an offer, and prints its texts and sizes.</summary>
+        /// <summary>Draws a card as the game shows it in an offer, and prints its texts and sizes, then its
+        /// art's layers as they stand. The card stays shown until another is, so its art plays on.</summary>
         private void ShowCard(string title)
         {
             CardInfo card = Card(title) ?? throw new ArgumentException("no card '" + title + "'");
-            var copy = (GameObject)UnityEngine.Object.Instantiate(card.gameObject);
-            copy.SetActive(true);
-            Engine.Frame();
+            if (shownCard == null || shownCard.GetComponent<CardInfo>().sourceCard != card)
+            {
+                if (shownCard != null) UnityEngine.Object.Destroy(shownCard);
+                shownCard = (GameObject)UnityEngine.Object.Instantiate(card.gameObject);
+                shownCard.GetComponent<CardInfo>().sourceCard = card;
+                shownCard.SetActive(true);
+                Engine.Frame();
+            }
+            var copy = shownCard;
             var sb = new StringBuilder();
             foreach (var text in copy.GetComponentsInChildren<TextMeshProUGUI>(true).Where(t => !string.IsNullOrEmpty(t.text)))
             {
                 sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "  {0} [{1:0.#}]", text.text, text.fontSize));
             }
+            foreach (var layer in copy.GetComponentInChildren<CardInfoDisplayer>(true).artHolder.GetComponentsInChildren<UnityEngine.UI.Image>(true))
+            {
+                Transform t = layer.transform;
+                sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "  art {0} turn {1:0.#} scale {2:0.###} alpha {3:0.##}{4}",
+                    t.name, t.localEulerAngles.z, t.localScale.x, layer.color.a, layer.sprite == null ? " no sprite" : ""));
+            }
             output.Write(card.cardName + " (" + card.rarity + ")" + Environment.NewLine + sb);
-            UnityEngine.Object.Destroy(copy);
-            Engine.Frame();
         }
 
         private static float Num(string s) => float.Parse(s, CultureInfo.InvariantCulture);
