@@ -1,58 +1,45 @@
-// Stand-in for BepInEx 5 (the plug-in loader ROUNDS mods run under): the attributes a plug-in class
-// declares itself with — BepInPlugin (GUID, name, version), BepInDependency (hard or soft) and
-// BepInProcess (the game executable it is meant for).
+// Stand-in for BepInEx's plug-in attributes: the name a plug-in class is loaded under, the
+// plug-ins it relies on and the game it is for.
 using System;
 
 namespace BepInEx
 {
-    /// <summary>Marks a BaseUnityPlugin class as a plug-in; the loader keys it by GUID.</summary>
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = false)]
+    /// <summary>Marks a plug-in class; the loader lists it by GUID and names its log and config after it.</summary>
     public class BepInPlugin : Attribute
     {
-        public BepInPlugin(string GUID, string Name, string Version)
+        public BepInPlugin(string guid, string name, string version)
         {
-            this.GUID = GUID;
-            this.Name = Name;
-            // BepInEx keeps a version it cannot parse as null rather than refusing the plug-in.
-            try { this.Version = new Version(Version); }
-            catch { this.Version = null; }
+            Guid = guid;
+            Name = name;
+            Version = version;
         }
 
-        public string GUID { get; protected set; }
-        public string Name { get; protected set; }
-        public Version Version { get; protected set; }
+        internal string Guid { get; }
+        internal string Name { get; }
+        internal string Version { get; }
     }
 
-    /// <summary>A plug-in this one needs (hard: not loaded without it) or can use (soft).</summary>
+    /// <summary>Names a plug-in this one relies on. The host loads plug-ins in an order that meets
+    /// these, so the stand-in only takes them.</summary>
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public class BepInDependency : Attribute
     {
-        [Flags]
         public enum DependencyFlags
         {
-            HardDependency = 1,
-            SoftDependency = 2
+            HardDependency,
+            SoftDependency
         }
 
-        public BepInDependency(string DependencyGUID, DependencyFlags Flags = DependencyFlags.HardDependency)
+        public BepInDependency(string guid, DependencyFlags flags)
         {
-            this.DependencyGUID = DependencyGUID;
-            this.Flags = Flags;
         }
-
-        public string DependencyGUID { get; protected set; }
-        public DependencyFlags Flags { get; protected set; }
     }
 
-    /// <summary>The game executable a plug-in is meant for.</summary>
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+    /// <summary>Names the game executable a plug-in is for; the host runs only the one game.</summary>
     public class BepInProcess : Attribute
     {
-        public BepInProcess(string ProcessName)
+        public BepInProcess(string processName)
         {
-            this.ProcessName = ProcessName;
         }
-
-        public string ProcessName { get; protected set; }
     }
 }

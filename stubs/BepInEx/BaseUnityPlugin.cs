@@ -1,8 +1,5 @@
-// Stand-in for BepInEx 5 (the plug-in loader ROUNDS mods run under): BaseUnityPlugin — the
-// MonoBehaviour every plug-in derives from. As in BepInEx, its constructor reads the class's
-// BepInPlugin attribute and gives the plug-in a Logger named after it and a Config kept at
-// Paths.ConfigPath/<GUID>.cfg.
-using System;
+// Stand-in for BepInEx's BaseUnityPlugin: the component a plug-in class derives from, which hands it
+// a Logger and a Config file named after its BepInPlugin attribute.
 using System.IO;
 using System.Reflection;
 using BepInEx.Configuration;
@@ -15,13 +12,9 @@ namespace BepInEx
     {
         protected BaseUnityPlugin()
         {
-            var metadata = GetType().GetCustomAttribute<BepInPlugin>();
-            if (metadata == null)
-                throw new InvalidOperationException("Can't create an instance of " + GetType().FullName +
-                                                    " because it inherits from BaseUnityPlugin and the BepInPlugin attribute is missing.");
-
-            Logger = new ManualLogSource(metadata.Name);
-            Config = new ConfigFile(Path.Combine(Paths.ConfigPath, metadata.GUID + ".cfg"), false, metadata);
+            var plugin = GetType().GetCustomAttribute<BepInPlugin>();
+            Logger = new ManualLogSource(plugin.Name);
+            Config = new ConfigFile(Path.Combine(Paths.ConfigPath, plugin.Guid + ".cfg"));
         }
 
         protected ManualLogSource Logger { get; }

@@ -1,42 +1,21 @@
-// Stand-in for BepInEx 5 (the plug-in loader ROUNDS mods run under): BepInEx.Logging — LogLevel and
-// ManualLogSource. Each message goes to the console the way BepInEx's console listener writes it,
-// "[Level  :    Source] message".
+// Stand-in for BepInEx's logging: a named log source whose lines go to the console.
 using System;
 
 namespace BepInEx.Logging
 {
-    [Flags]
-    public enum LogLevel
-    {
-        None = 0,
-        Fatal = 1,
-        Error = 2,
-        Warning = 4,
-        Message = 8,
-        Info = 16,
-        Debug = 32,
-        All = Fatal | Error | Warning | Message | Info | Debug
-    }
-
     public class ManualLogSource
     {
-        public ManualLogSource(string sourceName)
+        private readonly string source;
+
+        internal ManualLogSource(string source)
         {
-            SourceName = sourceName;
+            this.source = source;
         }
 
-        public string SourceName { get; }
+        public void LogWarning(object data) => Write("warning", data);
+        public void LogInfo(object data) => Write("info", data);
+        public void LogDebug(object data) => Write("debug", data);
 
-        /// <summary>Writes the line as BepInEx's console listener does.</summary>
-        public void Log(LogLevel level, object data)
-        {
-            Console.WriteLine($"[{level,-7}:{SourceName,10}] {data}");
-        }
-
-        public void LogError(object data) => Log(LogLevel.Error, data);
-        public void LogWarning(object data) => Log(LogLevel.Warning, data);
-        public void LogMessage(object data) => Log(LogLevel.Message, data);
-        public void LogInfo(object data) => Log(LogLevel.Info, data);
-        public void LogDebug(object data) => Log(LogLevel.Debug, data);
+        private void Write(string level, object data) => Console.WriteLine($"{source} {level}: {data}");
     }
 }
