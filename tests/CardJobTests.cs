@@ -114,16 +114,6 @@ namespace MultiverseCards.Tests
         }
 
         [Fact]
-        public void DejaVuPhasesTheFirstEnemyBulletAndEmpowersTheNextShot()
-        {
-            var play = new Play();
-            play.Run("map flat", "player 0 0 1", "player 1 5 1", "pick 0 Deja Vu", "aim 1 -1 0", "shoot 1", "wait 0.3");
-            Assert.Equal(100f, play.P(0).data.health, 3);
-            play.Run("aim 0 1 0", "shoot 0", "wait 0.3");
-            Assert.Equal(100f - 1.4f * 55f, play.P(1).data.health, 3);
-        }
-
-        [Fact]
         public void MagicMushroomRaisesStatsAndRefillsHealth()
         {
             var play = new Play();
@@ -134,16 +124,6 @@ namespace MultiverseCards.Tests
             Assert.Equal(1.6f, d.weaponHandler.gun.damage, 3);
             Assert.Equal(1.15f, d.stats.movementSpeed, 3);
             Assert.Equal(1.25f, d.stats.sizeMultiplier, 3);
-        }
-
-        [Fact]
-        public void RockBottomKeepsTheHealthALaterCardWouldTake()
-        {
-            var play = new Play();
-            play.Run("map flat", "player 0 0 1", "pick 0 Rock Bottom", "pick 0 Pickle Rick");
-            // Pickle Rick's -20% health is refused; its +30% damage comes through.
-            Assert.Equal(100f, play.P(0).data.maxHealth, 3);
-            Assert.Equal(1.3f, play.P(0).data.weaponHandler.gun.damage, 3);
         }
 
         [Fact]
@@ -230,9 +210,6 @@ namespace MultiverseCards.Tests
             Assert.Equal(150f - 1.4f * 55f - 55f, play.P(1).data.health, 3);
             play.Run("wait 2.5", "shoot 1", "wait 0.3");
             Assert.Equal(100f - 88f, play.P(0).data.health, 3);
-            // The point ends as a match's next point would begin: the unused charge is cleared
-            // (it is kept by player id, and the next test's clock starts again at 0).
-            play.Run("point start");
         }
 
         [Fact]

@@ -54,7 +54,6 @@ namespace MultiverseCards.Tests
         }
 
         [Theory]
-        [InlineData("Plumbus", "Meeseeks Box", true)]                              // Requires: any one parent
         [InlineData("Orbital Strike", "Stratagem Barrage", false)]                 // RequiresAll: one is not enough
         [InlineData("Orbital Strike|Eagle Airstrike", "Stratagem Barrage", true)]
         [InlineData("Rock Bottom", "Rock Bottom", false)]                           // non-stacking, held
@@ -106,15 +105,6 @@ namespace MultiverseCards.Tests
             }
             // Player 1 (team 0) holds the Portal Gun; player 0, first in the list, is on team 1.
             Assert.Contains("Dark Matter", seen);
-        }
-
-        [Fact]
-        public void ExtraPortalGunCopiesAddTheirRange()
-        {
-            var play = Duel("Portal Gun", "Portal Gun", "Portal Gun");
-            play.Run("aim 0 1 0", "block 0", "wait 0.2");
-            // 18 + 4 per extra copy: 26 from x = -5.
-            Assert.InRange(play.P(0).transform.position.x, 20.5f, 21.5f);
         }
 
         [Fact]

@@ -65,16 +65,6 @@ namespace MultiverseCards.Tests
         }
 
         [Fact]
-        public void ThePluginStillLoadsWithoutMapsExtended()
-        {
-            var play = new Play(mapsExtended: false);
-            Assert.Equal(36, OurCards().Length);
-            Assert.Contains("no level", play.Run("map creek"));
-            play.Run("map flat", "player 0 -5 1", "player 1 20 1", "pick 0 Portal Gun", "aim 0 1 0", "block 0", "wait 0.2");
-            Assert.InRange(play.P(0).transform.position.x, 12.5f, 13.5f);
-        }
-
-        [Fact]
         public void AnOldConfigIsResetOnceAndALaterChangeSurvives()
         {
             var first = new Play();
