@@ -210,6 +210,11 @@ namespace MultiverseCards.Tests
             Assert.Equal(150f - 1.4f * 55f - 55f, play.P(1).data.health, 3);
             play.Run("wait 2.5", "shoot 1", "wait 0.3");
             Assert.Equal(100f - 88f, play.P(0).data.health, 3);
+            // Next point, Deja Vu rearmed: a team-mate's bullet hits, and the enemy's next still phases.
+            play.Run("point start", "player 0 -3 1", "aim 2 1 0", "shoot 2", "wait 0.3");
+            Assert.Equal(100f - 55f, play.P(0).data.health, 3);
+            play.Run("shoot 1", "wait 0.3");
+            Assert.Equal(100f - 55f, play.P(0).data.health, 3);
         }
 
         [Fact]

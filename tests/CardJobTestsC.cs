@@ -63,6 +63,10 @@ namespace MultiverseCards.Tests
             Assert.Equal(45f, play.Health(0), 3);
             play.Run("wait 2");
             Assert.Equal(3, shield.Charges);
+            // Next point: a team-mate's bullet is not stopped and spends no charge.
+            play.Run("point start", "player 0 -8 1", "aim 2 1 0", "shoot 2", "wait 0.3");
+            Assert.Equal(45f, play.Health(0), 3);
+            Assert.Equal(3, shield.Charges);
         }
 
         [Fact]

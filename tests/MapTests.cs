@@ -141,5 +141,37 @@ namespace MultiverseCards.Tests
             Strike(false);
             Assert.Empty(Holes());
         }
+
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void OrbitalLaserCutsATrenchAlongItsSweepThatAPlayerFallsThrough(bool carve)
+        {
+            var play = new Play();
+            Plugin.OrbitalCarveCraters.Value = false;
+            Plugin.LaserCarve.Value = carve;
+            // The shell lands near x = -2; the laser sweeps over to the enemy at 10 and burns the floor under it.
+            play.Run("map flat", "player 0 -15 1", "player 1 10 1", "pick 0 Orbital Strike", "pick 0 Orbital Laser",
+                "aim 0 1 1", "block 0", "wait 5");
+            Assert.Equal(carve, play.P(1).transform.position.y < -2f);
+            Assert.Equal(carve, Holes().Length > 0);
+        }
+
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void RailcannonStrikePunchesAShaftThatItsTargetFallsThrough(bool carve)
+        {
+            var play = new Play();
+            Plugin.OrbitalCarveCraters.Value = false;
+            Plugin.LaserCarve.Value = false;
+            Plugin.RailCarve.Value = carve;
+            // The enemy at 25, out of the laser's reach, is locked at the impact; the round throws it
+            // straight up, and it comes down where the shaft is.
+            play.Run("map flat", "player 0 -15 1", "player 1 25 1", "pick 1 Plumbus", "pick 1 Plumbus", "pick 0 Orbital Strike",
+                "pick 0 Orbital Laser", "pick 0 Railcannon Strike", "aim 0 1 1", "block 0", "wait 8");
+            Assert.Equal(carve, play.P(1).transform.position.y < -2f);
+            Assert.Equal(carve, Holes().Length > 0);
+        }
     }
 }
