@@ -425,9 +425,6 @@ namespace Stubs
                 case GameObject go:
                     DestroyGameObject(go);
                     break;
-                case Transform _:
-                    Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead.");
-                    break;
                 case Component c:
                     DestroyComponent(c);
                     break;

@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine (Unity engine): Color (floats 0..1) and Color32 (bytes), with Unity's
-// colours, Lerp, scaling, comparison and the conversion from bytes.
+// Stand-in for UnityEngine (Unity engine): Color (floats 0..1) and Color32 (bytes): white and clear,
+// Lerp, scaling, comparison and the conversion from bytes.
 using System;
 using System.Globalization;
 
@@ -13,7 +13,6 @@ namespace UnityEngine
         public float a;
 
         public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-        public Color(float r, float g, float b) { this.r = r; this.g = g; this.b = b; a = 1f; }
 
         public static Color white => new Color(1f, 1f, 1f, 1f);
         public static Color clear => new Color(0f, 0f, 0f, 0f);
@@ -26,21 +25,22 @@ namespace UnityEngine
 
         public static Color operator *(Color a, float b) => new Color(a.r * b, a.g * b, a.b * b, a.a * b);
 
+        /// <summary>Equal when the four channels, taken as a point, are less than <see cref="Mathf.Near"/> apart.</summary>
         public static bool operator ==(Color lhs, Color rhs)
         {
             float dr = lhs.r - rhs.r, dg = lhs.g - rhs.g, db = lhs.b - rhs.b, da = lhs.a - rhs.a;
-            return dr * dr + dg * dg + db * db + da * da < 9.99999944E-11f;
+            return dr * dr + dg * dg + db * db + da * da < Mathf.Near * Mathf.Near;
         }
 
         public static bool operator !=(Color lhs, Color rhs) => !(lhs == rhs);
 
         public bool Equals(Color other) => r.Equals(other.r) && g.Equals(other.g) && b.Equals(other.b) && a.Equals(other.a);
         public override bool Equals(object other) => other is Color c && Equals(c);
-        public override int GetHashCode() => r.GetHashCode() ^ (g.GetHashCode() << 2) ^ (b.GetHashCode() >> 2) ^ (a.GetHashCode() >> 1);
-        public override string ToString() => string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
+        public override int GetHashCode() => HashCode.Combine(r, g, b, a);
+        public override string ToString() => string.Format(CultureInfo.InvariantCulture, "Color({0:0.###}, {1:0.###}, {2:0.###}, {3:0.###})", r, g, b, a);
     }
 
-    public struct Color32 : IEquatable<Color32>
+    public struct Color32
     {
         public byte r;
         public byte g;
@@ -51,10 +51,5 @@ namespace UnityEngine
 
         public static implicit operator Color(Color32 c)
             => new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f);
-
-        public bool Equals(Color32 other) => r == other.r && g == other.g && b == other.b && a == other.a;
-        public override bool Equals(object other) => other is Color32 c && Equals(c);
-        public override int GetHashCode() => (r << 24) | (g << 16) | (b << 8) | a;
-        public override string ToString() => string.Format(CultureInfo.InvariantCulture, "RGBA({0}, {1}, {2}, {3})", r, g, b, a);
     }
 }

@@ -14,7 +14,7 @@ namespace UnityEngine
         {
             if (m_Destroyed || m_GameObject == null || !m_GameObject.activeInHierarchy)
             {
-                Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
+                Debug.LogError("StartCoroutine on '" + name + "' ignored: its object is inactive or destroyed.");
                 return null;
             }
             return Stubs.Engine.StartCoroutine(this, routine);

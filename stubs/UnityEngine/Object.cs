@@ -47,7 +47,7 @@ namespace UnityEngine
             return other == null && m_Destroyed;
         }
 
-        public override string ToString() => m_Destroyed ? "null" : name + " (" + GetType().FullName + ")";
+        public override string ToString() => GetType().Name + " '" + name + "'" + (m_Destroyed ? " (destroyed)" : "");
 
         private static bool IsNullOrDestroyed(Object o) => (object)o == null || o.m_Destroyed;
 
