@@ -39,10 +39,12 @@ namespace Stubs
             Compact();
         }
 
-        /// <summary>Runs ceil(seconds / 0.02) frames.</summary>
+        /// <summary>Runs the whole number of 0.02 s frames nearest to <paramref name="seconds"/>, and
+        /// at least one for any time above zero.</summary>
         public static void Step(float seconds)
         {
-            int frames = (int)Math.Ceiling(seconds / (double)Time.FrameLength - 1e-6);
+            if (seconds <= 0f) return;
+            int frames = Math.Max(1, (int)Math.Round(seconds / (double)Time.FrameLength));
             for (int i = 0; i < frames; i++) Frame();
         }
 
