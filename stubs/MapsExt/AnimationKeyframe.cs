@@ -16,7 +16,7 @@ namespace MapsExt
 
     public class AnimationKeyframe
     {
-        public List<ILinearProperty> ComponentValues { get; set; } = new List<ILinearProperty>();
+        public List<ILinearProperty> ComponentValues { get; } = new List<ILinearProperty>();
         /// <summary>Seconds from the keyframe before; unused on the first, the start state.</summary>
         public float Duration { get; set; } = 1f;
         public CurveType CurveType { get; set; } = CurveType.Linear;

@@ -1,5 +1,6 @@
 // Stand-in for MapsExtended (MapsExt, v1.4.2): CustomMap and CustomMapSettings, a map as a .map file
-// holds it. Read-only after construction, like the real mod's.
+// holds it (the serialiser writes and reads the fields). The version and the map's size in pixels are
+// only kept for the file.
 using UnityEngine;
 using MapsExt.MapObjects;
 
@@ -24,7 +25,6 @@ namespace MapsExt
 
         public string Id => _id;
         public string Name => _name;
-        public string Version => _version;
         public CustomMapSettings Settings => _settings;
         public MapObjectData[] MapObjects => _mapObjects;
     }
@@ -34,18 +34,13 @@ namespace MapsExt
         private readonly Vector2 _mapSize;
         private readonly int _viewportHeight;
 
-        public CustomMapSettings() : this(new Vector2(1920, 1080), 1080)
-        {
-        }
-
         public CustomMapSettings(Vector2 mapSize, int viewportHeight)
         {
             _mapSize = mapSize;
             _viewportHeight = viewportHeight;
         }
 
-        /// <summary>Pixels; 1080 px of viewport are 40 world units.</summary>
-        public Vector2 MapSize => _mapSize;
+        /// <summary>Pixels of the view's height; 1080 px are 40 world units.</summary>
         public int ViewportHeight => _viewportHeight;
     }
 }

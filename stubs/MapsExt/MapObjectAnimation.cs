@@ -47,9 +47,9 @@ namespace MapsExt
 
         private void Apply(AnimationKeyframe from, AnimationKeyframe to, float t)
         {
-            PositionProperty position = (PositionProperty)from.GetComponentValue<PositionProperty>().Lerp(to.GetComponentValue<PositionProperty>(), t);
-            ScaleProperty scale = (ScaleProperty)from.GetComponentValue<ScaleProperty>().Lerp(to.GetComponentValue<ScaleProperty>(), t);
-            RotationProperty rotation = (RotationProperty)from.GetComponentValue<RotationProperty>().Lerp(to.GetComponentValue<RotationProperty>(), t);
+            PositionProperty position = from.GetComponentValue<PositionProperty>().Lerp(to.GetComponentValue<PositionProperty>(), t);
+            ScaleProperty scale = from.GetComponentValue<ScaleProperty>().Lerp(to.GetComponentValue<ScaleProperty>(), t);
+            RotationProperty rotation = from.GetComponentValue<RotationProperty>().Lerp(to.GetComponentValue<RotationProperty>(), t);
             transform.localPosition = position.Value;
             transform.localScale = new Vector3(scale.Value.x, scale.Value.y, 1f);
             transform.localRotation = Quaternion.Euler(0f, 0f, rotation.Value);

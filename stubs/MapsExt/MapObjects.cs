@@ -11,10 +11,10 @@ namespace MapsExt.MapObjects
 
     public abstract class SpatialMapObjectData : MapObjectData
     {
-        public PositionProperty Position { get; set; } = new PositionProperty();
-        public ScaleProperty Scale { get; set; } = new ScaleProperty();
-        public RotationProperty Rotation { get; set; } = new RotationProperty();
-        public AnimationProperty Animation { get; set; } = new AnimationProperty();
+        public PositionProperty Position { get; set; }
+        public ScaleProperty Scale { get; set; }
+        public RotationProperty Rotation { get; set; }
+        public AnimationProperty Animation { get; set; }
     }
 
     public class GroundData : SpatialMapObjectData
@@ -47,12 +47,13 @@ namespace MapsExt.MapObjects
 
     public class SpawnData : MapObjectData
     {
-        public SpawnIDProperty Id { get; set; } = new SpawnIDProperty();
-        public PositionProperty Position { get; set; } = new PositionProperty();
+        /// <summary>Kept for the file: which spawn of which team.</summary>
+        public SpawnIDProperty Id { get; set; }
+        public PositionProperty Position { get; set; }
     }
 
     public class RopeData : MapObjectData
     {
-        public RopePositionProperty Position { get; set; } = new RopePositionProperty();
+        public RopePositionProperty Position { get; set; }
     }
 }

@@ -20,12 +20,12 @@ namespace MapsExt
     [BepInPlugin(ModId, ModName, Version)]
     public class MapsExtended : BaseUnityPlugin
     {
-        public const string ModId = "io.olavim.rounds.mapsextended";
-        public const string ModName = "MapsExtended";
-        public const string Version = "1.4.2";
-        public const string LevelPrefix = "MapsExtended:";
+        private const string ModId = "io.olavim.rounds.mapsextended";
+        private const string ModName = "MapsExtended";
+        private const string Version = "1.4.2";
+        private const string LevelPrefix = "MapsExtended:";
 
-        public static MapsExtended instance;
+        internal static MapsExtended instance;
 
         /// <summary>The maps read at the last main menu, by Id.</summary>
         private readonly Dictionary<string, CustomMap> maps = new Dictionary<string, CustomMap>();
@@ -69,7 +69,7 @@ namespace MapsExt
         }
 
         /// <summary>Reads every .map file under the plug-in folder and registers each as a level.</summary>
-        public void UpdateMapFiles()
+        private void UpdateMapFiles()
         {
             maps.Clear();
             Dictionary<string, List<string>> byCategory = new Dictionary<string, List<string>>();
@@ -94,7 +94,7 @@ namespace MapsExt
         }
 
         /// <summary>Builds every object of <paramref name="custom"/> as a child of the map, in order.</summary>
-        public static void LoadMap(Map map, CustomMap custom)
+        private static void LoadMap(Map map, CustomMap custom)
         {
             // 1080 px of viewport are 40 world units; size is half of what the camera shows.
             map.size = custom.Settings.ViewportHeight / 1080f * 20f;
@@ -112,10 +112,7 @@ namespace MapsExt
             if (data is SpawnData spawn)
             {
                 GameObject go = new GameObject("Spawn Point");
-                SpawnPoint point = go.AddComponent<SpawnPoint>();
-                point.ID = spawn.Id.Id;
-                point.TEAMID = spawn.Id.TeamId;
-                point.localStartPos = spawn.Position.Value;
+                go.AddComponent<SpawnPoint>();
                 go.transform.localPosition = spawn.Position.Value;
                 return go;
             }
@@ -141,7 +138,7 @@ namespace MapsExt
             GameObject go = new GameObject(data.GetType().Name.Replace("Data", ""));
             go.layer = 0;
             SpriteRenderer sr = go.AddComponent<SpriteRenderer>();
-            sr.sprite = round ? Sprites.Circle : Sprites.Square;
+            sr.sprite = PieceSprite;
             if (round) go.AddComponent<CircleCollider2D>().radius = 0.5f;
             else go.AddComponent<BoxCollider2D>().size = Vector2.one;
             if (dynamic) go.AddComponent<Rigidbody2D>();
@@ -166,31 +163,17 @@ namespace MapsExt
             t.localRotation = Quaternion.Euler(0f, 0f, data.Rotation.Value);
         }
 
-        /// <summary>The pieces' plain shapes, one world unit across.</summary>
-        private static class Sprites
+        private static Sprite pieceSprite;
+
+        /// <summary>A piece's sprite, one world unit across (nothing is drawn, so round and square
+        /// pieces share it).</summary>
+        private static Sprite PieceSprite
         {
-            private const int Size = 16;
-            private static Sprite square;
-            private static Sprite circle;
-
-            internal static Sprite Square => square != null ? square : square = Make(false);
-            internal static Sprite Circle => circle != null ? circle : circle = Make(true);
-
-            private static Sprite Make(bool round)
+            get
             {
-                Texture2D t = new Texture2D(Size, Size, TextureFormat.RGBA32, false);
-                float half = Size / 2f;
-                for (int y = 0; y < Size; y++)
-                {
-                    for (int x = 0; x < Size; x++)
-                    {
-                        float dx = x + 0.5f - half, dy = y + 0.5f - half;
-                        bool inside = !round || dx * dx + dy * dy <= half * half;
-                        t.SetPixel(x, y, inside ? Color.white : new Color(1f, 1f, 1f, 0f));
-                    }
-                }
-                t.Apply();
-                return Sprite.Create(t, new Rect(0, 0, Size, Size), new Vector2(0.5f, 0.5f), Size);
+                if (pieceSprite == null)
+                    pieceSprite = Sprite.Create(new Texture2D(16, 16), new Rect(0, 0, 16, 16), new Vector2(0.5f, 0.5f), 16);
+                return pieceSprite;
             }
         }
     }

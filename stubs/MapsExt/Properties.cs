@@ -5,28 +5,24 @@ using UnityEngine;
 
 namespace MapsExt.Properties
 {
+    /// <summary>A property an animation keyframe may hold (position, scale, rotation).</summary>
     public interface ILinearProperty
     {
-        /// <summary>This value blended toward <paramref name="end"/> (a property of the same kind) by t.</summary>
-        ILinearProperty Lerp(ILinearProperty end, float t);
     }
 
     public class PositionProperty : ILinearProperty
     {
         public Vector2 Value { get; private set; }
 
-        public PositionProperty() : this(0f, 0f)
-        {
-        }
-
         public PositionProperty(float x, float y)
         {
             Value = new Vector2(x, y);
         }
 
-        public ILinearProperty Lerp(ILinearProperty end, float t)
+        /// <summary>This position blended toward <paramref name="end"/> by t.</summary>
+        public PositionProperty Lerp(PositionProperty end, float t)
         {
-            Vector2 v = Vector2.LerpUnclamped(Value, ((PositionProperty)end).Value, t);
+            Vector2 v = Vector2.LerpUnclamped(Value, end.Value, t);
             return new PositionProperty(v.x, v.y);
         }
     }
@@ -35,18 +31,14 @@ namespace MapsExt.Properties
     {
         public Vector2 Value { get; private set; }
 
-        public ScaleProperty() : this(1f, 1f)
-        {
-        }
-
         public ScaleProperty(float x, float y)
         {
             Value = new Vector2(x, y);
         }
 
-        public ILinearProperty Lerp(ILinearProperty end, float t)
+        public ScaleProperty Lerp(ScaleProperty end, float t)
         {
-            Vector2 v = Vector2.LerpUnclamped(Value, ((ScaleProperty)end).Value, t);
+            Vector2 v = Vector2.LerpUnclamped(Value, end.Value, t);
             return new ScaleProperty(v.x, v.y);
         }
     }
@@ -56,34 +48,27 @@ namespace MapsExt.Properties
         /// <summary>Degrees about Z.</summary>
         public float Value { get; private set; }
 
-        public RotationProperty() : this(0f)
-        {
-        }
-
         public RotationProperty(float angle)
         {
             Value = angle;
         }
 
-        public ILinearProperty Lerp(ILinearProperty end, float t)
+        public RotationProperty Lerp(RotationProperty end, float t)
         {
-            return new RotationProperty(Mathf.LerpUnclamped(Value, ((RotationProperty)end).Value, t));
+            return new RotationProperty(Mathf.LerpUnclamped(Value, end.Value, t));
         }
     }
 
+    /// <summary>Which spawn of which team; only kept for the file.</summary>
     public class SpawnIDProperty
     {
-        public int Id { get; private set; }
-        public int TeamId { get; private set; }
-
-        public SpawnIDProperty() : this(0, 0)
-        {
-        }
+        private readonly int id;
+        private readonly int teamId;
 
         public SpawnIDProperty(int id, int teamId)
         {
-            Id = id;
-            TeamId = teamId;
+            this.id = id;
+            this.teamId = teamId;
         }
     }
 
@@ -91,10 +76,6 @@ namespace MapsExt.Properties
     {
         public Vector2 StartPosition { get; private set; }
         public Vector2 EndPosition { get; private set; }
-
-        public RopePositionProperty() : this(new Vector2(0f, 1f), new Vector2(0f, -1f))
-        {
-        }
 
         public RopePositionProperty(Vector2 start, Vector2 end)
         {
@@ -105,7 +86,7 @@ namespace MapsExt.Properties
 
     public class AnimationProperty
     {
-        public List<AnimationKeyframe> Keyframes { get; set; } = new List<AnimationKeyframe>();
+        public List<AnimationKeyframe> Keyframes { get; } = new List<AnimationKeyframe>();
 
         public AnimationProperty(params AnimationKeyframe[] keyframes)
         {

@@ -4,13 +4,8 @@ namespace Photon.Pun
 {
     public static class PhotonNetwork
     {
-        static PhotonNetwork()
-        {
-            Stubs.Engine.Resetting += () => OfflineMode = true;
-        }
-
-        /// <summary>PUN's offline mode: on from the start here, as in a local game.</summary>
-        public static bool OfflineMode { get; set; } = true;
+        /// <summary>PUN's offline mode: always on here, as in a local game.</summary>
+        public static bool OfflineMode => true;
 
         /// <summary>Joined to a room. No server exists in this stand-in, so no room is ever joined.</summary>
         public static bool InRoom => false;

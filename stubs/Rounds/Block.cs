@@ -12,14 +12,12 @@ public class Block : MonoBehaviour
 
     public float cooldown = 4f;
     public float cdMultiplier = 1f;
-    public float cdAdd;
     /// <summary>Seconds since the cooldown last started.</summary>
     public float counter = 1000f;
     /// <summary>Seconds since the last block.</summary>
     public float sinceBlock = 1000f;
 
     public Action<BlockTrigger.BlockTriggerType> BlockAction;
-    public Action<GameObject, Vector3, Vector3> BlockProjectileAction;
 
     private CharacterData data;
 
@@ -46,27 +44,22 @@ public class Block : MonoBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     public float Cooldown()
     {
-        return (cooldown + cdAdd) * cdMultiplier;
+        return cooldown * cdMultiplier;
     }
 
     /// <summary>Blocks if the cooldown has run out, and starts it again.</summary>
-    public void TryBlock()
+    private void TryBlock()
     {
         if (counter < Cooldown()) return;
         CallDoBlock(true);
         counter = 0f;
     }
 
-    public void CallDoBlock(bool firstBlock, bool dontSetCD = false, BlockTrigger.BlockTriggerType triggerType = BlockTrigger.BlockTriggerType.Default, Vector3 useBlockPos = default(Vector3), bool onlyBlockEffects = false)
-    {
-        RPCA_DoBlock(firstBlock, dontSetCD, triggerType, useBlockPos, onlyBlockEffects);
-    }
-
     /// <summary>
-    /// A block on every client: unless it is effects only, the block window opens (and, unless
-    /// dontSetCD, the cooldown restarts); then every BlockAction listener hears the trigger type.
+    /// A block: unless it is effects only, the block window opens (and, unless dontSetCD, the
+    /// cooldown restarts); then every BlockAction listener hears the trigger type.
     /// </summary>
-    public void RPCA_DoBlock(bool firstBlock, bool dontSetCD = false, BlockTrigger.BlockTriggerType triggerType = BlockTrigger.BlockTriggerType.Default, Vector3 useBlockPos = default(Vector3), bool onlyBlockEffects = false)
+    public void CallDoBlock(bool firstBlock, bool dontSetCD = false, BlockTrigger.BlockTriggerType triggerType = BlockTrigger.BlockTriggerType.Default, Vector3 useBlockPos = default(Vector3), bool onlyBlockEffects = false)
     {
         if (!onlyBlockEffects)
         {
@@ -75,12 +68,6 @@ public class Block : MonoBehaviour
         }
         BlockAction?.Invoke(triggerType);
     }
-
-    /// <summary>Something (a bullet) was stopped by this block.</summary>
-    public void DoBlock(GameObject toBlock, Vector3 forward, Vector3 hitPos)
-    {
-        BlockProjectileAction?.Invoke(toBlock, forward, hitPos);
-    }
 }
 
 public class BlockTrigger : MonoBehaviour
@@ -88,9 +75,6 @@ public class BlockTrigger : MonoBehaviour
     public enum BlockTriggerType
     {
         Default,
-        None,
-        ShieldCharge,
-        Echo,
-        Empower
+        Echo
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for the game ROUNDS (Assembly-CSharp, global namespace): the cards — CardInfo (a card's
-// name, text, stats, rarity, colour theme; a card in play draws itself), CardInfoStat, CardThemeColor,
+// name, text, stats and rarity; a card in play draws itself), CardInfoStat, CardThemeColor,
 // ApplyCardStats (picking a card: its stats onto the player, the card into the player's hand, then the
 // card's own OnAddCard), CardChoice (the offer of cards drawn at random from the pool) and
 // CardInfoDisplayer (a card's face: title, description and a grid of stat rows).
@@ -24,21 +24,19 @@ public class CardInfo : MonoBehaviour
     public string cardDestription = "";
     public CardInfoStat[] cardStats = new CardInfoStat[0];
     public Rarity rarity;
-    public CardThemeColor.CardThemeColorType colorTheme;
     public bool allowMultiple = true;
     public GameObject cardArt;
     /// <summary>On a card in play (an offered copy), the card of the pool it was drawn from.</summary>
     public CardInfo sourceCard;
-    /// <summary>The card's face, laid over the card when it comes into play.</summary>
-    public GameObject cardBase;
 
-    /// <summary>A card in play draws its face; a pool card that is never shown stays inactive.</summary>
+    /// <summary>A card in play draws its face (the game's card face laid over it); a pool card that
+    /// is never shown stays inactive.</summary>
     private void Start()
     {
         var face = GetComponentInChildren<CardInfoDisplayer>(true);
         if (face == null)
         {
-            var template = cardBase != null ? cardBase : Stubs.Game.CardBase;
+            var template = Stubs.Game.CardBase;
             if (template == null) return;
             var instance = (GameObject)Instantiate(template, transform);
             instance.SetActive(true);
@@ -53,44 +51,20 @@ public class CardInfo : MonoBehaviour
     }
 }
 
+/// <summary>One stat row of a card: the stat, its amount as written, and whether it is good for the
+/// player. The plug-in always leaves simepleAmount at notAssigned, the "show amount as written" kind.</summary>
 [Serializable]
 public class CardInfoStat
 {
     public enum SimpleAmount
     {
-        notAssigned,
-        aLittleBitOf,
-        Some,
-        aLotOf,
-        aHugeAmountOf,
-        slightlyLower,
-        lower,
-        aLotLower,
-        slightlySmaller,
-        smaller
+        notAssigned
     }
 
     public bool positive;
     public string amount;
     public SimpleAmount simepleAmount;
     public string stat;
-
-    public string GetSimpleAmount()
-    {
-        switch (simepleAmount)
-        {
-            case SimpleAmount.aLittleBitOf: return positive ? "Slightly more" : "Slightly less";
-            case SimpleAmount.Some: return positive ? "More" : "Less";
-            case SimpleAmount.aLotOf: return positive ? "A lot more" : "A lot less";
-            case SimpleAmount.aHugeAmountOf: return positive ? "A huge amount more" : "A huge amount less";
-            case SimpleAmount.slightlyLower: return "Slightly lower";
-            case SimpleAmount.lower: return "Lower";
-            case SimpleAmount.aLotLower: return "A lot lower";
-            case SimpleAmount.slightlySmaller: return "Slightly smaller";
-            case SimpleAmount.smaller: return "Smaller";
-            default: return amount;
-        }
-    }
 }
 
 [Serializable]
@@ -117,14 +91,13 @@ public enum PickerType
 }
 
 /// <summary>
-/// Picking a card. The card carries a Gun, CharacterStatModifiers and Block holding what it does;
+/// Picking a card. The card carries a Gun and CharacterStatModifiers holding what it does;
 /// ApplyStats multiplies (or adds) them onto the player's own.
 /// </summary>
 public class ApplyCardStats : MonoBehaviour
 {
     private Gun myGunStats;
     private CharacterStatModifiers myPlayerStats;
-    private Block myBlock;
     private Player playerToUpgrade;
     private bool done;
 
@@ -132,7 +105,6 @@ public class ApplyCardStats : MonoBehaviour
     {
         myGunStats = GetComponent<Gun>();
         myPlayerStats = GetComponent<CharacterStatModifiers>();
-        myBlock = GetComponentInChildren<Block>();
     }
 
     /// <summary>
@@ -161,17 +133,9 @@ public class ApplyCardStats : MonoBehaviour
         done = true;
         var data = playerToUpgrade.data;
         var gun = data.weaponHandler.gun;
-        var gunAmmo = gun.GetComponentInChildren<GunAmmo>();
         var stats = data.stats;
-        var block = data.block;
         var health = data.healthHandler;
-        var gravity = playerToUpgrade.GetComponent<Gravity>();
 
-        if (myBlock != null)
-        {
-            block.cdMultiplier *= myBlock.cdMultiplier;
-            block.cdAdd += myBlock.cdAdd;
-        }
         if (myGunStats != null)
         {
             gun.damage *= myGunStats.damage;
@@ -179,16 +143,7 @@ public class ApplyCardStats : MonoBehaviour
             gun.projectileSpeed *= myGunStats.projectileSpeed;
             gun.knockback *= myGunStats.knockback;
             gun.numberOfProjectiles += myGunStats.numberOfProjectiles;
-            gun.reflects += myGunStats.reflects;
             gun.slow += myGunStats.slow;
-            gun.bursts += myGunStats.bursts;
-            gun.timeBetweenBullets += myGunStats.timeBetweenBullets;
-            if (gunAmmo != null)
-            {
-                gunAmmo.maxAmmo = Mathf.Clamp(gunAmmo.maxAmmo + myGunStats.ammo, 1, 90);
-                gunAmmo.reloadTimeMultiplier *= myGunStats.reloadTime;
-                gunAmmo.reloadTimeAdd += myGunStats.reloadTimeAdd;
-            }
         }
         if (myPlayerStats != null)
         {
@@ -197,7 +152,6 @@ public class ApplyCardStats : MonoBehaviour
             stats.sizeMultiplier *= myPlayerStats.sizeMultiplier;
             stats.movementSpeed *= myPlayerStats.movementSpeed;
             stats.jump *= myPlayerStats.jump;
-            stats.gravity *= myPlayerStats.gravity;
             stats.lifeSteal += myPlayerStats.lifeSteal;
             stats.regen += myPlayerStats.regen;
             stats.respawns += myPlayerStats.respawns;
@@ -211,7 +165,8 @@ public class ApplyCardStats : MonoBehaviour
         // What UnboundLib adds to every pick: the card's own OnAddCard.
         var custom = GetComponent<UnboundLib.Cards.CustomCard>();
         if (custom != null)
-            custom.OnAddCard(playerToUpgrade, gun, gunAmmo, data, health, gravity, block, stats);
+            custom.OnAddCard(playerToUpgrade, gun, gun.GetComponentInChildren<GunAmmo>(), data, health,
+                playerToUpgrade.GetComponent<Gravity>(), data.block, stats);
     }
 }
 
@@ -224,7 +179,6 @@ public class CardChoice : MonoBehaviour
     public CardInfo[] cards = new CardInfo[0];
     /// <summary>Who picks: a team id (pickerType Team) or a player id (pickerType Player).</summary>
     public int pickrID = -1;
-    public bool IsPicking;
     /// <summary>Where the offered cards are laid out.</summary>
     public Transform[] children = new Transform[0];
     /// <summary>The cards of the current offer, in their places.</summary>
@@ -232,27 +186,23 @@ public class CardChoice : MonoBehaviour
 
     private PickerType pickerType;
     private int picks;
+    private bool picking;
 
     private void Awake()
     {
         instance = this;
     }
 
-    /// <summary>The game mode's pick: the picker (team or player) gets picksToSet offers in turn.</summary>
-    public IEnumerator DoPick(int picksToSet, int picketIDToSet, PickerType pType = PickerType.Team)
+    /// <summary>The game mode's pick: the picker (a team or a player, by id) gets an offer for each
+    /// of its picks in turn; the coroutine ends with the last pick.</summary>
+    public IEnumerator DoPick(int picks, int pickerID, PickerType pickerType)
     {
-        pickerType = pType;
-        StartPick(picksToSet, picketIDToSet);
-        while (IsPicking) yield return null;
-    }
-
-    /// <summary>Lays out an offer for the picker: one card drawn for each place.</summary>
-    public void StartPick(int picksToSet, int pickerIDToSet)
-    {
-        pickrID = pickerIDToSet;
-        picks = picksToSet;
-        IsPicking = true;
+        this.pickerType = pickerType;
+        this.picks = picks;
+        pickrID = pickerID;
+        picking = true;
         ReplaceCards();
+        while (picking) yield return null;
     }
 
     /// <summary>The picker takes one of the offered cards; the offer is cleared, and a new one laid out while picks remain.</summary>
@@ -266,16 +216,21 @@ public class CardChoice : MonoBehaviour
             return;
         }
         ClearCards();
-        IsPicking = false;
+        picking = false;
     }
 
+    /// <summary>A new offer: a card drawn for each place, copied there and shown.</summary>
     private void ReplaceCards()
     {
         ClearCards();
-        for (int i = 0; i < children.Length; i++)
+        foreach (var place in children)
         {
-            var card = SpawnUniqueCard(children[i].position, children[i].rotation);
-            if (card != null) spawnedCards.Add(card);
+            var drawn = GetRanomCard();
+            if (drawn == null) continue;
+            var card = (GameObject)Instantiate(drawn, place.position, place.rotation);
+            card.GetComponent<CardInfo>().sourceCard = drawn.GetComponent<CardInfo>();
+            card.SetActive(true);
+            spawnedCards.Add(card);
         }
     }
 
@@ -284,20 +239,6 @@ public class CardChoice : MonoBehaviour
         foreach (var card in spawnedCards)
             if (card != null) Destroy(card);
         spawnedCards.Clear();
-    }
-
-    public GameObject SpawnUniqueCard(Vector3 pos, Quaternion rot)
-    {
-        var drawn = GetRanomCard();
-        return drawn != null ? Spawn(drawn, pos, rot) : null;
-    }
-
-    private GameObject Spawn(GameObject objToSpawn, Vector3 pos, Quaternion rot)
-    {
-        var card = (GameObject)Instantiate(objToSpawn, pos, rot);
-        card.GetComponent<CardInfo>().sourceCard = objToSpawn.GetComponent<CardInfo>();
-        card.SetActive(true);
-        return card;
     }
 
     /// <summary>One card of the pool at random, weighted by rarity (common 10, uncommon 4, rare 1).</summary>
@@ -338,21 +279,16 @@ public class CardInfoDisplayer : MonoBehaviour
     /// <summary>The stat row copied for each stat: a label text then an amount text.</summary>
     public GameObject statObject;
     public GameObject grid;
+    /// <summary>A row the face keeps for a charge bar; the plug-in's cards never show it.</summary>
     public GameObject chargeObj;
     public TextMeshProUGUI effectText;
     public TextMeshProUGUI nameText;
-    public Image icon;
     /// <summary>Where the card's art goes.</summary>
     public Transform artHolder;
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public void DrawCard(CardInfoStat[] stats, string cardName, string description = "", Sprite image = null, bool charge = false)
+    public void DrawCard(CardInfoStat[] stats, string cardName, string description)
     {
-        if (charge)
-        {
-            chargeObj.SetActive(true);
-            chargeObj.transform.SetParent(grid.transform, true);
-        }
         if (description != "")
         {
             effectText.text = description;
@@ -370,9 +306,8 @@ public class CardInfoDisplayer : MonoBehaviour
             var label = row.transform.GetChild(0).GetComponent<TextMeshProUGUI>();
             var amount = row.transform.GetChild(1).GetComponent<TextMeshProUGUI>();
             label.text = stats[i].stat;
-            amount.text = stats[i].simepleAmount != CardInfoStat.SimpleAmount.notAssigned ? stats[i].GetSimpleAmount() : stats[i].amount;
+            amount.text = stats[i].amount;
             amount.color = stats[i].positive ? positiveColor : negativeColor;
         }
-        if (image != null) icon.sprite = image;
     }
 }

@@ -6,7 +6,6 @@ using UnityEngine;
 /// <summary>The game's clock: the frame's time, scaled by the game's own time scale.</summary>
 public class TimeHandler : MonoBehaviour
 {
-    public static TimeHandler instance;
     public static float timeScale = 1f;
 
     public static float deltaTime => Time.deltaTime * timeScale;
@@ -16,39 +15,13 @@ public class TimeHandler : MonoBehaviour
     {
         Stubs.Engine.Resetting += () => timeScale = 1f;
     }
-
-    private void Awake()
-    {
-        instance = this;
-    }
 }
 
-/// <summary>Screen shake: each jolt adds to a shake that dies away.</summary>
+/// <summary>Screen shake. Nothing is shown here, so a jolt changes nothing.</summary>
 public class GamefeelManager : MonoBehaviour
 {
-    public static GamefeelManager instance;
-
-    /// <summary>The camera offset the shake gives right now.</summary>
-    public Vector2 shake;
-
-    private void Awake()
-    {
-        instance = this;
-    }
-
-    private void Update()
-    {
-        shake = Vector2.MoveTowards(shake, Vector2.zero, shake.magnitude * 10f * Time.unscaledDeltaTime + 0.01f);
-    }
-
     public static void GameFeel(Vector2 direction)
     {
-        if (instance != null) instance.AddGameFeel(direction);
-    }
-
-    public void AddGameFeel(Vector2 direction)
-    {
-        shake += direction;
     }
 }
 

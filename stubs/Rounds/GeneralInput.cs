@@ -1,7 +1,7 @@
 // Stand-in for the game ROUNDS (Assembly-CSharp, global namespace): GeneralInput — what the player's
 // controls say this frame. The held states (direction, aim, shoot/jump/shield held) are set by whoever
 // drives the player; each frame, before the rest of the rig reads it (it is the rig's first part), the
-// press and release edges are derived from the held states, so a press held for one frame fires once.
+// presses are derived from the held states, so a button held down fires once.
 using UnityEngine;
 
 public class GeneralInput : MonoBehaviour
@@ -11,7 +11,6 @@ public class GeneralInput : MonoBehaviour
 
     public bool shootIsPressed;
     public bool shootWasPressed;
-    public bool shootWasReleased;
     public bool jumpIsPressed;
     public bool jumpWasPressed;
     /// <summary>Held block button (the game reads only its press, shieldWasPressed).</summary>
@@ -28,7 +27,6 @@ public class GeneralInput : MonoBehaviour
     {
         bool locked = stunnedInput;
         shootWasPressed = !locked && shootIsPressed && !shootWasHeld;
-        shootWasReleased = !locked && !shootIsPressed && shootWasHeld;
         jumpWasPressed = !locked && jumpIsPressed && !jumpWasHeld;
         shieldWasPressed = !locked && shieldIsPressed && !shieldWasHeld;
         shootWasHeld = shootIsPressed;

@@ -3,8 +3,7 @@
 // given the gun's stats in ApplyProjectileStats and announced through ShootPojectileAction from
 // BulletInit), GunAmmo (magazine and reload) — and the bullet: MoveTransform (flies it, with
 // gravity), RayCastTrail (sweeps its path for players and terrain), ProjectileHit (the hit: damage,
-// push and slow to a player, a blocked hit stopped, a bounce or the end on terrain), RayHitReflect
-// (bounces left) and RemoveAfterSeconds.
+// push and slow to a player; a blocked hit, or terrain, only ends the bullet) and RemoveAfterSeconds.
 using System;
 using System.Collections;
 using System.Runtime.CompilerServices;
@@ -49,13 +48,12 @@ public class WeaponHandler : MonoBehaviour
 public class ProjectilesToSpawn
 {
     public GameObject objectToSpawn;
-    public int numberOfSpawns = 1;
 }
 
 /// <summary>
 /// A gun's numbers. On a player's gun they are its stats; on a card they are what picking the card
-/// does to them: multipliers (damage, attack speed, bullet speed, knockback, reload time) and
-/// additions (projectiles, bounces, slow, bursts, ammo).
+/// does to them: multipliers (damage, attack speed, bullet speed, knockback) and additions
+/// (projectiles, slow).
 /// </summary>
 public class Gun : MonoBehaviour
 {
@@ -65,13 +63,10 @@ public class Gun : MonoBehaviour
     public float projectileSpeed = 1f;
     public float knockback = 1f;
     public int numberOfProjectiles;
-    public int reflects;
     public float slow;
+    /// <summary>Rounds per attack, timeBetweenBullets apart (below 1: one).</summary>
     public int bursts;
     public float timeBetweenBullets;
-    public int ammo;
-    public float reloadTime = 1f;
-    public float reloadTimeAdd;
 
     public float sinceAttack = 1000f;
     public Transform shootPosition;
@@ -97,16 +92,16 @@ public class Gun : MonoBehaviour
     }
 
     /// <summary>Fires (bursts of) every projectile kind unless the gun is still cooling down or reloading; forceAttack skips both checks.</summary>
-    public bool Attack(float charge, bool forceAttack = false, float damageM = 1f, float recoilMultiplier = 1f, bool useAmmo = true)
+    public bool Attack(float charge, bool forceAttack = false, float damageM = 1f)
     {
         if (sinceAttack < attackSpeed && !forceAttack) return false;
         if (isReloading && !forceAttack) return false;
         sinceAttack = 0f;
-        StartCoroutine(FireBurst(damageM, useAmmo));
+        StartCoroutine(FireBurst(damageM));
         return true;
     }
 
-    private IEnumerator FireBurst(float damageM, bool useAmmo)
+    private IEnumerator FireBurst(float damageM)
     {
         int rounds = Mathf.Clamp(bursts, 1, 100);
         for (int ii = 0; ii < rounds; ii++)
@@ -120,10 +115,10 @@ public class Gun : MonoBehaviour
                     var bullet = (GameObject)Instantiate(projectiles[i].objectToSpawn, shootPosition.position,
                         Quaternion.FromToRotation(Vector3.forward, dir));
                     bullet.SetActive(true);
-                    RPCA_Shoot(bullet.GetComponent<PhotonView>().ViewID, numberOfProjectiles, damageM, 0f);
+                    BulletInit(bullet, damageM);
                 }
             }
-            if (useAmmo && gunAmmo != null) gunAmmo.Shoot();
+            if (gunAmmo != null) gunAmmo.Shoot();
             if (ii + 1 < rounds)
             {
                 sinceAttack = 0f;
@@ -132,25 +127,20 @@ public class Gun : MonoBehaviour
         }
     }
 
-    private void RPCA_Shoot(int bulletViewID, int numProj, float dmgM, float seed)
-    {
-        BulletInit(PhotonView.Find(bulletViewID).gameObject, numProj, dmgM, seed);
-    }
-
     /// <summary>A fresh bullet becomes this gun's: stats applied, owner set, listeners told.</summary>
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public void BulletInit(GameObject bullet, int usedNumberOfProjectiles, float damageM, float randomSeed, bool useAmmo = true)
+    public void BulletInit(GameObject bullet, float damageM)
     {
-        ApplyProjectileStats(bullet, usedNumberOfProjectiles, damageM, randomSeed);
+        ApplyProjectileStats(bullet, damageM);
         var hit = bullet.GetComponent<ProjectileHit>();
         hit.ownPlayer = player;
         hit.ownWeapon = gameObject;
         ShootPojectileAction?.Invoke(bullet);
     }
 
-    /// <summary>The gun's stats onto a bullet: speed, damage (times damageM), knockback, slow, bounces.</summary>
+    /// <summary>The gun's stats onto a bullet: speed, damage (times damageM), knockback, slow.</summary>
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public void ApplyProjectileStats(GameObject obj, int numOfProj = 1, float damageM = 1f, float randomSeed = 0f)
+    public void ApplyProjectileStats(GameObject obj, float damageM)
     {
         var move = obj.GetComponent<MoveTransform>();
         move.localForce *= projectileSpeed;
@@ -159,8 +149,6 @@ public class Gun : MonoBehaviour
         hit.force *= knockback;
         hit.movementSlow = slow;
         hit.hasControl = player == null || player.data.view.IsMine;
-        var reflect = obj.GetComponent<RayHitReflect>();
-        if (reflect != null) reflect.reflects += reflects;
     }
 }
 
@@ -206,7 +194,6 @@ public class MoveTransform : MonoBehaviour
     public Vector3 localForce = new Vector3(0f, 0f, 50f);
     public Vector3 velocity;
     public float gravity = 20f;
-    public float multiplier = 1f;
 
     private void Start()
     {
@@ -215,7 +202,7 @@ public class MoveTransform : MonoBehaviour
 
     private void Update()
     {
-        float dt = TimeHandler.deltaTime * multiplier;
+        float dt = TimeHandler.deltaTime;
         velocity += Vector3.down * gravity * dt;
         transform.position += velocity * dt;
     }
@@ -242,7 +229,6 @@ public class RayCastTrail : MonoBehaviour
         Vector2 path = (Vector2)transform.position - from;
         float distance = path.magnitude;
         if (distance > 0f) Sweep(from, path / distance, distance);
-        // After the hit, which may have moved (bounced) the bullet.
         lastPos = transform.position;
     }
 
@@ -253,9 +239,9 @@ public class RayCastTrail : MonoBehaviour
         {
             if (h.collider.isTrigger) continue;
             var p = h.collider.GetComponentInParent<Player>();
-            // A bullet leaves its own shooter unless it has bounced back.
-            if (p != null && p == hit.ownPlayer && !hit.hasBounced) continue;
-            hit.Hit(new HitInfo { point = h.point, normal = h.normal, collider = h.collider, transform = h.transform });
+            // A bullet leaves its own shooter alone.
+            if (p != null && p == hit.ownPlayer) continue;
+            hit.Hit(new HitInfo { point = h.point, transform = h.transform });
             return;
         }
     }
@@ -264,15 +250,7 @@ public class RayCastTrail : MonoBehaviour
 public class HitInfo
 {
     public Vector2 point;
-    public Vector2 normal;
-    public Collider2D collider;
     public Transform transform;
-}
-
-public class RayHitReflect : MonoBehaviour
-{
-    public int reflects;
-    public float speedM = 1f;
 }
 
 public class RemoveAfterSeconds : MonoBehaviour
@@ -294,13 +272,12 @@ public class ProjectileHit : MonoBehaviour
     public float movementSlow;
     public Player ownPlayer;
     public GameObject ownWeapon;
-    public bool hasBounced;
 
     /// <summary>Whether this machine decides what the bullet does (the shooter's machine).</summary>
     internal bool hasControl = true;
 
     /// <summary>Reports a hit to every client: which player (by view id) and whether that player was blocking.</summary>
-    public void Hit(HitInfo hit, bool forceCall = false)
+    public void Hit(HitInfo hit)
     {
         int viewID = -1;
         bool wasBlocked = false;
@@ -310,44 +287,24 @@ public class ProjectileHit : MonoBehaviour
             viewID = target.data.view.ViewID;
             wasBlocked = target.data.block.IsBlocking();
         }
-        RPCA_DoHit(hit.point, hit.normal, GetComponent<MoveTransform>().velocity, viewID, -1, wasBlocked);
+        RPCA_DoHit(hit.point, GetComponent<MoveTransform>().velocity, viewID, wasBlocked);
     }
 
     /// <summary>
-    /// The hit on every client. A player: a blocked hit is stopped by the block; otherwise the
-    /// controlling machine deals the damage (owner as the attacker), the push and the slow. Terrain:
-    /// a bounce if any are left. Either way the bullet ends unless it bounced.
+    /// The hit on every client. On a player that was not blocking, the controlling machine deals
+    /// the damage (owner as the attacker), the push and the slow. The bullet ends either way.
     /// </summary>
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public void RPCA_DoHit(Vector2 hitPoint, Vector2 hitNormal, Vector2 vel, int viewID = -1, int colliderID = -1, bool wasBlocked = false)
+    public void RPCA_DoHit(Vector2 hitPoint, Vector2 vel, int viewID = -1, bool wasBlocked = false)
     {
         var view = viewID != -1 ? PhotonView.Find(viewID) : null;
         var health = view != null ? view.GetComponent<HealthHandler>() : null;
-        if (health != null)
+        if (health != null && !wasBlocked && hasControl)
         {
             Vector2 dir = vel.normalized;
-            if (wasBlocked)
-            {
-                view.GetComponent<Block>().DoBlock(gameObject, dir, hitPoint);
-            }
-            else if (hasControl)
-            {
-                health.CallTakeDamage(dir * damage, hitPoint, ownWeapon, ownPlayer);
-                health.CallTakeForce(dir * force);
-                if (movementSlow > 0f) view.GetComponent<CharacterStatModifiers>().RPCA_AddSlow(movementSlow);
-            }
-            Destroy(gameObject);
-            return;
-        }
-        var reflect = GetComponent<RayHitReflect>();
-        if (reflect != null && reflect.reflects > 0)
-        {
-            reflect.reflects--;
-            hasBounced = true;
-            var move = GetComponent<MoveTransform>();
-            move.velocity = Vector2.Reflect(vel, hitNormal) * reflect.speedM;
-            transform.position = hitPoint + hitNormal * 0.1f;
-            return;
+            health.CallTakeDamage(dir * damage, hitPoint, ownWeapon, ownPlayer);
+            health.CallTakeForce(dir * force);
+            if (movementSlow > 0f) view.GetComponent<CharacterStatModifiers>().RPCA_AddSlow(movementSlow);
         }
         Destroy(gameObject);
     }

@@ -25,66 +25,36 @@ public class HealthHandler : MonoBehaviour
         if (regeneration > 0f && data.isPlaying && !data.dead) Heal(regeneration * TimeHandler.deltaTime);
     }
 
-    /// <summary>The networked way to hurt a player: sent to every client, blocked hits do nothing.</summary>
+    /// <summary>Hurts the player (a blocking player takes nothing) through DoDamage, which the
+    /// plug-in patches.</summary>
     public void CallTakeDamage(Vector2 damage, Vector2 position, GameObject damagingWeapon = null, Player damagingPlayer = null, bool lethal = true)
     {
         if (damage == Vector2.zero || data.block.IsBlocking()) return;
-        RPCA_SendTakeDamage(damage, position, lethal, damagingPlayer != null ? damagingPlayer.playerID : -1);
-    }
-
-    public void RPCA_SendTakeDamage(Vector2 damage, Vector2 position, bool lethal = true, int playerID = -1)
-    {
-        if (damage == Vector2.zero) return;
-        Player damagingPlayer = PlayerManager.instance != null ? PlayerManager.instance.GetPlayerWithID(playerID) : null;
-        GameObject damagingWeapon = damagingPlayer != null && damagingPlayer.data.weaponHandler.gun != null
-            ? damagingPlayer.data.weaponHandler.gun.gameObject : null;
-        TakeDamage(damage, position, damagingWeapon, damagingPlayer, lethal, true);
-    }
-
-    public void TakeDamage(Vector2 damage, Vector2 damagePosition, GameObject damagingWeapon = null, Player damagingPlayer = null, bool lethal = true, bool ignoreBlock = false)
-    {
-        TakeDamage(damage, damagePosition, Color.white * 0.85f, damagingWeapon, damagingPlayer, lethal, ignoreBlock);
-    }
-
-    public void TakeDamage(Vector2 damage, Vector2 damagePosition, Color dmgColor, GameObject damagingWeapon = null, Player damagingPlayer = null, bool lethal = true, bool ignoreBlock = false)
-    {
-        if (damage == Vector2.zero) return;
-        DoDamage(damage, damagePosition, dmgColor, damagingWeapon, damagingPlayer, false, lethal, ignoreBlock);
+        DoDamage(damage, damagingPlayer, lethal, true);
     }
 
     /// <summary>
-    /// Takes the hit off the health: nothing while not playing, dead, respawning or blocking
-    /// (unless ignoreBlock). The attacker's life steal is fed; health below zero kills, or spends
-    /// a respawn.
+    /// Takes the hit off the health: nothing while not playing, dead or respawning. The attacker's
+    /// life steal is fed; health at zero kills, or spends a respawn. A hit that is not lethal
+    /// leaves at least 1. The block has been checked before (ignoreBlock says so to the patches,
+    /// which read damage, damagingPlayer, lethal and ignoreBlock by name).
     /// </summary>
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public void DoDamage(Vector2 damage, Vector2 position, Color blinkColor, GameObject damagingWeapon = null, Player damagingPlayer = null, bool healthRemoval = false, bool lethal = true, bool ignoreBlock = false)
+    public void DoDamage(Vector2 damage, Player damagingPlayer, bool lethal, bool ignoreBlock)
     {
         if (damage == Vector2.zero || !data.isPlaying || data.dead || isRespawning) return;
-        if (data.block.IsBlocking() && !ignoreBlock) return;
         if (damagingPlayer != null)
-            damagingPlayer.data.stats.DealtDamage(damage, damagingPlayer == data.player, data.player);
+            damagingPlayer.data.stats.DealtDamage(damage, damagingPlayer == data.player);
         data.health -= damage.magnitude;
         if (!lethal) data.health = Mathf.Max(data.health, 1f);
-        if (data.health <= 0f && !data.dead)
-        {
-            if (data.stats.remainingRespawns > 0) RPCA_Die_Phoenix(damage);
-            else RPCA_Die(damage);
-        }
+        if (data.health <= 0f) Die(data.stats.remainingRespawns > 0);
     }
 
-    /// <summary>A push: through PlayerVelocity, nothing while blocking unless ignoreBlock.</summary>
-    public void CallTakeForce(Vector2 force, ForceMode2D forceMode = ForceMode2D.Impulse, bool forceIgnoreMass = false, bool ignoreBlock = false, float setFlying = 0f)
+    /// <summary>A push, an impulse against the player's mass; nothing while blocking, dead or out of play.</summary>
+    public void CallTakeForce(Vector2 force)
     {
-        if (!ignoreBlock && data.block.IsBlocking()) return;
-        TakeForce(force, forceMode, forceIgnoreMass, ignoreBlock, setFlying);
-    }
-
-    public void TakeForce(Vector2 force, ForceMode2D forceMode = ForceMode2D.Impulse, bool forceIgnoreMass = false, bool ignoreBlock = false, float setFlying = 0f)
-    {
-        if (!data.isPlaying || data.dead || (!ignoreBlock && data.block.IsBlocking())) return;
-        if (setFlying > flyingFor) flyingFor = setFlying;
-        data.playerVel.AddForce(forceIgnoreMass ? force * (data.playerVel.mass / 100f) : force, forceMode);
+        if (!data.isPlaying || data.dead || data.block.IsBlocking()) return;
+        data.playerVel.AddForce(force);
     }
 
     public void Heal(float healAmount)
@@ -108,24 +78,20 @@ public class HealthHandler : MonoBehaviour
         data.stats.slow = 0f;
     }
 
-    /// <summary>The last life is gone: the player is out for the rest of the point and hidden.</summary>
-    public void RPCA_Die(Vector2 deathDirection)
+    /// <summary>
+    /// The player vanishes. With a respawn to spend it comes back where it fell; without, it is out
+    /// for the rest of the point.
+    /// </summary>
+    private void Die(bool respawn)
     {
-        if (!data.isPlaying || data.dead) return;
-        data.dead = true;
+        if (respawn)
+        {
+            data.stats.remainingRespawns--;
+            isRespawning = true;
+        }
+        else data.dead = true;
         data.health = 0f;
-        DeathEffect.Spawn(this, deathDirection, false);
-        gameObject.SetActive(false);
-    }
-
-    /// <summary>A respawn is spent: the player vanishes and comes back where it fell.</summary>
-    public void RPCA_Die_Phoenix(Vector2 deathDirection)
-    {
-        if (!data.isPlaying || data.dead || isRespawning) return;
-        data.stats.remainingRespawns--;
-        isRespawning = true;
-        data.health = 0f;
-        DeathEffect.Spawn(this, deathDirection, true);
+        DeathEffect.Spawn(this, respawn);
         gameObject.SetActive(false);
     }
 }
@@ -135,17 +101,12 @@ public class DeathEffect : MonoBehaviour
 {
     public float respawnTime = 2.5f;
 
-    internal static void Spawn(HealthHandler health, Vector2 deathDirection, bool respawn)
+    internal static void Spawn(HealthHandler health, bool respawn)
     {
         var go = new GameObject("PlayerDeath");
         go.transform.position = health.transform.position;
         var effect = go.AddComponent<DeathEffect>();
-        effect.PlayDeath(deathDirection, respawn ? health : null);
-    }
-
-    public void PlayDeath(Vector2 deathDirection, HealthHandler toRevive)
-    {
-        StartCoroutine(RespawnPlayer(toRevive));
+        effect.StartCoroutine(effect.RespawnPlayer(respawn ? health : null));
     }
 
     private IEnumerator RespawnPlayer(HealthHandler toRevive)
@@ -198,8 +159,8 @@ public class StunHandler : MonoBehaviour
 }
 
 /// <summary>
-/// The player's stats as multipliers (health, size, movement, jump, gravity) and additions (life
-/// steal, regen, respawns). A card carries one with the values it brings.
+/// The player's stats as multipliers (health, size, movement, jump) and additions (life steal,
+/// regen, respawns). A card carries one with the values it brings.
 /// </summary>
 public class CharacterStatModifiers : MonoBehaviour
 {
@@ -207,7 +168,6 @@ public class CharacterStatModifiers : MonoBehaviour
     public float sizeMultiplier = 1f;
     public float movementSpeed = 1f;
     public float jump = 1f;
-    public float gravity = 1f;
     public float lifeSteal;
     public float regen;
     public int respawns;
@@ -233,14 +193,14 @@ public class CharacterStatModifiers : MonoBehaviour
     }
 
     /// <summary>Life steal: the attacker heals a share of the damage it deals to someone else.</summary>
-    public void DealtDamage(Vector2 damage, bool selfDamage, Player damagedPlayer = null)
+    public void DealtDamage(Vector2 damage, bool selfDamage)
     {
         if (selfDamage || lifeSteal == 0f || data == null || data.dead) return;
         data.healthHandler.Heal(damage.magnitude * lifeSteal);
     }
 
     /// <summary>A bullet's slow: adds up to at most 90% and wears off over about a second.</summary>
-    public void RPCA_AddSlow(float slowAmount, bool isFastSlow = false)
+    public void RPCA_AddSlow(float slowAmount)
     {
         if (slowAmount <= 0f) return;
         slow = Mathf.Min(0.9f, slow + slowAmount);

@@ -11,8 +11,6 @@ public class MapManager : MonoBehaviour
     /// <summary>The scene names a match picks from; UnboundLib's LevelManager keeps it in step with its active levels.</summary>
     public string[] levels = new string[0];
 
-    public int currentLevelID;
-
     /// <summary>The level now loaded; null before the first load.</summary>
     public MapWrapper currentMap;
 
@@ -21,16 +19,11 @@ public class MapManager : MonoBehaviour
         instance = this;
     }
 
-    /// <summary>A random level of the list, as the game picks the next map.</summary>
-    public void LoadNextLevel(bool callInImidetly = false, bool forceLoad = false)
+    /// <summary>Loads levels[id]. The two flags (who sends the load, and whether it waits) only
+    /// matter to a networked game; the host passes them, and they change nothing here.</summary>
+    public void LoadLevelFromID(int id, bool masterOnly, bool immediate)
     {
-        LoadLevelFromID(Random.Range(0, levels.Length), false, callInImidetly);
-    }
-
-    public void LoadLevelFromID(int ID, bool onlyMaster = false, bool callInImidetly = false)
-    {
-        currentLevelID = ID;
-        RPCA_LoadLevel(levels[ID]);
+        RPCA_LoadLevel(levels[id]);
     }
 
     public void RPCA_LoadLevel(string sceneName)

@@ -1,10 +1,7 @@
-// Stand-in for the game ROUNDS (Assembly-CSharp, global namespace): SpawnPoint, a place in a map where
-// a player of team TEAMID starts a point; ID orders them.
+// Stand-in for the game ROUNDS (Assembly-CSharp, global namespace): SpawnPoint, the mark of a place in
+// a map where a player starts a point.
 using UnityEngine;
 
 public class SpawnPoint : MonoBehaviour
 {
-    public int ID;
-    public int TEAMID;
-    public Vector3 localStartPos;
 }

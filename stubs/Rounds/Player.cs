@@ -41,8 +41,6 @@ public class CharacterData : MonoBehaviour
     public PlayerVelocity playerVel;
     public CharacterStatModifiers stats;
     public GeneralInput input;
-    public PlayerJump jump;
-    public PlayerMovement movement;
     public StunHandler stunHandler;
     public PhotonView view;
 
@@ -55,8 +53,6 @@ public class CharacterData : MonoBehaviour
         playerVel = GetComponent<PlayerVelocity>();
         stats = GetComponent<CharacterStatModifiers>();
         input = GetComponent<GeneralInput>();
-        jump = GetComponent<PlayerJump>();
-        movement = GetComponent<PlayerMovement>();
         stunHandler = GetComponent<StunHandler>();
         view = GetComponent<PhotonView>();
     }

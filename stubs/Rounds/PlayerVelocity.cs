@@ -22,11 +22,10 @@ public class PlayerVelocity : MonoBehaviour
         gravity = GetComponent<Gravity>();
     }
 
-    /// <summary>Impulse: a change of momentum now; Force: a push over this fixed step.</summary>
-    internal void AddForce(Vector2 force, ForceMode2D forceMode = ForceMode2D.Force)
+    /// <summary>An impulse: a change of momentum now.</summary>
+    internal void AddForce(Vector2 impulse)
     {
-        if (forceMode == ForceMode2D.Impulse) velocity += force / mass;
-        else velocity += force / mass * TimeHandler.fixedDeltaTime;
+        velocity += impulse / mass;
     }
 
     /// <summary>Gravity pulls, then the body moves by its velocity (PlayerCollision keeps it out of the terrain).</summary>
@@ -41,7 +40,7 @@ public class PlayerVelocity : MonoBehaviour
         }
         if (!simulated) return;
         float dt = TimeHandler.fixedDeltaTime;
-        velocity += Vector2.down * gravity.gravityForce * data.stats.gravity * dt;
+        velocity += Vector2.down * gravity.gravityForce * dt;
         transform.position += (Vector3)(velocity * dt);
     }
 }
@@ -208,16 +207,11 @@ public class PlayerJump : MonoBehaviour
 
     private void Update()
     {
-        if (data.input.jumpWasPressed) Jump();
-    }
-
-    public void Jump(bool forceJump = false, float multiplier = 1f)
-    {
-        if (!data.isPlaying || data.dead) return;
-        if (!forceJump && (data.isStunned || data.currentJumps <= 0 || data.sinceJump < 0.1f)) return;
+        if (!data.input.jumpWasPressed || !data.isPlaying || data.dead) return;
+        if (data.isStunned || data.currentJumps <= 0 || data.sinceJump < 0.1f) return;
         data.currentJumps--;
         data.sinceJump = 0f;
         data.isGrounded = false;
-        data.playerVel.velocity.y = upForce * data.stats.jump * multiplier;
+        data.playerVel.velocity.y = upForce * data.stats.jump;
     }
 }

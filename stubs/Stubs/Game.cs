@@ -17,8 +17,7 @@ namespace Stubs
 
         /// <summary>
         /// The game's singletons, as its scene has them: the camera rig (main camera), MapManager, the background art,
-        /// PlayerManager, CardChoice (with five places for an offer), GamefeelManager, TimeHandler,
-        /// and the card face template. Creates only what is missing, so it may be called again
+        /// PlayerManager, CardChoice (with five places for an offer), and the card face template. Creates only what is missing, so it may be called again
         /// (after Engine.Reset it builds them anew).
         /// </summary>
         public static void Boot()
@@ -45,8 +44,6 @@ namespace Stubs
                 art.arts = new[] { new ArtInstance { parts = new[] { particles } } };
             }
             if (PlayerManager.instance == null) new GameObject("PlayerManager").AddComponent<PlayerManager>();
-            if (TimeHandler.instance == null) new GameObject("TimeHandler").AddComponent<TimeHandler>();
-            if (GamefeelManager.instance == null) new GameObject("GamefeelManager").AddComponent<GamefeelManager>();
             if (CardChoice.instance == null)
             {
                 var choice = new GameObject("CardChoice").AddComponent<CardChoice>();
@@ -152,7 +149,6 @@ namespace Stubs
             bullet.AddComponent<MoveTransform>();
             bullet.AddComponent<RayCastTrail>();
             bullet.AddComponent<ProjectileHit>();
-            bullet.AddComponent<RayHitReflect>();
             bullet.AddComponent<RemoveAfterSeconds>();
             bullet.AddComponent<SpriteRenderer>().sprite = BodySprite();
             bullet.transform.localScale = new Vector3(0.25f, 0.25f, 1f);
@@ -168,20 +164,11 @@ namespace Stubs
             return go.transform;
         }
 
-        /// <summary>A white disc one unit across.</summary>
+        /// <summary>A sprite one unit across, for the body, the gun's parts and the bullet.</summary>
         private static Sprite BodySprite()
         {
-            if (bodySprite != null) return bodySprite;
-            const int n = 32;
-            var tex = new Texture2D(n, n);
-            for (int y = 0; y < n; y++)
-                for (int x = 0; x < n; x++)
-                {
-                    float dx = x + 0.5f - n / 2f, dy = y + 0.5f - n / 2f;
-                    tex.SetPixel(x, y, dx * dx + dy * dy <= n * n / 4f ? Color.white : Color.clear);
-                }
-            tex.Apply();
-            bodySprite = Sprite.Create(tex, new Rect(0f, 0f, n, n), new Vector2(0.5f, 0.5f), n);
+            if (bodySprite == null)
+                bodySprite = Sprite.Create(new Texture2D(32, 32), new Rect(0f, 0f, 32f, 32f), new Vector2(0.5f, 0.5f), 32f);
             return bodySprite;
         }
 
@@ -204,7 +191,6 @@ namespace Stubs
             var grid = UiChild("Grid", root.transform, new Vector2(280f, 200f), new Vector2(0f, -100f));
             var layout = grid.gameObject.AddComponent<GridLayoutGroup>();
             layout.cellSize = new Vector2(280f, 36f);
-            layout.spacing = new Vector2(0f, 4f);
             face.grid = grid.gameObject;
 
             face.effectText = Text("EffectText", root.transform, new Vector2(280f, 80f), Vector2.zero, 20f);
@@ -213,7 +199,7 @@ namespace Stubs
 
             var stat = UiChild("StatObject", root.transform, layout.cellSize, Vector2.zero);
             var row = stat.gameObject.AddComponent<HorizontalLayoutGroup>();
-            row.padding = new RectOffset(10, 10, 0, 0);
+            row.padding = new RectOffset { left = 10, right = 10 };
             row.spacing = 10f;
             row.childControlWidth = true;
             Text("Stat", stat, new Vector2(156f, 36f), new Vector2(-52f, 0f), 20f);
@@ -223,9 +209,6 @@ namespace Stubs
 
             face.chargeObj = UiChild("ChargeObj", root.transform, layout.cellSize, Vector2.zero).gameObject;
             face.chargeObj.SetActive(false);
-
-            var icon = UiChild("Icon", root.transform, new Vector2(64f, 64f), new Vector2(0f, 90f));
-            face.icon = icon.gameObject.AddComponent<Image>();
             return root;
         }
 

@@ -13,7 +13,6 @@ namespace TMPro
 {
     public enum TextOverflowModes
     {
-        Overflow = 0,
         Ellipsis = 1
     }
 

@@ -1,18 +1,17 @@
 // Stand-in for UnboundLib (the ROUNDS modding library), UnboundLib.Utils: LevelManager, the list of
 // every level a match may be played on, by scene name with a category and a display name, and Level,
-// one entry of it. Registered levels are active, and the game's MapManager.levels follows the active
-// ones.
+// one entry of it (its category). Registered levels are active, and the game's MapManager.levels
+// follows the active ones.
 using System.Collections.Generic;
-using System.Linq;
 
 namespace UnboundLib.Utils
 {
     public class LevelManager
     {
         public static Dictionary<string, Level> levels = new Dictionary<string, Level>();
-        public static List<string> activeLevels = new List<string>();
-        public static List<string> categories = new List<string>();
 
+        /// <summary>The scene names registered, in order.</summary>
+        private static readonly List<string> active = new List<string>();
         private static readonly Dictionary<string, string> visualNames = new Dictionary<string, string>();
 
         static LevelManager()
@@ -20,8 +19,7 @@ namespace UnboundLib.Utils
             Stubs.Engine.Resetting += () =>
             {
                 levels.Clear();
-                activeLevels.Clear();
-                categories.Clear();
+                active.Clear();
                 visualNames.Clear();
             };
         }
@@ -30,20 +28,19 @@ namespace UnboundLib.Utils
         /// Adds each level (a scene name) under <paramref name="category"/>, shown by its name in
         /// <paramref name="mapNames"/>; a level already known is left as it is.
         /// </summary>
-        public static void RegisterNamedMaps(IEnumerable<string> paths, IDictionary<string, string> mapNames, string category = "Modded")
+        public static void RegisterNamedMaps(IEnumerable<string> paths, IDictionary<string, string> mapNames, string category)
         {
             foreach (string path in paths)
             {
                 if (levels.ContainsKey(path)) continue;
-                levels.Add(path, new Level(path, true, false, category));
-                activeLevels.Add(path);
-                if (!categories.Contains(category)) categories.Add(category);
+                levels.Add(path, new Level(category));
+                active.Add(path);
             }
             foreach (KeyValuePair<string, string> name in mapNames)
             {
                 visualNames[name.Key] = name.Value;
             }
-            if (MapManager.instance != null) MapManager.instance.levels = activeLevels.ToArray();
+            if (MapManager.instance != null) MapManager.instance.levels = active.ToArray();
         }
 
         /// <summary>The name a level is shown by: its registered name, else its scene name.</summary>
@@ -56,16 +53,10 @@ namespace UnboundLib.Utils
 
     public class Level
     {
-        public string name;
-        public bool enabled;
-        public bool selected;
         public string category;
 
-        public Level(string name, bool enabled, bool selected = false, string category = "Vanilla")
+        public Level(string category)
         {
-            this.name = name;
-            this.enabled = enabled;
-            this.selected = selected;
             this.category = category;
         }
     }

@@ -11,7 +11,7 @@ namespace UnboundLib
     {
         private const string ModId = "com.willis.rounds.unbound";
         private const string ModName = "Rounds Unbound";
-        public const string Version = "3.2.13";
+        private const string Version = "3.2.13";
 
         static Unbound()
         {

@@ -36,17 +36,13 @@ namespace UnityEngine.UI
     public class GridLayoutGroup : LayoutGroup
     {
         public Vector2 cellSize { get; set; } = new Vector2(100f, 100f);
-
-        public Vector2 spacing { get; set; }
     }
 
     public class ContentSizeFitter : MonoBehaviour
     {
         public enum FitMode
         {
-            Unconstrained = 0,
-            MinSize = 1,
-            PreferredSize = 2
+            Unconstrained = 0
         }
 
         public FitMode horizontalFit { get; set; }

@@ -1,22 +1,19 @@
-// Stand-in for UnityEngine (Unity engine): AudioClip and AudioSource. A clip keeps its samples; a
-// source keeps what is set on it and logs every sound it starts to Stubs.AudioLog, so a run can read
-// back the clip, the volume and pitch it was played at and where in the clip it started.
+// Stand-in for UnityEngine (Unity engine): AudioClip and AudioSource. A clip knows its name and length
+// (its samples are not kept: nothing is heard); a source keeps what is set on it and logs every sound it
+// starts to Stubs.AudioLog, so a run can read back the clip, the volume and pitch it was played at and
+// where in the clip it started.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
     public sealed class AudioClip : Object
     {
-        float[] data;
-
         AudioClip()
         {
         }
 
         /// <summary>Sample frames per channel.</summary>
         public int samples { get; private set; }
-
-        public int channels { get; private set; }
 
         public int frequency { get; private set; }
 
@@ -26,32 +23,20 @@ namespace UnityEngine
             get { return samples / (float)frequency; }
         }
 
-        /// <summary>A silent clip of the given size; its samples are filled with SetData.</summary>
+        /// <summary>A clip of the given size (lengthSamples frames at frequency per second).</summary>
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
         {
             return new AudioClip
             {
                 name = name,
                 samples = lengthSamples,
-                channels = channels,
-                frequency = frequency,
-                data = new float[lengthSamples * channels]
+                frequency = frequency
             };
         }
 
-        /// <summary>Writes interleaved samples from frame offsetSamples on; past the clip's end the write wraps to its start, as in Unity.</summary>
+        /// <summary>Takes the clip's samples; they are not kept, since nothing is heard.</summary>
         public bool SetData(float[] data, int offsetSamples)
         {
-            int start = offsetSamples * channels;
-            for (int i = 0; i < data.Length; i++) this.data[(start + i) % this.data.Length] = data[i];
-            return true;
-        }
-
-        /// <summary>Reads interleaved samples from frame offsetSamples on; past the clip's end the read wraps to its start, as in Unity.</summary>
-        public bool GetData(float[] data, int offsetSamples)
-        {
-            int start = offsetSamples * channels;
-            for (int i = 0; i < data.Length; i++) data[i] = this.data[(start + i) % this.data.Length];
             return true;
         }
     }

@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine (Unity engine): the 2D colliders (Collider2D, BoxCollider2D,
 // CircleCollider2D) as exact world-space shapes that follow their transform (position, rotation,
-// scale through the parents); Rigidbody2D, which marks a moving body (its scripts move it), and
-// ForceMode2D.
+// scale through the parents), and Rigidbody2D, which marks a moving body (its scripts move it).
 using System;
 
 namespace UnityEngine
@@ -83,12 +82,6 @@ namespace UnityEngine
 
         internal override Shape2D WorldShape()
             => Shape2D.Circle(World(offset), m_Radius * BoxCollider2D.MaxScale(transform));
-    }
-
-    public enum ForceMode2D
-    {
-        Force = 0,
-        Impulse = 1
     }
 
     public sealed class Rigidbody2D : Component

@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine (Unity engine): Color (floats 0..1) and Color32 (bytes): white and clear,
-// Lerp, scaling, comparison and the conversion from bytes.
+// Stand-in for UnityEngine (Unity engine): Color (floats 0..1; white, Lerp and comparison) and
+// Color32, a colour in bytes that is only ever handed to a texture, which does not keep it.
 using System;
 using System.Globalization;
 
@@ -15,15 +15,12 @@ namespace UnityEngine
         public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
 
         public static Color white => new Color(1f, 1f, 1f, 1f);
-        public static Color clear => new Color(0f, 0f, 0f, 0f);
 
         public static Color Lerp(Color a, Color b, float t)
         {
             t = Mathf.Clamp01(t);
             return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
         }
-
-        public static Color operator *(Color a, float b) => new Color(a.r * b, a.g * b, a.b * b, a.a * b);
 
         /// <summary>Equal when the four channels, taken as a point, are less than <see cref="Mathf.Near"/> apart.</summary>
         public static bool operator ==(Color lhs, Color rhs)
@@ -42,14 +39,8 @@ namespace UnityEngine
 
     public struct Color32
     {
-        public byte r;
-        public byte g;
-        public byte b;
-        public byte a;
-
-        public Color32(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-
-        public static implicit operator Color(Color32 c)
-            => new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f);
+        public Color32(byte r, byte g, byte b, byte a)
+        {
+        }
     }
 }

@@ -1,6 +1,5 @@
-// Stand-in for UnityEngine (Unity engine): LayerMask and the project's layer table (Unity's built-in
-// layers plus the game's: IgnorePlayer 9, Player 10, Projectile 11, BackgroundObject 12,
-// PlayerObjectCollider 13).
+// Stand-in for UnityEngine (Unity engine): LayerMask and the layers by name that the plug-in and the
+// stand-ins ask for: the built-in Default (0) and the game's Player (10) and Projectile (11).
 namespace UnityEngine
 {
     public struct LayerMask
@@ -12,15 +11,8 @@ namespace UnityEngine
             var n = new string[32];
             for (int i = 0; i < 32; i++) n[i] = "";
             n[0] = "Default";
-            n[1] = "TransparentFX";
-            n[2] = "Ignore Raycast";
-            n[4] = "Water";
-            n[5] = "UI";
-            n[9] = "IgnorePlayer";
             n[10] = "Player";
             n[11] = "Projectile";
-            n[12] = "BackgroundObject";
-            n[13] = "PlayerObjectCollider";
             return n;
         }
 
@@ -29,8 +21,6 @@ namespace UnityEngine
             for (int i = 0; i < 32; i++) if (Names[i] == layerName) return i;
             return -1;
         }
-
-        public static string LayerToName(int layer) => layer >= 0 && layer < 32 ? Names[layer] : "";
 
         public static int GetMask(params string[] layerNames)
         {

@@ -9,7 +9,6 @@ namespace UnityEngine
     [Flags]
     public enum HideFlags
     {
-        None = 0,
         HideAndDontSave = 61
     }
 
@@ -60,7 +59,6 @@ namespace UnityEngine
 
         public static bool operator ==(Object x, Object y) => CompareBaseObjects(x, y);
         public static bool operator !=(Object x, Object y) => !CompareBaseObjects(x, y);
-        public static implicit operator bool(Object exists) => !IsNullOrDestroyed(exists);
 
         // --- Destroy -------------------------------------------------------------------------------
 

@@ -107,37 +107,16 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Padding on four sides, as layout groups use it.</summary>
+    /// <summary>A layout group's padding; only the sides across are asked for.</summary>
     public class RectOffset
     {
-        public RectOffset()
-        {
-        }
-
-        public RectOffset(int left, int right, int top, int bottom)
-        {
-            this.left = left;
-            this.right = right;
-            this.top = top;
-            this.bottom = bottom;
-        }
-
         public int left { get; set; }
 
         public int right { get; set; }
 
-        public int top { get; set; }
-
-        public int bottom { get; set; }
-
         public int horizontal
         {
             get { return left + right; }
-        }
-
-        public int vertical
-        {
-            get { return top + bottom; }
         }
     }
 }

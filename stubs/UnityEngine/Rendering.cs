@@ -7,13 +7,12 @@ namespace UnityEngine
 {
     public enum SpriteMaskInteraction
     {
-        None = 0,
         VisibleOutsideMask = 2
     }
 
+    /// <summary>Only ever copied from one mask to another, so no value is named.</summary>
     public enum SpriteSortPoint
     {
-        Center = 0
     }
 
     /// <summary>

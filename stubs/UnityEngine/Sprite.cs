@@ -4,8 +4,7 @@ namespace UnityEngine
 {
     public enum SpriteMeshType
     {
-        FullRect = 0,
-        Tight = 1
+        FullRect = 0
     }
 
     public sealed class Sprite : Object
@@ -41,7 +40,7 @@ namespace UnityEngine
 
         /// <param name="pivot">Normalised: (0, 0) is the rect's bottom-left, (1, 1) its top-right.</param>
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f,
-                                    uint extrude = 0, SpriteMeshType meshType = SpriteMeshType.Tight)
+                                    uint extrude = 0, SpriteMeshType meshType = SpriteMeshType.FullRect)
         {
             return new Sprite
             {

@@ -3,8 +3,9 @@
 // the game to be ready): a card object (kept as an inactive template, like the game's own card
 // prefabs) with CardInfo, Gun, ApplyCardStats, CharacterStatModifiers, Block and the T component, whose
 // Awake hands those parts to SetupCard; then CardInfo is filled from GetTitle/GetDescription/GetStats/
-// GetRarity/GetTheme/GetCardArt and the card joins CardChoice.instance.cards, the cards the game draws
-// from. The game's ApplyCardStats calls OnAddCard on the player who picks it.
+// GetRarity/GetCardArt and the card joins CardChoice.instance.cards, the cards the game draws from.
+// The game's ApplyCardStats calls OnAddCard on the player who picks it. GetTheme and OnRemoveCard are
+// there for a card to override; the stand-in draws no colours and takes no card away.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -59,7 +60,6 @@ namespace UnboundLib.Cards
         {
             var newCard = new GameObject("Card");
             newCard.transform.position = Vector3.up * 100f;
-            UnityEngine.Object.DontDestroyOnLoad(newCard);
             var newCardInfo = newCard.AddComponent<CardInfo>();
             newCard.AddComponent<Gun>();
             newCard.AddComponent<ApplyCardStats>();
@@ -74,7 +74,6 @@ namespace UnboundLib.Cards
             newCardInfo.cardDestription = customCard.GetDescription();
             newCardInfo.sourceCard = newCardInfo;
             newCardInfo.rarity = customCard.GetRarity();
-            newCardInfo.colorTheme = customCard.GetTheme();
             newCardInfo.cardArt = customCard.GetCardArt();
 
             // A template, like the game's card prefabs: never updated itself, copied when spawned.
