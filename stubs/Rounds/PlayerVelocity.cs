@@ -10,8 +10,9 @@ public class PlayerVelocity : MonoBehaviour
 {
     internal Vector2 velocity;
     internal float mass = 100f;
+    // Read by the plug-in's physics patch; nothing here stops a body's simulation or makes it kinematic.
     internal bool simulated = true;
-    internal bool isKinematic;
+    internal bool isKinematic = false;
 
     private CharacterData data;
     private Gravity gravity;
@@ -33,12 +34,6 @@ public class PlayerVelocity : MonoBehaviour
     private void FixedUpdate()
     {
         if (!data.isPlaying) return;
-        if (isKinematic)
-        {
-            velocity = Vector2.zero;
-            return;
-        }
-        if (!simulated) return;
         float dt = TimeHandler.fixedDeltaTime;
         velocity += Vector2.down * gravity.gravityForce * dt;
         transform.position += (Vector3)(velocity * dt);

@@ -47,7 +47,7 @@ namespace Sirenix.Serialization
                 {
                     foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     {
-                        if (!f.IsNotSerialized) fields.Add(f);
+                        if (!f.IsDefined(typeof(NonSerializedAttribute), false)) fields.Add(f);
                     }
                 }
                 return fields;
