@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine (Unity engine): Random — Unity's xorshift128 generator, seeded with a fixed
-// value (InitState reseeds; the engine driver's Reset restores the fixed seed) so runs repeat exactly.
+// Stand-in for UnityEngine (Unity engine): Random — numbers from .NET's System.Random, seeded with a
+// fixed value (InitState reseeds; the engine driver's Reset restores the fixed seed) so runs repeat exactly.
 using System;
 
 namespace UnityEngine
@@ -8,45 +8,29 @@ namespace UnityEngine
     {
         internal const int DefaultSeed = 0;
 
-        private static uint s0, s1, s2, s3;
-
-        static Random() { InitState(DefaultSeed); }
+        private static System.Random source = new System.Random(DefaultSeed);
 
         public static void InitState(int seed)
         {
-            s0 = (uint)seed;
-            s1 = s0 * 1812433253u + 1u;
-            s2 = s1 * 1812433253u + 1u;
-            s3 = s2 * 1812433253u + 1u;
+            source = new System.Random(seed);
         }
 
-        private static uint Next()
-        {
-            uint t = s0 ^ (s0 << 11);
-            s0 = s1;
-            s1 = s2;
-            s2 = s3;
-            s3 = s3 ^ (s3 >> 19) ^ t ^ (t >> 8);
-            return s3;
-        }
+        /// <summary>A float in [0, 1).</summary>
+        public static float value => (float)source.NextDouble();
 
-        /// <summary>A float in [0, 1], both ends included.</summary>
-        public static float value => (Next() & 0x7FFFFFu) / 8388607f;
-
-        /// <summary>A float in [min, max], both ends included.</summary>
+        /// <summary>A float between min and max.</summary>
         public static float Range(float minInclusive, float maxInclusive)
         {
-            float t = value;
-            return minInclusive + (maxInclusive - minInclusive) * t;
+            return minInclusive + (maxInclusive - minInclusive) * value;
         }
 
-        /// <summary>An int in [min, max) (min when the range is empty).</summary>
+        /// <summary>An int in [min, max); taken the other way round when max is below min, and min
+        /// when the range is empty.</summary>
         public static int Range(int minInclusive, int maxExclusive)
         {
             if (minInclusive == maxExclusive) return minInclusive;
-            if (minInclusive < maxExclusive)
-                return minInclusive + (int)(Next() % (uint)(maxExclusive - minInclusive));
-            return minInclusive - (int)(Next() % (uint)(minInclusive - maxExclusive));
+            if (minInclusive < maxExclusive) return source.Next(minInclusive, maxExclusive);
+            return minInclusive - source.Next(minInclusive - maxExclusive);
         }
 
         public static Vector2 insideUnitCircle

@@ -70,7 +70,7 @@ namespace UnboundLib.Cards
 
             newCardInfo.cardStats = customCard.GetStats() ?? new CardInfoStat[0];
             newCardInfo.cardName = customCard.GetTitle();
-            newCard.name = "__" + customCard.GetModName() + "__" + newCardInfo.cardName;
+            newCard.name = customCard.GetModName() + ": " + newCardInfo.cardName;
             newCardInfo.cardDestription = customCard.GetDescription();
             newCardInfo.sourceCard = newCardInfo;
             newCardInfo.rarity = customCard.GetRarity();
