@@ -25,7 +25,7 @@ namespace UnityEngine
 
         /// <summary>
         /// Local bounds in world units: the rect's size over pixels per unit, centred relative to
-        /// the pivot; Unity gives sprites a depth of 0.2.
+        /// the pivot, and flat.
         /// </summary>
         public Bounds bounds
         {
@@ -33,7 +33,7 @@ namespace UnityEngine
             {
                 var center = new Vector3((rect.width * 0.5f - pivot.x) / pixelsPerUnit,
                                          (rect.height * 0.5f - pivot.y) / pixelsPerUnit, 0f);
-                var size = new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0.2f);
+                var size = new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0f);
                 return new Bounds(center, size);
             }
         }
