@@ -9,7 +9,6 @@ namespace UnityEngine
     [Flags]
     public enum HideFlags
     {
-        None = 0,
         HideAndDontSave = 61
     }
 
@@ -47,7 +46,7 @@ namespace UnityEngine
             return other == null && m_Destroyed;
         }
 
-        public override string ToString() => m_Destroyed ? "null" : name + " (" + GetType().FullName + ")";
+        public override string ToString() => GetType().Name + " '" + name + "'" + (m_Destroyed ? " (destroyed)" : "");
 
         private static bool IsNullOrDestroyed(Object o) => (object)o == null || o.m_Destroyed;
 
@@ -60,7 +59,6 @@ namespace UnityEngine
 
         public static bool operator ==(Object x, Object y) => CompareBaseObjects(x, y);
         public static bool operator !=(Object x, Object y) => !CompareBaseObjects(x, y);
-        public static implicit operator bool(Object exists) => !IsNullOrDestroyed(exists);
 
         // --- Destroy -------------------------------------------------------------------------------
 

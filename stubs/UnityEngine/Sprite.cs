@@ -4,8 +4,7 @@ namespace UnityEngine
 {
     public enum SpriteMeshType
     {
-        FullRect = 0,
-        Tight = 1
+        FullRect = 0
     }
 
     public sealed class Sprite : Object
@@ -26,7 +25,7 @@ namespace UnityEngine
 
         /// <summary>
         /// Local bounds in world units: the rect's size over pixels per unit, centred relative to
-        /// the pivot; Unity gives sprites a depth of 0.2.
+        /// the pivot, and flat.
         /// </summary>
         public Bounds bounds
         {
@@ -34,14 +33,14 @@ namespace UnityEngine
             {
                 var center = new Vector3((rect.width * 0.5f - pivot.x) / pixelsPerUnit,
                                          (rect.height * 0.5f - pivot.y) / pixelsPerUnit, 0f);
-                var size = new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0.2f);
+                var size = new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0f);
                 return new Bounds(center, size);
             }
         }
 
         /// <param name="pivot">Normalised: (0, 0) is the rect's bottom-left, (1, 1) its top-right.</param>
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f,
-                                    uint extrude = 0, SpriteMeshType meshType = SpriteMeshType.Tight)
+                                    uint extrude = 0, SpriteMeshType meshType = SpriteMeshType.FullRect)
         {
             return new Sprite
             {
