@@ -195,7 +195,7 @@ namespace MultiverseHost
         {
             int id = Array.IndexOf(MapManager.instance.levels, level);
             if (id < 0) throw new ArgumentException("no level " + level);
-            MapManager.instance.LoadLevelFromID(id, false, true);
+            MapManager.instance.LoadLevelFromID(id);
             Engine.Step(0.1f);
             output.WriteLine("map " + level);
             var parts = MapManager.instance.currentMap.Map.transform.Cast<Transform>().ToArray();

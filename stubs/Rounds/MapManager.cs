@@ -19,9 +19,8 @@ public class MapManager : MonoBehaviour
         instance = this;
     }
 
-    /// <summary>Loads levels[id]. The two flags (who sends the load, and whether it waits) only
-    /// matter to a networked game; the host passes them, and they change nothing here.</summary>
-    public void LoadLevelFromID(int id, bool masterOnly, bool immediate)
+    /// <summary>Loads levels[id].</summary>
+    public void LoadLevelFromID(int id)
     {
         RPCA_LoadLevel(levels[id]);
     }
