@@ -35,7 +35,7 @@ namespace MultiverseCards.Kits
                 var p = (Vector2)transform.position;
                 var r = Players.Radius(player);
                 Fx.Ring(p, r * 4f, r * 1.2f, Pale, 0.3f);
-                Fx.Ring(p, r * 1.2f, r * 4.5f, new Color(1f, 0.25f, 0.15f, 0.8f), 0.35f);
+                Fx.Ring(p, r * 1.2f, r * 4.5f, new Color(Pale.r, Pale.g, Pale.b, 0.8f), 0.35f);
             }
 
             if (!loggedFirst)

@@ -142,8 +142,8 @@ namespace MultiverseCards.Kits
                 // The big bomb has its own fuse.
                 float fuse = Mathf.Max(0.05f, Plugin.BigBombFuse.Value);
                 // The middle of the spacing positions. With n 4, first 1 and spacing 2 this gives
-                // 1 + 2·2 = 5.
-                float d = first + spacing * ((n - 1) * 0.5f + 0.5f);  // mid-run
+                // 1 + 2·1.5 = 4.
+                float d = first + spacing * ((n - 1) * 0.5f);  // mid-run
                 Vector2 drop = origin + ownerAim * d;
                 if (!MapBounds.Contains(drop, -0.3f)) { d = first; drop = origin + ownerAim * d; }
                 // If the fallback point is off the map as well, no big bomb is added.

@@ -123,7 +123,7 @@ namespace MultiverseCards.Kits
                 return;
             }
             // A waiting drop is replaced, so each player never has two drops at once.
-            if (already != null) Destroy(already.gameObject);
+            if (already != null) { All.Remove(already); Destroy(already.gameObject); }
 
             var b = MapBounds.Get();
             var died = (Vector2)p.transform.position;
@@ -465,8 +465,8 @@ namespace MultiverseCards.Kits
             Lock(false);
             All.Remove(this);
             // An aborted drop must not leave an invulnerability window behind — the next
-            // death of the same player would inherit it.
-            if (phase != Phase.Landed && player != null) InvulnerableUntil.Remove(player.playerID);
+            // death of the same player would inherit it — unless a newer drop now holds the player.
+            if (phase != Phase.Landed && player != null && For(player) == null) InvulnerableUntil.Remove(player.playerID);
             foreach (var r in new[] { pod, podGlow, streak })
                 if (r != null) Destroy(r.gameObject);
         }

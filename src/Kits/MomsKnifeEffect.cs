@@ -131,6 +131,7 @@ namespace MultiverseCards.Kits
             age += dt;
 
             Vector2 prev = pos, heading = dir;
+            bool back = returning;
             if (!returning)
             {
                 float step = speed * dt;
@@ -164,7 +165,7 @@ namespace MultiverseCards.Kits
             Draw(heading);
             if (owner != null) Core.Bullets.EraseInCapsule(prev, pos, HalfWidth + 0.25f, owner, Poof);
 
-            if (isOwner) Cut(prev, pos, heading);
+            if (isOwner) Cut(prev, pos, heading, back);
 
             // a brightening whisper trail so the blade reads as moving, not as a sticker
             trailTimer -= dt;
@@ -193,11 +194,11 @@ namespace MultiverseCards.Kits
             glow.transform.rotation = blade.transform.rotation;
         }
 
-        private void Cut(Vector2 prev, Vector2 cur, Vector2 heading)
+        private void Cut(Vector2 prev, Vector2 cur, Vector2 heading, bool back)
         {
             if (PlayerManager.instance == null || owner == null) return;
 
-            var hits = returning ? hitBack : hitOut;
+            var hits = back ? hitBack : hitOut;
             // The blade spans half a length either side of its position: the hurt test covers its sweep this frame,
             // so a target the knife passes reads as struck when the blade is in him.
             var tipStart = prev + heading * Length * 0.5f;
