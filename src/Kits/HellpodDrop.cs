@@ -123,7 +123,7 @@ namespace MultiverseCards.Kits
                 return;
             }
             // A waiting drop is replaced, so each player never has two drops at once.
-            if (already != null) { All.Remove(already); Destroy(already.gameObject); }
+            if (already != null) Abort(p);
 
             var b = MapBounds.Get();
             var died = (Vector2)p.transform.position;
