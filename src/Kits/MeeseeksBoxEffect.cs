@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using HarmonyLib;
 using UnboundLib;
-using UnboundLib.Extensions;
 using UnboundLib.Networking;
 using UnityEngine;
 using MultiverseCards.Core;
