@@ -104,7 +104,7 @@ namespace MultiverseCards
         internal static ConfigEntry<float> DejaVuRecharge;
         internal static ConfigEntry<float> DejaVuRechargePerCopy;
 
-        // --- FUN-LEVEL PASS gun effects ---
+        // Gun effects of Rewind, Stopwatch, Deja Vu, Get Schwifty, Feed, Railcannon Strike and Magic Mushroom
         internal static ConfigEntry<bool> RewindReloads;
         internal static ConfigEntry<float> StopwatchHitSlow;
         internal static ConfigEntry<float> DejaVuShotMultiplier;

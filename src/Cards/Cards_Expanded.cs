@@ -30,7 +30,7 @@ namespace MultiverseCards.Cards
         protected override string GetDescription() => "Block, every " + Plugin.MeeseeksCooldown.Value.ToString("0.#") + "s: helpers chase the nearest enemy and burst on them.";
         protected override CardInfoStat[] GetStats() => new[]
         {
-            S.Good("Helpers", Mathf.Clamp(Plugin.MeeseeksCount.Value, 1, 6).ToString() + ""),
+            S.Good("Helpers", Mathf.Clamp(Plugin.MeeseeksCount.Value, 1, 6).ToString()),
             S.Good("Helpers/copy", "+" + Plugin.MeeseeksPerCopy.Value),
             S.Good("Pop damage", Plugin.MeeseeksDamage.Value.ToString("0")),
         };

@@ -40,11 +40,11 @@ namespace MultiverseCards.Cards
             CustomCard.BuildCard<HellpodCard>();
             CustomCard.BuildCard<EagleAirstrikeCard>();
 
-            // Rick & Morty (expanded)
+            // Rick & Morty
             CustomCard.BuildCard<DarkMatterCard>();
             CustomCard.BuildCard<MeeseeksBoxCard>();
 
-            // Chrono Trigger (expanded)
+            // Chrono Trigger
             CustomCard.BuildCard<StasisFieldCard>();
             CustomCard.BuildCard<ParadoxCard>();
 
@@ -58,13 +58,13 @@ namespace MultiverseCards.Cards
             CustomCard.BuildCard<Bomb500Card>();
             CustomCard.BuildCard<ShieldGeneratorCard>();
 
-            // Doki Doki Literature Club!
+            // One card each for Rick and Morty, Chrono Trigger, Binding of Isaac and Slay the Spire
             CustomCard.BuildCard<ExistenceIsPainCard>();
             CustomCard.BuildCard<CausalLoopCard>();
             CustomCard.BuildCard<MomsKnifeCard>();
             CustomCard.BuildCard<EchoFormCard>();
 
-            // The Division
+            // Helldivers
             CustomCard.BuildCard<RailcannonCard>();
             CustomCard.BuildCard<StratagemBarrageCard>();
 
@@ -73,7 +73,7 @@ namespace MultiverseCards.Cards
             CustomCard.BuildCard<ChronoGateCard>();
             CustomCard.BuildCard<DevaFormCard>();
 
-            // Rick & Morty (expanded II)
+            // Rick & Morty
             CustomCard.BuildCard<MeeseeksChorusCard>();
         }
     }

@@ -162,7 +162,7 @@ namespace MultiverseCards.Patches
 
             // The label and amount column shares, 0.6 and 0.4, are only used when a text's width
             // follows its content.
-            FitUniform(labels, TitleChars, 0.6f, log, "stat label");
+            FitUniform(labels, LabelChars, 0.6f, log, "stat label");
             FitUniform(amounts, AmountChars, 0.4f, log, "stat amount");
         }
 
@@ -171,7 +171,7 @@ namespace MultiverseCards.Patches
                                System.Text.StringBuilder log, string what)
         {
             float scale = 1f;
-            var widths = new List<KeyValuePair<TMP_Text, float>>();
+            var baseSizes = new List<KeyValuePair<TMP_Text, float>>();
             for (int i = 0; i < texts.Count; i++)
             {
                 var t = texts[i];
@@ -196,11 +196,10 @@ namespace MultiverseCards.Patches
                 // The ratio is measured against each text's own base size, so texts with different
                 // base sizes still shrink by the same factor.
                 scale = Mathf.Min(scale, s / b);
-                // The value stored here is the base size, not a width; ApplyLine gets base times
-                // the shared scale.
-                widths.Add(new KeyValuePair<TMP_Text, float>(t, b));
+                // ApplyLine gets the base size times the shared scale.
+                baseSizes.Add(new KeyValuePair<TMP_Text, float>(t, b));
             }
-            foreach (var kv in widths) ApplyLine(kv.Key, kv.Value * scale, false);
+            foreach (var kv in baseSizes) ApplyLine(kv.Key, kv.Value * scale, false);
         }
 
         // Returns the font size at which the single line fits its width. The text is left at its base size.
@@ -334,7 +333,7 @@ namespace MultiverseCards.Patches
                 int visible = VisibleLength(raw);
                 // Square-root falloff. Example: 140 visible characters gives sqrt(0.5), about 0.71
                 // times the base size.
-                size = b * Mathf.Clamp(Mathf.Sqrt(70f / Mathf.Max(1, visible)), MinScale, 1f);
+                size = b * Mathf.Clamp(Mathf.Sqrt((float)DescriptionChars / Mathf.Max(1, visible)), MinScale, 1f);
                 basis = "by length";
             }
 

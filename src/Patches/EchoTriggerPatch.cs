@@ -34,7 +34,7 @@ namespace MultiverseCards.Patches
             {
                 // Exact float comparison: only shots carrying this damage multiplier get the echo
                 // look.
-                if (damageM == 0.4004883f)
+                if (damageM == EchoRoundEffect.Marker)
                     EchoRoundEffect.MakeEcho(obj, __instance != null ? __instance.player : null);
             }
             catch (System.Exception e) { Plugin.Log?.LogWarning("Echo look: " + e.Message); }
