@@ -48,8 +48,7 @@ namespace MultiverseCards.Core
                 // may find another enabled body.
                 if (Time.unscaledTime < nextSearch) { lastResult = false; return false; }
                 nextSearch = Time.unscaledTime + 0.25f;
-                bool anyFound;
-                Renderer found = Find(out anyFound);
+                Renderer found = Find(out _);
                 if (found != null) body = found;
                 lastResult = found != null;
                 return lastResult;

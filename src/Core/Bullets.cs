@@ -69,7 +69,7 @@ namespace MultiverseCards.Core
         internal static void Erase(Entry e, Color poof)
         {
             if (e == null || e.Go == null) return;
-            Fx.Flash((Vector2)e.Go.transform.position, 0.7f, poof, 0.12f);
+            Fx.Flash(e.Go.transform.position, 0.7f, poof, 0.12f);
             UnityEngine.Object.Destroy(e.Go);
         }
         /// <summary>Destroys every tracked bullet within 'radius' of the segment a→b, except those that are no threat to the protected player.</summary>
@@ -82,7 +82,7 @@ namespace MultiverseCards.Core
                 Entry e = all[i];
                 if (e.Go == null) continue;
                 if (protect != null && !IsEnemyOf(e, protect)) continue;
-                if (DistanceToSegment((Vector2)e.Go.transform.position, a, b) > radius) continue;
+                if (DistanceToSegment(e.Go.transform.position, a, b) > radius) continue;
                 Erase(e, poof);
                 n++;
             }

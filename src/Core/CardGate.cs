@@ -235,7 +235,7 @@ namespace MultiverseCards.Core
         private static readonly MethodInfo Original =
             AccessTools.Method(typeof(CardChoice), "GetRanomCard");
 
-        // pickerType 0 = a whole team, where pickrID is a team number;
+        // pickerType Team = a whole team, where pickrID is a team number;
         // otherwise pickrID names a player.
         private static readonly FieldInfo PickerTypeField =
             AccessTools.Field(typeof(CardChoice), "pickerType");
@@ -252,7 +252,7 @@ namespace MultiverseCards.Core
             if (id < 0) return null;
             // A missing field or null value falls through to the per-player branch.
             object pt = PickerTypeField != null ? PickerTypeField.GetValue(cc) : null;
-            if (pt != null && Convert.ToInt32(pt) == 0)
+            if (pt != null && Convert.ToInt32(pt) == (int)PickerType.Team)
             {
                 Player[] team = pm.GetPlayersInTeam(id);
                 return (team == null || team.Length == 0) ? null : team[0];

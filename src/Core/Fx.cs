@@ -21,7 +21,7 @@ namespace MultiverseCards.Core
         /// Names that failed to load once are never retried, which keeps repeated warnings and
         /// resource reads off later frames.
         /// </summary>
-        private static readonly HashSet<string> MissingSprites = new HashSet<string>();
+        private static readonly HashSet<string> MissingTextures = new HashSet<string>();
         private static readonly Dictionary<string, Texture2D> Textures = new Dictionary<string, Texture2D>();
 
         private static Sprite beamSprite;
@@ -53,9 +53,9 @@ namespace MultiverseCards.Core
         {
             Texture2D t;
             if (Textures.TryGetValue(name, out t) && t != null) return t;
-            if (MissingSprites.Contains(name)) return null;
+            if (MissingTextures.Contains(name)) return null;
             t = LoadTexture("MultiverseCards.Fx." + name + ".png");
-            if (t == null) { MissingSprites.Add(name); return null; }
+            if (t == null) { MissingTextures.Add(name); return null; }
             return Textures[name] = t;
         }
 
@@ -437,9 +437,8 @@ namespace MultiverseCards.Core
             sr = r;
             size = s;
             color = c;
-            // The floor of 0.3 s covers the 0.12 s open plus the 0.18 s close, so the two phases
-            // never overlap.
-            life = Mathf.Max(0.3f, lifetime);
+            // The floor covers the open plus the close, so the two phases never overlap.
+            life = Mathf.Max(OpenTime + CloseTime, lifetime);
             spin = degPerSec;
             transform.localScale = Vector3.zero;
         }

@@ -33,10 +33,9 @@ namespace MultiverseCards.Core
             float bottom = top - depth;
             // Half a pixel of soft edge on either side keeps the outline smooth.
             float inside = Mathf.Min(top - v, v - bottom) * h;
-            float a = Mathf.Clamp01(inside + 0.5f);
             // The leading edge is the arm bone, a darker band along the top, over the membrane.
             Color c = top - v < 0.05f ? new Color(0.16f, 0.02f, 0.03f, 1f) : new Color(0.36f, 0.05f, 0.08f, 1f);
-            c.a = a;
+            c.a = Mathf.Clamp01(inside + 0.5f);
             return c;
         });
 
@@ -53,10 +52,9 @@ namespace MultiverseCards.Core
             float centre = 0.5f + 0.25f * v * v;
             float halfWidth = 0.22f * (1f - v);
             float inside = (halfWidth - Mathf.Abs(u - centre)) * w;
-            float a = Mathf.Clamp01(inside + 0.5f);
             // Dark red at the root brightening to bone toward the tip.
             Color c = Color.Lerp(new Color(0.3f, 0.05f, 0.05f, 1f), new Color(0.85f, 0.78f, 0.65f, 1f), v * v);
-            c.a = a;
+            c.a = Mathf.Clamp01(inside + 0.5f);
             return c;
         });
 

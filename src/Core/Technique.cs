@@ -101,7 +101,7 @@ namespace MultiverseCards.Core
             Vector2 d = dir.sqrMagnitude > 0.0001f ? dir.normalized : Vector2.up;
             if (damage > 0f && target.data.healthHandler != null)
             {
-                target.data.healthHandler.CallTakeDamage(d * damage, (Vector2)target.transform.position, null, attacker, true);
+                target.data.healthHandler.CallTakeDamage(d * damage, target.transform.position, null, attacker, true);
             }
             if (knockback > 0f && target.data.playerVel != null)
             {
