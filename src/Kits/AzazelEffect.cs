@@ -147,9 +147,9 @@ namespace MultiverseCards.Kits
         {
             var owner = Players.ById(playerID);
             if (owner == null || owner.data == null || owner.data.dead) return;
-            var confirmed = owner.GetComponent<AzazelEffect>();
+            var azazel = owner.GetComponent<AzazelEffect>();
             // The beam arriving ends the remote charge display, even if a stop message was lost.
-            if (confirmed != null) { confirmed.remoteCharging = false; confirmed.remoteHeld = 0f; }
+            if (azazel != null) { azazel.remoteCharging = false; azazel.remoteHeld = 0f; }
             var aim = new Vector2(ax, ay);
             // A near-zero aim falls back to pointing right so that Normalize has a direction.
             if (aim.sqrMagnitude < 0.0001f) aim = Vector2.right;

@@ -100,9 +100,9 @@ public class BarricadeEffect : BlockTechnique
     Vector2 at = transform.position;
     float ratio = Max > 0f ? Mathf.Clamp01(Armor / Max) : 0f;
     // a faint steel shell around the body: present whenever any armor is on - soft fade, not a cliff
-    float grow = r * 2.7f * (1f + 0.03f * Mathf.Sin(Time.time * 3f));
+    float shellSize = r * 2.7f * (1f + 0.03f * Mathf.Sin(Time.time * 3f));
     shell.transform.position = new Vector3(at.x, at.y, 0f);
-    shell.transform.localScale = new Vector3(grow, grow, 1f);
+    shell.transform.localScale = new Vector3(shellSize, shellSize, 1f);
     shell.color = new Color(Steel.r, Steel.g, Steel.b, Mathf.Clamp01(0.25f + 0.5f * ratio + 0.4f * hitFlash));
     // notches below the feet: one full plate per block gained
     float y = at.y - r - 0.3f, perBlock = PerBlock > 0f ? PerBlock : 1f;

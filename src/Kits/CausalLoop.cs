@@ -214,10 +214,9 @@ namespace MultiverseCards.Kits
                 // a hit that doesn't kill leaves the charge alone
                 if (___data.health - damage.magnitude > 0f) return true;
 
-                var original = ___data.health - 1f;
                 // The direction is kept and the length becomes health−1; at 7 HP that is 6, and it
                 // never goes below 0.
-                damage = damage.normalized * Mathf.Max(0f, original); // exactly to 1 HP
+                damage = damage.normalized * Mathf.Max(0f, ___data.health - 1f); // exactly to 1 HP
                 eff.Trigger();
                 __state = eff;
             }

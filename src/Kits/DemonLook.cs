@@ -38,8 +38,7 @@ namespace MultiverseCards.Kits
             built = true;
             // Unity objects overload ==, but ?? does not use it, so the fallback to the root only
             // holds when Find returns a real null.
-            var parent = transform.Find("Art") ?? transform;
-            art = parent;
+            art = transform.Find("Art") ?? transform;
             int layer = gameObject.layer;
 
             // Each pair falls back to two mirrored procedural halves on its own, so wings and
@@ -49,7 +48,7 @@ namespace MultiverseCards.Kits
 
             if (wingsArt != null)
             {
-                wingsPair = Util.Visuals.MakeWorldSprite("MV_DemonWings", parent, wingsArt, WingTint, layer);
+                wingsPair = Util.Visuals.MakeWorldSprite("MV_DemonWings", art, wingsArt, WingTint, layer);
                 wingsPair.transform.localPosition = new Vector3(0f, 0.10f, 0.02f); // behind the body, above centre
                 // sorted behind the body
                 Core.BodyVisibility.SortWithBody(player, wingsPair, behind: true);
@@ -62,7 +61,7 @@ namespace MultiverseCards.Kits
 
             if (hornsArt != null)
             {
-                hornsPair = Util.Visuals.MakeWorldSprite("MV_DemonHorns", parent, hornsArt, HornTint, layer);
+                hornsPair = Util.Visuals.MakeWorldSprite("MV_DemonHorns", art, hornsArt, HornTint, layer);
                 hornsPair.transform.localPosition = new Vector3(0f, 0.42f, -0.01f);
                 hornsPair.transform.localScale = new Vector3(0.85f, 0.85f, 1f);
                 // sorted in front of the head it rides on
@@ -114,9 +113,9 @@ namespace MultiverseCards.Kits
             {
                 // the whole pair scales: the span oscillates about its slightly-open resting width,
                 // the height just breathes with it
-                float half = 1.9f * (0.72f + 0.28f * (0.5f + 0.5f * flap));
+                float span = 1.9f * (0.72f + 0.28f * (0.5f + 0.5f * flap));
                 float height = 1.9f * (1f + 0.04f * flap);
-                wingsPair.transform.localScale = new Vector3(half, height, 1f);
+                wingsPair.transform.localScale = new Vector3(span, height, 1f);
             }
             // The halves are mirrored, so opposite signs swing both wings the same way, over -14
             // to 30 degrees.

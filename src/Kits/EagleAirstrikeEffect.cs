@@ -59,22 +59,22 @@ namespace MultiverseCards.Kits
             // run itself.
             if (Merged) return;
 
-            Vector2 ownerOrigin = AimOwner();
+            Vector2 aim = AimOwner();
             Vector2 origin = transform.position;
             float speed = Mathf.Max(5f, Plugin.EagleJetSpeed.Value);
             Rect a = MapBounds.Get();
             // The jet starts this far behind the caller, 4 units past the map edge opposite the
             // aim, so it flies in from off screen.
-            float lead = ExitDistance(origin, -ownerOrigin, a) + 4f;
+            float lead = ExitDistance(origin, -aim, a) + 4f;
 
             // The owner builds the plan once and sends it as text, so every machine uses the same
             // bomb points and times.
-            string plan = Plan(origin, ownerOrigin, lead, speed,
+            string plan = Plan(origin, aim, lead, speed,
                 GetComponent<Bomb500Effect>() != null, BombCount(player),
                 Mathf.Max(0f, Plugin.EagleFirstBomb.Value));
             // Run locally and then on the others; RPCA_Eagle starts the recharge on every machine.
-            RPCA_Eagle(player.playerID, origin.x, origin.y, ownerOrigin.x, ownerOrigin.y, lead, speed, plan, false);
-            if (Util.Players.Networked) UnboundLib.NetworkingManager.RPC_Others(typeof(EagleAirstrikeEffect), nameof(RPCA_Eagle), player.playerID, origin.x, origin.y, ownerOrigin.x, ownerOrigin.y, lead, speed, plan, false);
+            RPCA_Eagle(player.playerID, origin.x, origin.y, aim.x, aim.y, lead, speed, plan, false);
+            if (Util.Players.Networked) UnboundLib.NetworkingManager.RPC_Others(typeof(EagleAirstrikeEffect), nameof(RPCA_Eagle), player.playerID, origin.x, origin.y, aim.x, aim.y, lead, speed, plan, false);
         }
 
         // Stratagem Barrage's run for this player: the same run and bombs, started just above
@@ -85,7 +85,7 @@ namespace MultiverseCards.Kits
             if (owner == null || owner.GetComponent<EagleAirstrikeEffect>() == null) return;
             Rect a = MapBounds.Get();
             // Default heading when no enemy qualifies: a level run toward the middle of the arena.
-            Vector2 ownerOrigin = new Vector2(at.x < a.center.x ? 1f : -1f, 0f);
+            Vector2 aim = new Vector2(at.x < a.center.x ? 1f : -1f, 0f);
             float best = float.MaxValue;
             if (PlayerManager.instance != null)
                 foreach (Player p in PlayerManager.instance.players)
@@ -95,19 +95,19 @@ namespace MultiverseCards.Kits
                         Vector2 d = (Vector2)p.transform.position - at;
                         // Enemies within 0.5 units of the start point are ignored, so the heading
                         // never comes from an almost zero vector.
-                        if (d.sqrMagnitude < best && d.sqrMagnitude > 0.25f) { best = d.sqrMagnitude; ownerOrigin = d.normalized; }
+                        if (d.sqrMagnitude < best && d.sqrMagnitude > 0.25f) { best = d.sqrMagnitude; aim = d.normalized; }
                     }
             Vector2 origin = at + Vector2.up * 1.2f;
             float speed = Mathf.Max(5f, Plugin.EagleJetSpeed.Value) * Mathf.Max(1f, Plugin.BarrageJetSpeed.Value);
-            float lead = ExitDistance(origin, -ownerOrigin, a) + 4f;
+            float lead = ExitDistance(origin, -aim, a) + 4f;
             // Extra bombs on top of the eagle's own count.
             int n = Mathf.Clamp(BombCount(owner) + Mathf.Max(0, Plugin.BarrageExtraBombs.Value), 1, 12);
-            string plan = Plan(origin, ownerOrigin, lead, speed,
+            string plan = Plan(origin, aim, lead, speed,
                 owner.GetComponent<Bomb500Effect>() != null, n,
                 Mathf.Max(0f, Plugin.BarrageFirstBomb.Value));
             StratagemBarrageEffect.LogFirst(n);
-            RPCA_Eagle(owner.playerID, origin.x, origin.y, ownerOrigin.x, ownerOrigin.y, lead, speed, plan, true);
-            if (Util.Players.Networked) UnboundLib.NetworkingManager.RPC_Others(typeof(EagleAirstrikeEffect), nameof(RPCA_Eagle), owner.playerID, origin.x, origin.y, ownerOrigin.x, ownerOrigin.y, lead, speed, plan, true);
+            RPCA_Eagle(owner.playerID, origin.x, origin.y, aim.x, aim.y, lead, speed, plan, true);
+            if (Util.Players.Networked) UnboundLib.NetworkingManager.RPC_Others(typeof(EagleAirstrikeEffect), nameof(RPCA_Eagle), owner.playerID, origin.x, origin.y, aim.x, aim.y, lead, speed, plan, true);
         }
 
         // "dropX,dropY,hitX,hitY,tDrop,tFall" per bomb, with a trailing ",1" for the big bomb.
@@ -117,7 +117,7 @@ namespace MultiverseCards.Kits
             // Kept within 1–12 so Parse's limit of 13 entries can still hold the big bomb.
             n = Mathf.Clamp(n, 1, 12);
             float spacing = Mathf.Max(0.5f, Plugin.EagleSpacing.Value);
-            float sep = Mathf.Max(0.05f, Plugin.EagleFuse.Value);
+            float bombFuse = Mathf.Max(0.05f, Plugin.EagleFuse.Value);
             System.Text.StringBuilder sb = new System.Text.StringBuilder();
             void Add(Vector2 drop, Vector2 hit, float tDrop, float tFall, bool big)
             {
@@ -131,7 +131,7 @@ namespace MultiverseCards.Kits
                 // A drop point more than 0.3 inside the edge test is skipped. The bomb is left
                 // out, and the indexes of later bombs stay the same.
                 if (!MapBounds.Contains(drop, -0.3f)) continue;
-                Vector2 hit = Fall(drop, ownerAim, sep, out float tFall);
+                Vector2 hit = Fall(drop, ownerAim, bombFuse, out float tFall);
                 // The bomb drops when the jet reaches it: (lead + d) / speed. With lead 10, d 2
                 // and speed 12 that is 1.0 s.
                 Add(drop, hit, (lead + d) / speed, tFall, false);

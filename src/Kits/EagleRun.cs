@@ -173,8 +173,8 @@ namespace MultiverseCards.Kits
             {
                 try
                 {
-                    var acted = Terrain.TerrainCarve.CarveCircle(at, Mathf.Max(0, Plugin.EagleCraterRadius.Value), Terrain.CarveFilter.All);
-                    if (!loggedCarve) { loggedCarve = true; Plugin.Log?.LogInfo($"Eagle Airstrike: first crater at {at} (carve result {acted})."); }
+                    var carved = Terrain.TerrainCarve.CarveCircle(at, Mathf.Max(0, Plugin.EagleCraterRadius.Value), Terrain.CarveFilter.All);
+                    if (!loggedCarve) { loggedCarve = true; Plugin.Log?.LogInfo($"Eagle Airstrike: first crater at {at} (carve result {carved})."); }
                 }
                 catch (Exception e) { Plugin.Log?.LogWarning("Eagle crater: " + e.Message); }
             }

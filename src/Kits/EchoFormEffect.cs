@@ -69,7 +69,7 @@ namespace MultiverseCards.Kits
             Sfx.Play("echoform", 0.8f, UnityEngine.Random.Range(0.97f, 1.04f));
             if (BodyVisibility.Visible(player))
             {
-                Vector2 at = (Vector2)transform.position;
+                Vector2 at = transform.position;
                 float r = Players.Radius(player);
                 Fx.Ring(at, r * 1.2f, r * 5f, Violet, 0.35f);
                 Fx.Ring(at, r * 0.8f, r * 3.6f, new Color(1f, 1f, 1f, 0.8f), 0.28f);
@@ -89,7 +89,7 @@ namespace MultiverseCards.Kits
         {
             if (wasReady || !IsLocal || Time.time < readyAt) return;
             wasReady = true;
-            if (Alive && BodyVisibility.Visible(player)) { Fx.Ring((Vector2)transform.position, 0.3f, Players.Radius(player) * 2.6f, Violet, 0.25f); Sfx.Play("echoform", 0.25f, 1.6f); }
+            if (Alive && BodyVisibility.Visible(player)) { Fx.Ring(transform.position, 0.3f, Players.Radius(player) * 2.6f, Violet, 0.25f); Sfx.Play("echoform", 0.25f, 1.6f); }
         }
     }
 }

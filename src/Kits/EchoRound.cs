@@ -84,8 +84,8 @@ namespace MultiverseCards.Kits
             yield return new WaitForSeconds(Mathf.Max(0f, Plugin.EchoDelay.Value));
             var g = boundGun;
             if (!IsLocal || !Alive || g == null || ForceShootDirField == null) yield break;
-            var echDir = new Vector3(aim.x, aim.y, 0f).normalized;
-            if (echDir.sqrMagnitude < 0.01f) yield break;
+            var echoDir = new Vector3(aim.x, aim.y, 0f).normalized;
+            if (echoDir.sqrMagnitude < 0.01f) yield break;
             // Saved so the echo's Attack does not shorten or reset the owner's real fire cooldown.
             var priorSinceAttack = g.sinceAttack;
             var repeats = g.bursts > 1;
@@ -93,15 +93,15 @@ namespace MultiverseCards.Kits
             firingEcho = true;
             try
             {
-                ForceShootDirField.SetValue(g, echDir);
-                lastDirSet = echDir; dirMaybeSet = true;
+                ForceShootDirField.SetValue(g, echoDir);
+                lastDirSet = echoDir; dirMaybeSet = true;
                 g.Attack(0f, true, Marker);
             }
             catch (Exception e) { Plugin.Log?.LogWarning("Echo Round attack: " + e.Message); }
             finally { firingEcho = false; }
             // A single shot needs no hold: restore the direction and keep whichever cooldown is
             // larger.
-            if (!repeats) { ResetDir(g, echDir); g.sinceAttack = Mathf.Max(g.sinceAttack, priorSinceAttack); yield break; }
+            if (!repeats) { ResetDir(g, echoDir); g.sinceAttack = Mathf.Max(g.sinceAttack, priorSinceAttack); yield break; }
             var start = Time.time;
             var holdUntil = start + burstSpan + 0.05f;
             while (Time.time < holdUntil && g != null)
@@ -111,7 +111,7 @@ namespace MultiverseCards.Kits
                 g.sinceAttack = 0f;
                 yield return null;
             }
-            ResetDir(g, echDir);
+            ResetDir(g, echoDir);
             if (g != null) g.sinceAttack = Mathf.Max(g.sinceAttack, priorSinceAttack + (Time.time - start));
         }
 
