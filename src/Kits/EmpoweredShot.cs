@@ -127,7 +127,8 @@ public class EmpoweredBullet : MonoBehaviour
         if (glow == null) return;
         // Dividing by the bullet's world x-scale keeps the glow the same world size; scales near
         // zero fall back to 1 to avoid a huge or infinite size.
-        float inv = transform.lossyScale is var ls && Mathf.Abs(ls.x) is var ax && ax > 0.001f ? 1f / ax : 1f;
+        float ax = Mathf.Abs(transform.lossyScale.x);
+        float inv = ax > 0.001f ? 1f / ax : 1f;
         // Pulses between 0.75 and 1.25 of base size at 28 rad/s, about 4.5 cycles per second.
         float pulse = (1f + 0.25f * Mathf.Sin(Time.time * 28f)) * inv;
         glow.transform.localScale = new Vector3(pulse, pulse, 1f);
@@ -135,7 +136,7 @@ public class EmpoweredBullet : MonoBehaviour
 }
 
 /// <summary>Every gun bullet setup on the owner's machine may consume the owner's empowered-shot charge; setups
-/// with damageM 0.4004883 are skipped.</summary>
+/// with damageM EchoRoundEffect.Marker are skipped.</summary>
 [HarmonyPatch(typeof(Gun), nameof(Gun.ApplyProjectileStats))]
 internal static class EmpoweredShotSetupPatch
 {
@@ -143,7 +144,7 @@ internal static class EmpoweredShotSetupPatch
     {
         // Setups called with exactly this damage multiplier never touch the charge, so they
         // neither consume it nor get boosted.
-        if (obj == null || __instance == null || damageM == 0.4004883f) return;
+        if (obj == null || __instance == null || damageM == EchoRoundEffect.Marker) return;
         try
         {
             var owner = __instance.player;

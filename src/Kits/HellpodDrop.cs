@@ -30,6 +30,8 @@ namespace MultiverseCards.Kits
         private const float WaitTimeout = 1.5f;
         // How long the pod stays on the ground afterwards.
         private const float PodLinger = 1.2f;
+        // How far inside each side wall the drop column is kept.
+        private const float WallInset = 1.5f;
         // How long before landing the impact sound starts.
         private const float ImpactAt = 0.6f;
 
@@ -150,10 +152,10 @@ namespace MultiverseCards.Kits
                 var drop = Create(p);
                 drop.phase = Phase.Waiting;
                 drop.waitLeft = WaitTimeout;
-                // The x is pulled WaitTimeout units inside each side wall, the same clamp
+                // The x is pulled WallInset units inside each side wall, the same clamp
                 // FindLanding uses, so the waiting body sits on the column where the owner's drop
                 // will begin.
-                drop.park = new Vector2(Mathf.Clamp(died.x, b.xMin + WaitTimeout, b.xMax - WaitTimeout), topY);
+                drop.park = new Vector2(Mathf.Clamp(died.x, b.xMin + WallInset, b.xMax - WallInset), topY);
                 // This covers the wait plus 0.2 s, so the body cannot be hit while it is parked;
                 // Begin extends the window once the drop arrives.
                 SetInvulnerable(p, WaitTimeout + 0.2f);
@@ -194,10 +196,10 @@ namespace MultiverseCards.Kits
             float r = Players.Radius(p);
             // The x uses the same inset as the wait position, so the column the owner lands on
             // matches the column other clients parked on.
-            float x = Mathf.Clamp(died.x, b.xMin + WaitTimeout, b.xMax - WaitTimeout);
+            float x = Mathf.Clamp(died.x, b.xMin + WallInset, b.xMax - WallInset);
             // The cast starts 1.5 units above the point of death, which lets it find a floor just
             // under a body that died partly inside it.
-            float y = Mathf.Clamp(died.y + WaitTimeout, b.yMin + 1f, b.yMax - 0.5f);
+            float y = Mathf.Clamp(died.y + 1.5f, b.yMin + 1f, b.yMax - 0.5f);
             Vector2 at;
             if (Ground(new Vector2(x, y), b.yMin - 1f, r, out at)) return at;
             if (Ground(new Vector2(x, b.yMax - 0.5f), b.yMin - 1f, r, out at)) return at;
@@ -375,8 +377,7 @@ namespace MultiverseCards.Kits
 
             if (podGlow != null)
             {
-                // PodLinger, 1.2, doubles here as the scale of the glow once the pod has landed.
-                float g = size * (falling ? 1.6f : PodLinger);
+                float g = size * (falling ? 1.6f : 1.2f);
                 podGlow.transform.position = new Vector3(centre.x, centre.y + size * 0.2f, 0f);
                 podGlow.transform.localScale = new Vector3(g, g, 1f);
                 podGlow.color = new Color(1f, 0.5f, 0.2f, (falling ? 0.7f : 0.25f) * alpha);

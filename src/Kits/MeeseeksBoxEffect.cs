@@ -110,11 +110,11 @@ public class MeeseeksBoxEffect : BlockTechnique
     {
         var owner = Players.ById(ownerID);
         if (owner == null) return;
-        var me = owner.GetComponent<MeeseeksBoxEffect>();
+        var box = owner.GetComponent<MeeseeksBoxEffect>();
         // The cooldown is set on every client, not only the owner, so Ready and the box gate read
         // the same on each; the automatic batch never starts it.
-        if (me != null && fromBox)
-            me.readyAt = Time.time + Mathf.Max(0.3f, Plugin.MeeseeksCooldown.Value);
+        if (box != null && fromBox)
+            box.readyAt = Time.time + Mathf.Max(0.3f, Plugin.MeeseeksCooldown.Value);
         Vector2 at = new Vector2(x, y);
         // Targets travel as a comma-joined string; a null string still yields one entry, and an
         // unparsable entry becomes -1, meaning no target.

@@ -35,19 +35,19 @@ namespace MultiverseCards.Kits
             throws++;
             // Gun damage scaling is limited to 0.5x..3x, so extreme gun builds move the knife only
             // within that band.
-            float dps = Mathf.Max(0f, Plugin.KnifeDamage.Value) * Mathf.Clamp(Core.Technique.DamageScale(Gun), 0.5f, 3f);
+            float cutDamage = Mathf.Max(0f, Plugin.KnifeDamage.Value) * Mathf.Clamp(Core.Technique.DamageScale(Gun), 0.5f, 3f);
 
             // Run locally and sent to the others with the same arguments, so every machine spawns
             // a matching knife.
-            RPCA_Knife(player.playerID, throws, at.x, at.y, aim.x, aim.y, dps);
+            RPCA_Knife(player.playerID, throws, at.x, at.y, aim.x, aim.y, cutDamage);
             if (Players.Networked)
                 NetworkingManager.RPC_Others(typeof(MomsKnifeEffect), nameof(RPCA_Knife),
-                    player.playerID, throws, at.x, at.y, aim.x, aim.y, dps);
+                    player.playerID, throws, at.x, at.y, aim.x, aim.y, cutDamage);
 
             if (!loggedFirst)
             {
                 loggedFirst = true;
-                Plugin.Log?.LogInfo($"Mom's Knife: first throw ({dps:0} dmg per cut, range {Plugin.KnifeRange.Value:0.#}).");
+                Plugin.Log?.LogInfo($"Mom's Knife: first throw ({cutDamage:0} dmg per cut, range {Plugin.KnifeRange.Value:0.#}).");
             }
         }
 

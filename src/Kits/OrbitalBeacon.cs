@@ -23,22 +23,22 @@ namespace MultiverseCards.Kits
         internal static void Spawn(Player p, Vector2 origin, Vector2 vel, Vector2 land, float flight, bool isOwner)
         {
             var go = new GameObject("MV_OrbitalBeacon");
-            var n = go.AddComponent<OrbitalBeacon>();
-            n.owner = p; n.ownerId = p.playerID; n.isOwner = isOwner;
-            n.origin = origin; n.vel = vel; n.land = land; n.flight = flight;
-            n.gravity = Mathf.Max(0f, Plugin.OrbitalThrowGravity.Value);
-            n.tLaser = flight + Mathf.Max(0f, Plugin.OrbitalDelay.Value);
-            n.tShell = n.tLaser + Mathf.Max(0f, Plugin.OrbitalLaserSeconds.Value);
+            var beacon = go.AddComponent<OrbitalBeacon>();
+            beacon.owner = p; beacon.ownerId = p.playerID; beacon.isOwner = isOwner;
+            beacon.origin = origin; beacon.vel = vel; beacon.land = land; beacon.flight = flight;
+            beacon.gravity = Mathf.Max(0f, Plugin.OrbitalThrowGravity.Value);
+            beacon.tLaser = flight + Mathf.Max(0f, Plugin.OrbitalDelay.Value);
+            beacon.tShell = beacon.tLaser + Mathf.Max(0f, Plugin.OrbitalLaserSeconds.Value);
             // The shell phase is at least 0.02 s, so the shell's fall fraction never divides by
             // zero.
-            n.tImpact = n.tShell + Mathf.Max(0.02f, Plugin.OrbitalShellSeconds.Value);
-            n.Build();
-            All.Add(n);
+            beacon.tImpact = beacon.tShell + Mathf.Max(0.02f, Plugin.OrbitalShellSeconds.Value);
+            beacon.Build();
+            All.Add(beacon);
         }
 
         internal static void ClearAll()
         {
-            foreach (var n in All.ToArray()) if (n != null) Destroy(n.gameObject);
+            foreach (var beacon in All.ToArray()) if (beacon != null) Destroy(beacon.gameObject);
             All.Clear();
         }
 
@@ -49,12 +49,12 @@ namespace MultiverseCards.Kits
         /// </summary>
         internal static bool Impacted(int ownerId, Vector2 at)
         {
-            OrbitalBeacon best = null; float bd = 4f;
-            foreach (var n in All)
+            OrbitalBeacon best = null; float bestDist = 4f;
+            foreach (var beacon in All)
             {
-                if (n == null || n.ownerId != ownerId || n.impacted) continue;
-                float d = Vector2.Distance(n.land, at);
-                if (d < bd) { best = n; bd = d; }
+                if (beacon == null || beacon.ownerId != ownerId || beacon.impacted) continue;
+                float d = Vector2.Distance(beacon.land, at);
+                if (d < bestDist) { best = beacon; bestDist = d; }
             }
             if (best == null) return false;
             best.impacted = true;
@@ -95,7 +95,7 @@ namespace MultiverseCards.Kits
             shellGlow = Fx.MakeSprite("MV_ShellGlow", Fx.BeamSprite, new Color(1f, 0.6f, 0.2f, 0f), 20);
             var shellArt = Fx.StripSprite("shell", out shellArtVertical);
             shellArtOn = shellArt != null;
-            shell = Fx.MakeSprite("MV_Shell", shellArt ?? Fx.BeamSprite, new Color(1f, 1f, BoomAt, 0f), 21);
+            shell = Fx.MakeSprite("MV_Shell", shellArt ?? Fx.BeamSprite, new Color(1f, 1f, 0.9f, 0f), 21);
 
             foreach (var s in new[] { lightUp, laserGlow, laser, shellGlow, shell })
                 s.enabled = false;
@@ -128,18 +128,18 @@ namespace MultiverseCards.Kits
             float left = Mathf.Max(0f, tImpact - age);
             // After landing, the blink rate climbs from 2.5 to 12 per second as the impact nears.
             // In flight it blinks at a steady 6.
-            float dot_rate = landed
+            float blinkRate = landed
                 ? Mathf.Lerp(12f, 2.5f, Mathf.Clamp01(left / Mathf.Max(0.1f, tImpact - flight))) : 6f;
-            bool dot_on = Mathf.Repeat(age * dot_rate, 1f) < 0.55f;
+            bool blinkOn = Mathf.Repeat(age * blinkRate, 1f) < 0.55f;
             dot.transform.position = new Vector3(p.x, p.y, 0f);
             halo.transform.position = dot.transform.position;
-            float k = dot_on ? 1.1f : 0.6f;
+            float k = blinkOn ? 1.1f : 0.6f;
             halo.transform.localScale = new Vector3(k, k, 1f);
-            halo.color = new Color(1f, 0.15f, 0.1f, dot_on ? 0.85f : 0.35f);
+            halo.color = new Color(1f, 0.15f, 0.1f, blinkOn ? 0.85f : 0.35f);
             if (beaconArt != null)
-                dot.color = dot_on ? Color.white : new Color(0.6f, 0.45f, 0.45f, 1f);
+                dot.color = blinkOn ? Color.white : new Color(0.6f, 0.45f, 0.45f, 1f);
             else
-                dot.color = dot_on ? new Color(1f, 0.55f, 0.5f, 1f) : new Color(0.7f, 0.1f, 0.08f, 1f);
+                dot.color = blinkOn ? new Color(1f, 0.55f, 0.5f, 1f) : new Color(0.7f, 0.1f, 0.08f, 1f);
 
             // Fires once, even when the beacon lands later than the lead point, for example with a
             // short delay.
@@ -178,7 +178,7 @@ namespace MultiverseCards.Kits
                 if (shellArtOn) Fx.PlaceStrip(shell, shellArtVertical, from, aim, 0.45f);
                 else Fx.Stretch(shell, aim, from, 0.22f);
                 Fx.Stretch(shellGlow, aim, from, 0.8f);
-                shell.color = shellArtOn ? Color.white : new Color(1f, 1f, BoomAt, 1f);
+                shell.color = shellArtOn ? Color.white : new Color(1f, 1f, 0.9f, 1f);
                 shellGlow.color = new Color(1f, 0.55f, 0.15f, 0.55f);
             }
             else shell.enabled = shellGlow.enabled = false;

@@ -88,7 +88,7 @@ namespace MultiverseCards.Kits
             }
 
             bool descending = age < travel;
-            Vector2 foot = FootAt(age);
+            Vector2 footPos = FootAt(age);
             float top = MapBounds.Top + 1f;
             float w = Mathf.Max(0.2f, Plugin.LaserWidth.Value);
 
@@ -98,19 +98,18 @@ namespace MultiverseCards.Kits
                                      : Mathf.Clamp01(1f - (age - travel) / Fade);
             float flicker = 1f + 0.12f * Mathf.Sin(age * 55f) + 0.06f * Mathf.Sin(age * 131f);
 
-            var start = new Vector2(foot.x, top);
-            Fx.Stretch(glow, start, foot, w * 2.4f * flicker);
-            Fx.Stretch(core, start, foot, w * 0.95f * alive * flicker);
-            // Fade (0.3) also serves here as the width factor of the hot inner strip.
-            Fx.Stretch(hot, start, foot, w * Fade * alive);
+            var start = new Vector2(footPos.x, top);
+            Fx.Stretch(glow, start, footPos, w * 2.4f * flicker);
+            Fx.Stretch(core, start, footPos, w * 0.95f * alive * flicker);
+            Fx.Stretch(hot, start, footPos, w * 0.3f * alive);
             glow.color = new Color(1f, 0.10f, 0.05f, 0.35f * alive);
             core.color = new Color(1f, 0.28f, 0.18f, 0.95f * alive);
             hot.color = new Color(1f, 0.92f, 0.88f, 0.95f * alive);
 
             float fs = w * 2.6f * flicker;
-            this.foot.transform.position = new Vector3(foot.x, foot.y, 0f);
-            this.foot.transform.localScale = new Vector3(fs, fs, 1f);
-            this.foot.color = new Color(1f, 0.55f, 0.2f, 0.8f * alive);
+            foot.transform.position = new Vector3(footPos.x, footPos.y, 0f);
+            foot.transform.localScale = new Vector3(fs, fs, 1f);
+            foot.color = new Color(1f, 0.55f, 0.2f, 0.8f * alive);
 
             if (descending)
             {
@@ -121,18 +120,18 @@ namespace MultiverseCards.Kits
                 if (sparkTimer <= 0f)
                 {
                     sparkTimer = 0.04f;
-                    Fx.Sparks(foot, Vector2.up, 150f, 2, 6f, 15f,
+                    Fx.Sparks(footPos, Vector2.up, 150f, 2, 6f, 15f,
                         new Color(1f, 0.65f, 0.25f, 1f), 0.35f, 0.13f);
                     if (UnityEngine.Random.value < 0.25f)
                     {
-                        Fx.Drift(Visuals.GlowSprite, foot,
+                        Fx.Drift(Visuals.GlowSprite, footPos,
                             new Vector2(UnityEngine.Random.Range(-1f, 1f), UnityEngine.Random.Range(1.5f, 3f)),
                             UnityEngine.Random.Range(0.8f, 1.2f), new Color(0.3f, 0.25f, 0.22f, 0.45f), 0.9f, 0f, 13);
                     }
                 }
                 // Only the caster's client deals damage, so each tick is applied once across the
                 // network.
-                if (isOwner) DoTicks(foot, top, w);
+                if (isOwner) DoTicks(footPos, top, w);
             }
         }
 

@@ -34,12 +34,12 @@ namespace MultiverseCards.Kits
         {
             if (owner == null) return;
             float seconds = Mathf.Max(0.3f, Plugin.LaserSeconds.Value);
-            float unity = Mathf.Clamp(Plugin.LaserStep.Value, 0.05f, 1f);
+            float step = Mathf.Clamp(Plugin.LaserStep.Value, 0.05f, 1f);
             // One point per step, capped at 120. For example, 3 s at a 0.25 step gives 12 steps.
-            int n = Mathf.Clamp(Mathf.CeilToInt(seconds / unity), 1, 120);
+            int n = Mathf.Clamp(Mathf.CeilToInt(seconds / step), 1, 120);
             // Speed is the distance moved per step, so the sweep's pace in units per second does
             // not depend on the step.
-            float speed = Mathf.Max(0f, Plugin.LaserSpeed.Value) * unity;
+            float speed = Mathf.Max(0f, Plugin.LaserSpeed.Value) * step;
 
             var bounds = MapBounds.Get();
             // The beam keeps 0.8 units clear of each side wall.
@@ -109,10 +109,10 @@ namespace MultiverseCards.Kits
             string plan = sb.ToString();
             // Runs locally as well as being sent, so the firing client builds its beam from the
             // same string everyone else receives.
-            RPCA_OrbitalLaser(owner.playerID, unity, plan);
+            RPCA_OrbitalLaser(owner.playerID, step, plan);
             if (Players.Networked)
                 NetworkingManager.RPC_Others(typeof(OrbitalLaserEffect), nameof(RPCA_OrbitalLaser),
-                    owner.playerID, unity, plan);
+                    owner.playerID, step, plan);
         }
 
         // One point: the column x, the first terrain below the top of the map (or just

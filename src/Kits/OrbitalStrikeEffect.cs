@@ -120,16 +120,16 @@ public class OrbitalStrikeEffect : BlockTechnique
     [UnboundRPC]
     public static void RPCA_Throw(int playerID, float ox, float oy, float vx, float vy, float lx, float ly, float flight)
     {
-        var def = Players.ById(playerID);
-        if (def == null) return;
-        var fx = def.GetComponent<OrbitalStrikeEffect>();
+        var thrower = Players.ById(playerID);
+        if (thrower == null) return;
+        var strike = thrower.GetComponent<OrbitalStrikeEffect>();
         // Every client sets the cooldown from its own clock and its own Cooldown, so the pips
         // agree only as far as the settings and stacks do.
-        if (fx != null) { fx.readyAt = Time.time + fx.Cooldown; fx.wasReady = false; }
+        if (strike != null) { strike.readyAt = Time.time + strike.Cooldown; strike.wasReady = false; }
         Sfx.Play("stratagem", 0.8f, 1f, 0f);
-        StratagemArrows.Show(def);
+        StratagemArrows.Show(thrower);
         // Negative flight times are clamped to zero; only the owner's machine is flagged as local.
-        OrbitalBeacon.Spawn(def, new Vector2(ox, oy), new Vector2(vx, vy), new Vector2(lx, ly), Mathf.Max(0f, flight), Players.IsLocal(def.data));
+        OrbitalBeacon.Spawn(thrower, new Vector2(ox, oy), new Vector2(vx, vy), new Vector2(lx, ly), Mathf.Max(0f, flight), Players.IsLocal(thrower.data));
     }
 
     /// <summary>Everyone: the impact sound (unless the beacon reports the impact), shake, flashes, rings, sparks,

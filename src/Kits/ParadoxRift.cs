@@ -102,7 +102,7 @@ namespace MultiverseCards.Kits
             // gather: core swells and spins faster as the pull builds
             var s = Mathf.Lerp(0.6f, 2.6f, f * f);
             core.transform.localScale = new Vector3(s, s, 1);
-            core.color = new Color(0.85f, 0.95f, 1f, 0.35f + 0.45f * f);
+            core.color = new Color(Pale.r, Pale.g, Pale.b, 0.35f + 0.45f * f);
             var ss = Mathf.Lerp(1.8f, 0.8f, f);
             swirl.transform.localScale = new Vector3(ss, ss, 1);
             swirl.transform.rotation = Quaternion.Euler(0, 0, -age * (720f)); // clockwise whirl

@@ -137,11 +137,11 @@ namespace MultiverseCards.Kits
                 Vector2 away = (dist > 0.05f ? d / dist : Vector2.up) + Vector2.up * 0.6f;
                 away = away.normalized;
 
-                float sdmg = Mathf.Max(0f, Plugin.RailDamage.Value
+                float damage = Mathf.Max(0f, Plugin.RailDamage.Value
                                            + Plugin.RailDamagePerCopy.Value * Stacking.Extra(owner, "Railcannon Strike"));
                 // Damage is always applied pointing down, as a strike from above, while knockback
                 // uses the outward direction with an upward bias.
-                Technique.HitAnyone(p, owner, Vector2.down, sdmg * falloff, 0f, 0.3f);
+                Technique.HitAnyone(p, owner, Vector2.down, damage * falloff, 0f, 0.3f);
                 Launch.Send(p, away * Mathf.Max(0f, Plugin.RailLaunch.Value) * falloff, 0.6f);
             }
 

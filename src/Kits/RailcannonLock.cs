@@ -123,7 +123,7 @@ namespace MultiverseCards.Kits
             // The beam drops from 1 unit above the map top to the point, and gets thicker once
             // frozen.
             Fx.Stretch(beam, new Vector2(point.x, top), point, frozen ? 0.18f : 0.08f);
-            beam.color = new Color(1f, 0.15f, 0.12f, (frozen ? 0.6f : 0.25f) * pulse);
+            beam.color = new Color(RailcannonEffect.Red.r, RailcannonEffect.Red.g, RailcannonEffect.Red.b, (frozen ? 0.6f : 0.25f) * pulse);
         }
 
         private void OnDestroy()

@@ -87,8 +87,7 @@ namespace MultiverseCards.Kits
                 // A bullet at the exact centre has no direction to push along and is left alone.
                 if (d.sqrMagnitude < 0.0001f) continue;
                 float speed = Mathf.Max(((Vector2)b.Move.velocity).magnitude, 20f);
-                Vector2 dir = d.normalized;
-                Vector2 v = dir * speed;
+                Vector2 v = d.normalized * speed;
                 // z is kept as it was; only the planar direction and speed change.
                 b.Move.velocity = new Vector3(v.x, v.y, b.Move.velocity.z);
             }

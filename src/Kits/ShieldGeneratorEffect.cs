@@ -81,8 +81,8 @@ namespace MultiverseCards.Kits
                 if (visible)
                 {
                     float r = Players.Radius(player) * 2.9f;
-                    Fx.Ring((Vector2)transform.position, r, r * 1.8f, Cyan, 0.3f);
-                    Fx.Sparks((Vector2)transform.position, Vector2.up, 360f, 14, 4f, 10f,
+                    Fx.Ring(transform.position, r, r * 1.8f, Cyan, 0.3f);
+                    Fx.Sparks(transform.position, Vector2.up, 360f, 14, 4f, 10f,
                         new Color(0.7f, 0.95f, 1f, 1f), 0.4f, 0.12f);
                 }
             }
@@ -106,7 +106,7 @@ namespace MultiverseCards.Kits
                 if (BodyVisibility.Visible(player))
                 {
                     Sfx.Play("shield", 0.35f, 1.5f, 0f);
-                    Fx.Ring((Vector2)transform.position, 0.5f, Players.Radius(player) * 2.9f, Cyan, 0.3f);
+                    Fx.Ring(transform.position, 0.5f, Players.Radius(player) * 2.9f, Cyan, 0.3f);
                 }
             }
 

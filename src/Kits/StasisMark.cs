@@ -26,12 +26,12 @@ namespace MultiverseCards.Kits
             m.player = p;
             m.life = seconds;
             m.frost = Fx.MakeSprite("MV_StasisFrost", Util.Visuals.GlowSprite, StasisFieldEffect.Frost, 26);
-            var faceS = Core.Fx.Sprite("clock");
+            var clockArt = Core.Fx.Sprite("clock");
             // When the clock sprite cannot be found, a plain frost-tinted ring stands in for the
             // face.
             m.face = Fx.MakeSprite("MV_StasisClock",
-                faceS != null ? faceS : Fx.RingSprite,
-                faceS != null ? new Color(1f, 1f, 1f, 0.85f) : StasisFieldEffect.Frost, 27);
+                clockArt != null ? clockArt : Fx.RingSprite,
+                clockArt != null ? new Color(1f, 1f, 1f, 0.85f) : StasisFieldEffect.Frost, 27);
             m.hand = Fx.MakeSprite("MV_StasisHand", Fx.BeamSprite, new Color(0.2f, 0.25f, 0.35f, 0.9f), 28);
             // the freeze lands with a cold ring and a flash
             Fx.Ring(p.transform.position, 3f, 0.4f, StasisFieldEffect.Frost, 0.3f);
@@ -61,14 +61,14 @@ namespace MultiverseCards.Kits
             frost.color = new Color(0.75f, 0.9f, 1f, 0.55f * a);
 
             // The clock floats 0.75 above the top of the body, so it scales with body radius.
-            var hp = p + Vector2.up * (r + 0.75f);
-            face.transform.position = new Vector3(hp.x, hp.y, 0);
+            var clockAt = p + Vector2.up * (r + 0.75f);
+            face.transform.position = new Vector3(clockAt.x, clockAt.y, 0);
             face.transform.localScale = new Vector3(0.9f, 0.9f, 1);
             var fc = face.color; fc.a = 0.9f * a; face.color = fc;
 
             // the hand sweep frozen in place: spins in, then stays ticked further on
             var sweep = age < 0.12f ? 90f - 300f * age : 54f;
-            hand.transform.position = new Vector3(hp.x, hp.y, 0);
+            hand.transform.position = new Vector3(clockAt.x, clockAt.y, 0);
             hand.transform.rotation = Quaternion.Euler(0, 0, sweep);
             hand.transform.localScale = new Vector3(0.34f, 0.08f, 1);
             hand.color = new Color(0.2f, 0.25f, 0.35f, 0.9f * a);

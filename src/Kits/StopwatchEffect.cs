@@ -19,7 +19,7 @@ namespace MultiverseCards.Kits
             if (GetComponent<ChronoGateEffect>() != null) return;
             float r, s;
             Bubble(player, out r, out s);
-            TimeStopAt(player, (Vector2)transform.position, r, s);
+            TimeStopAt(player, transform.position, r, s);
         }
         /// <summary>
         /// Each extra copy adds to radius and time; the results never fall below 0.5 and 0.05. With
@@ -150,9 +150,9 @@ namespace MultiverseCards.Kits
             foreach (KeyValuePair<Component, Color> kv in fr.Tints)
             {
                 SpriteRenderer sr = kv.Key as SpriteRenderer;
-                if (sr != null && sr != null) { sr.color = kv.Value; continue; }
+                if (sr != null) { sr.color = kv.Value; continue; }
                 TrailRenderer tr = kv.Key as TrailRenderer;
-                if (tr != null && tr != null) tr.startColor = kv.Value;
+                if (tr != null) tr.startColor = kv.Value;
             }
             foreach (KeyValuePair<TrailRenderer, Color> kv in fr.TrailEnds)
             {
@@ -188,12 +188,12 @@ namespace MultiverseCards.Kits
             owner = p;
             radius = r;
             duration = seconds;
-            Vector2 at = (Vector2)transform.position;
+            Vector2 at = transform.position;
             tint = Fx.MakeSprite("MV_TimeStopTint", Visuals.DotSprite, new Color(0.75f, 0.75f, 0.8f, 0.12f), 10, transform);
             tint.transform.localScale = Vector3.one * radius * 2f;
-            Sprite face0 = Fx.Sprite("clock", 0.5f, 0.5f);
-            faceColor = face0 != null ? new Color(1f, 1f, 1f, 0.8f) : FallbackFace;
-            face = Fx.MakeSprite("MV_TimeStopFace", face0 != null ? face0 : Fx.RingSprite, faceColor, 11, transform);
+            Sprite clockArt = Fx.Sprite("clock", 0.5f, 0.5f);
+            faceColor = clockArt != null ? new Color(1f, 1f, 1f, 0.8f) : FallbackFace;
+            face = Fx.MakeSprite("MV_TimeStopFace", clockArt != null ? clockArt : Fx.RingSprite, faceColor, 11, transform);
             // Face and hand start at zero scale and grow in Update.
             face.transform.localScale = Vector3.zero;
             hand = Fx.MakeSprite("MV_TimeStopHand", Fx.BeamSprite, new Color(1f, 0.95f, 0.8f, 0.8f), 12, transform);
@@ -205,7 +205,7 @@ namespace MultiverseCards.Kits
         private void FreezeInside()
         {
             float r2 = radius * radius;
-            Vector2 at = (Vector2)transform.position;
+            Vector2 at = transform.position;
             List<Bullets.Entry> all = Bullets.AllNoCopy();
             for (int i = 0; i < all.Count; i++)
             {
@@ -263,7 +263,7 @@ namespace MultiverseCards.Kits
             if (released) return;
             ReleaseAll();
             Sfx.Play("tick", 1f, 0.85f); // the clock winding back up
-            Fx.Ring((Vector2)transform.position, radius * 2f, 0.4f, new Color(1f, 0.95f, 0.75f, 0.9f), 0.25f);
+            Fx.Ring(transform.position, radius * 2f, 0.4f, new Color(1f, 0.95f, 0.75f, 0.9f), 0.25f);
             Destroy(gameObject);
         }
         /// <summary>

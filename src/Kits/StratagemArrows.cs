@@ -49,8 +49,8 @@ namespace MultiverseCards.Kits
             bool visible = BodyVisibility.Visible(player);
             // The height offset follows the player's size. It is never less than 0.8, so a very
             // small or flipped scale still keeps the arrows above the head.
-            float facing = Mathf.Max(0.8f, Mathf.Abs(player.transform.lossyScale.x));
-            Vector2 origin = (Vector2)player.transform.position + Vector2.up * (2.25f * facing);
+            float size = Mathf.Max(0.8f, Mathf.Abs(player.transform.lossyScale.x));
+            Vector2 origin = (Vector2)player.transform.position + Vector2.up * (2.25f * size);
             // Full alpha until the last 0.25 s of Life, then a linear fade to zero.
             float alpha = Mathf.Clamp01((Life - age) / 0.25f);
             for (int i = 0; i < arrows.Count; i++)
