@@ -244,13 +244,12 @@ namespace MultiverseHost
                 shownCard.SetActive(true);
                 Engine.Frame();
             }
-            var copy = shownCard;
             var sb = new StringBuilder();
-            foreach (var text in copy.GetComponentsInChildren<TextMeshProUGUI>(true).Where(t => !string.IsNullOrEmpty(t.text)))
+            foreach (var text in shownCard.GetComponentsInChildren<TextMeshProUGUI>(true).Where(t => !string.IsNullOrEmpty(t.text)))
             {
                 sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "  {0} [{1:0.#}]", text.text, text.fontSize));
             }
-            foreach (var layer in copy.GetComponentInChildren<CardInfoDisplayer>(true).artHolder.GetComponentsInChildren<UnityEngine.UI.Image>(true))
+            foreach (var layer in shownCard.GetComponentInChildren<CardInfoDisplayer>(true).artHolder.GetComponentsInChildren<UnityEngine.UI.Image>(true))
             {
                 Transform t = layer.transform;
                 sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "  art {0} turn {1:0.#} scale {2:0.###} alpha {3:0.##}{4}",
